@@ -1,0 +1,29 @@
+public static class GPGSIds {
+    public const string achievement_hard_working_as_usual = "ACHIEVEMENT_ID_PLACEHOLDER_01";
+    public const string achievement_homesick = "ACHIEVEMENT_ID_PLACEHOLDER_02";
+    public const string achievement_weekly_mission_all_clear = "ACHIEVEMENT_ID_PLACEHOLDER_03";
+    public const string leaderboard_play_time = "LEADERBOARD_ID_PLACEHOLDER_01";
+    public const string achievement_it_isnt_hard_to_get_stronger = "ACHIEVEMENT_ID_PLACEHOLDER_04";
+    public const string achievement_interim_evaluation = "ACHIEVEMENT_ID_PLACEHOLDER_05";
+    public const string achievement_b_class_gift_card_rewards = "ACHIEVEMENT_ID_PLACEHOLDER_06";
+    public const string achievement_found_a_special_monster = "ACHIEVEMENT_ID_PLACEHOLDER_07";
+    public const string leaderboard_return = "LEADERBOARD_ID_PLACEHOLDER_02";
+    public const string achievement_on_a_business_trip = "ACHIEVEMENT_ID_PLACEHOLDER_08";
+    public const string achievement_am_i_stronger_now = "ACHIEVEMENT_ID_PLACEHOLDER_09";
+    public const string achievement_daily_mission_all_clear = "ACHIEVEMENT_ID_PLACEHOLDER_10";
+    public const string achievement_refresh_time = "ACHIEVEMENT_ID_PLACEHOLDER_11";
+    public const string achievement_travel_companion = "ACHIEVEMENT_ID_PLACEHOLDER_12";
+    public const string achievement_monday_to_friday = "ACHIEVEMENT_ID_PLACEHOLDER_13";
+    public const string achievement_s_class_gift_card_rewards = "ACHIEVEMENT_ID_PLACEHOLDER_14";
+    public const string achievement_essentials_of_a_warrior = "ACHIEVEMENT_ID_PLACEHOLDER_15";
+    public const string achievement_all_in_one_power = "ACHIEVEMENT_ID_PLACEHOLDER_16";
+    public const string achievement_fight_with_oneself = "ACHIEVEMENT_ID_PLACEHOLDER_17";
+    public const string achievement_into_the_new_world = "ACHIEVEMENT_ID_PLACEHOLDER_18";
+    public const string leaderboard_stage = "LEADERBOARD_ID_PLACEHOLDER_03";
+    public const string achievement_fashionista = "ACHIEVEMENT_ID_PLACEHOLDER_19";
+    public const string achievement_i_can_take_a_beating = "ACHIEVEMENT_ID_PLACEHOLDER_20";
+    public const string achievement_am_i_a_hero_yet = "ACHIEVEMENT_ID_PLACEHOLDER_21";
+    public const string leaderboard_dungeon = "LEADERBOARD_ID_PLACEHOLDER_04";
+    public const string achievement_a_class_gift_card_rewards = "ACHIEVEMENT_ID_PLACEHOLDER_22";
+    public const string achievement_im_different_now = "ACHIEVEMENT_ID_PLACEHOLDER_23";
+}

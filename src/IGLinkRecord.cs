@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IGLinkRecord
+{
+    void startRecord();
+    void stopRecord();
+}
