@@ -499,22 +499,22 @@ public class Attendance : MonoBehaviour
             OpenBokgi();
         }
     }
-    private void GetDia(ObscuredInt _day, ObscuredInt value, ObscuredBool flag = false)
+    private void GetDia(ObscuredInt _day, ObscuredInt value, ObscuredBool flag = default)
     {
         CSingleton<PlayerData>.Instance.SetDia(value);
         OpenOK(_day, 0, value, Color_dia, flag);
     }
-    private void GetPowder(ObscuredInt _day, ObscuredInt value, ObscuredBool flag = false)
+    private void GetPowder(ObscuredInt _day, ObscuredInt value, ObscuredBool flag = default)
     {
         CSingleton<PlayerData>.Instance.MagicPowder += value;
         OpenOK(_day, 2, value, Color_Powder, flag);
     }
-    private void GetHonor(ObscuredInt _day, ObscuredInt value, ObscuredBool flag = false)
+    private void GetHonor(ObscuredInt _day, ObscuredInt value, ObscuredBool flag = default)
     {
         CSingleton<PlayerData>.Instance.Honor += value;
         OpenOK(_day, 1, value, Color_honor, flag);
     }
-    private void CatalSuper(ObscuredInt _day, ObscuredBool flag = false)
+    private void CatalSuper(ObscuredInt _day, ObscuredBool flag = default)
     {
         CSingleton<PlayerData>.Instance.m_Catal[3] += 1;
         ObscuredString strValue = "Catalyst_4";

@@ -129,10 +129,10 @@ public partial class DBManager : CSingleton<DBManager>
 		// the save: extra keys in the save are ignored and missing ones become 0.
 		for (int i = 1; i < CSingleton<PlayerData>.Instance.m_Material.Length; i++)
 		{
-			string text = CSingleton<StringManager>.Instance.Concat(new string[]{
+			string key = CSingleton<StringManager>.Instance.Concat(new string[]{
 				"Ingredient_",
 				i.ToString()});
-			ObscuredPrefs.SetInt(text, jsonnode[text].AsInt);
+			ObscuredPrefs.SetInt(key, jsonnode[key].AsInt);
 		}
 		// Catalyst slots are 0-based but keys are 1-based. Slot j uses Catalyst_(j+1), so a length
 		// of 5 maps Catalyst_1..5 to slots 0..4. This offset differs from the Ingredient loop, and

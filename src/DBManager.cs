@@ -8,7 +8,7 @@ using UnityEngine;
 /// Copies a login reply into PlayerData, DataManager, GameDataManager lists and ObscuredPrefs.
 /// Where the reply has no accessory or mission data, it builds starting values instead.
 /// </summary>
-public class DBManager : CSingleton<DBManager>
+public partial class DBManager : CSingleton<DBManager>
 {
 	/// <summary>
 	/// N is the parsed server reply. action may be null and is called once at the end.
