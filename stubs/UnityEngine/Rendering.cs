@@ -1,5 +1,6 @@
 // Stand-in for Unity's render, physics and animation components: they only hold the state the game sets and reads.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -52,7 +53,7 @@ namespace UnityEngine
     {
         public float orthographicSize = 1;
         public Rect rect = new Rect(0, 0, 1, 1);
-        public static Camera main => (Camera)FindObjectOfType(typeof(Camera));
+        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled);
         float H => 2 * orthographicSize;
         float W => H * Screen.width * rect.width / (Screen.height * rect.height);
 
