@@ -134,7 +134,7 @@ public class AttendCellManager : MonoBehaviour
         {
             attendLv %= 20;
 
-            if (idx <= attendLv)
+            if (idx < attendLv)
             {
                 m_CheckIcon.SetActive(true);
             }

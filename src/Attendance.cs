@@ -181,7 +181,7 @@ public class Attendance : MonoBehaviour
                 BokgiRedV[value].SetActive(true);
                 for (int i = 0; i < BokgiYellow.Length; i++)
                 {
-                    if (i < value)
+                    if (i <= value)
                         BokgiRedV[i].SetActive(true);
                     else
                         BokgiRedV[i].SetActive(false);

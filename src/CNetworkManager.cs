@@ -31,7 +31,7 @@ public class CNetworkManager : CSingleton<CNetworkManager>
     private Queue<NetworkData> m_DataQueue = new Queue<NetworkData>();
     private string m_Url = string.Empty;
 
-    public void POST(string url, WWWForm form, Callback callback, CPopup popupManager = null, bool loading = true, bool session = true)
+    public void POST(string url, WWWForm form, Callback callback, CPopup popupManager = null, bool loading = true, bool showPending = true)
     {
         if (loading == true)
             LoadingSpinManager.Instance.Show();

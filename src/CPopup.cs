@@ -40,7 +40,7 @@ public class CPopup : MonoBehaviour
         _body_back.height = height;
     }
 
-    public void SetBtnLabel(string okLabel, string cancelLabel, string confirmLabel)
+    public void SetBtnLabel(string okLabel, string cancelLabel, string confirmLabel = "")
     {
         _okLabel.text = okLabel;
         _cancelLabel.text = cancelLabel;
@@ -70,10 +70,7 @@ public class CPopup : MonoBehaviour
             _confirmBtn.SetActive(false);
         }      
 
-        if (xCallback != null)
-        {
-            _xCallback = xCallback;
-        }
+        _xCallback = xCallback;
 
         _title.text = title;
         if (type != TYPE.EMPTY)

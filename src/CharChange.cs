@@ -81,7 +81,7 @@ public class CharChange : MonoBehaviour
     /// Maps job to a slot: K=0, S=1, A=2, W=3, D=4. Any other code keeps the default and writes
     /// slot 0. The chosen armour is stored in PlayerData, saved, and then shown.
     /// </summary>
-    public void Change(ObscuredString job, ObscuredInt idx, ObscuredBool flag)
+    public void Change(ObscuredString job, ObscuredInt idx, ObscuredBool flag = default)
     {
         ObscuredInt temp = 0;
         Character data;

@@ -858,7 +858,6 @@ public class IdleGameManager : MonoBehaviour
 					isBlocked = true;
 				}
 			}
-		}, cpopup, false, true);
 
 		if(isBlocked){
 			if(cpopup._isActive){
@@ -877,6 +876,7 @@ public class IdleGameManager : MonoBehaviour
 				}
 			},  cpopup, false, true);
 		}
+		}, cpopup, false, true);
 	}
 
 	private void SendUserState(){		
@@ -1672,7 +1672,7 @@ public class IdleGameManager : MonoBehaviour
 	}
 	
 	//검 개수 체크
-	private ObscuredInt SwordCount(int BitFlag)
+	public ObscuredInt SwordCount(int BitFlag)
 	{
 		int count = 0;
 		ObscuredInt result = 0; 

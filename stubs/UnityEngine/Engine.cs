@@ -36,6 +36,7 @@ namespace UnityEngine
             Time.Advance(dt);
             foreach (var mb in mbs.ToArray()) if (mb.isOn && !mb.started) { mb.started = true; Call(mb, "Start"); }
             if (Time.deltaTime > 0) Send("FixedUpdate");
+            Triggers();
             Resume(0);
             Send("Update");
             Resume(1);
@@ -90,6 +91,8 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var go in all.ToArray()) if (go.transform.up is null) DestroyNow(go);
+            // Objects made by OnDisable/OnDestroy during that (e.g. a singleton asked for again) die too, so no old instance outlives the reset.
+            foreach (var go in all) { go.destroyed = true; foreach (var c in go.comps) c.destroyed = true; }
             all.Clear(); mbs.Clear(); pend.Clear(); cos.Clear(); invs.Clear(); doomed.Clear(); Resources.cache.Clear();
             building = busy = 0;
             nextScene = null; nextOp = null;

@@ -1,0 +1,53 @@
+// The start (issue 5): LoadingScene -> TempScene -> MainScene through the host's tables, the version check's maintenance branch, the network popup.
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class StartTests
+{
+	[Fact]
+	public void FirstAndSecondStartReachMainScene()
+	{
+		using (var g = new GameFixture())
+		{
+			g.StartGame();
+			Assert.True(GameFixture.RunUntil(() => Engine.ActiveSceneName == "TempScene"));
+			Assert.True(GameFixture.RunUntil(() => Engine.ActiveSceneName == "MainScene"));
+			Assert.True(PlayerData.Instance.SYSTEM_FLAG > 0);
+			string id = PlayerData.Instance.id;
+
+			g.StartGame();
+			Assert.True(GameFixture.RunUntil(() => Engine.ActiveSceneName == "MainScene"));
+			Assert.Equal(id, (string)PlayerData.Instance.id);
+		}
+	}
+
+	[Fact]
+	public void MaintenanceVersionShowsPopupAndQuits()
+	{
+		using (var g = new GameFixture(gameVersion: "9999"))
+		{
+			g.StartGame();
+			Assert.True(GameFixture.RunUntil(() => CPopup.Instance != null && CPopup.Instance._isActive));
+			Assert.Equal(StringManager.Instance.GetString("popup_msg_system_check"), CPopup.Instance._msg.text);
+			Assert.True(CPopup.Instance._confirmBtn.activeSelf);
+			Assert.False(Engine.QuitRequested);
+			Assert.Null(Program.Click("ConfirmBtn", "OnClick"));
+			Assert.True(Engine.QuitRequested);
+			Assert.Equal("LoadingScene", Engine.ActiveSceneName);
+		}
+	}
+
+	[Fact]
+	public void UnreachableServerShowsNetworkPopup()
+	{
+		using (var g = new GameFixture(server: false))
+		{
+			g.StartGame();
+			Assert.True(GameFixture.RunUntil(() => CPopup.Instance != null && CPopup.Instance._isActive));
+			Assert.Equal(StringManager.Instance.GetString("popup_title_network_error"), CPopup.Instance._title.text);
+			Assert.Equal(StringManager.Instance.Format(StringManager.Instance.GetString("popup_msg_network"), 10), CPopup.Instance._msg.text);
+			Assert.True(CPopup.Instance._okBtn.activeSelf && CPopup.Instance._cancelBtn.activeSelf);
+		}
+	}
+}
