@@ -136,6 +136,7 @@ public static class GameDataManager
 
     public static List<Quest> GetUserQuestByType(string type)
     {
+        if (type == "I") GetCompletedQuest(type); // infinite mission 1 follows the best stage: refresh its count and ready mark
         return m_UserQuestList.FindAll(q => q.TYPE == type);
     }
 

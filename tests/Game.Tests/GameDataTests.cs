@@ -61,6 +61,15 @@ public class GameDataTests
     }
 
     [Fact]
+    public void BestStageMissionIsReadyOnceTheStageIsReached()
+    {
+        DBManager.Instance.LoadUserData(null);
+        Quest best = Find("I", 1);
+        DataManager.Instance.BestStageForMissions = best.GOAL;
+        Assert.Equal(1, (int)GameDataManager.GetUserQuestByType("I").Find(q => q.NO == 1).READY);
+    }
+
+    [Fact]
     public void EnchantedAccessoryIsReadBackAfterLoad()
     {
         var acc = new Dictionary<string, int> { { "set_no", 3 }, { "acc_no", 2 }, { "lv", 1 } };
