@@ -1,5 +1,6 @@
 // The accessory prefabs: the five-tab screen, enchanting, the shop and the book, with their list cells.
 using UnityEngine;
+using static Tables;
 
 public static class AccessoryTables
 {
@@ -55,13 +56,6 @@ public static class AccessoryTables
 		CUIListView l = Tables.Kid<CUIListView>(parent, name);
 		l.m_ItemPrefab = Resources.Load(P + cell) as GameObject;
 		return l;
-	}
-
-	static GameObject Obj(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go;
 	}
 
 	// Tab and catalyst objects named "1".."n": the handlers read the number from the clicked object's name.

@@ -1,6 +1,7 @@
 // The costume shops (scene objects added to MainScene), the wardrobe, the equipment gallery and the collection book, with their cells.
 using System;
 using UnityEngine;
+using static Tables;
 
 public static class CostumeTables
 {
@@ -90,20 +91,6 @@ public static class CostumeTables
 		var b = Tables.Button(go, "BuyBtn", buy, out price);
 		b.AddComponent<BoxCollider>();
 		return b.GetComponent<UIButton>();
-	}
-
-	static CUIListView List(GameObject parent, string name, string cell)
-	{
-		var v = Tables.Kid<CUIListView>(parent, name);
-		v.m_ItemPrefab = Resources.Load(cell) as GameObject;
-		return v;
-	}
-
-	static GameObject Obj(GameObject parent, string name)
-	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go;
 	}
 
 	static GameObject[] Grids(GameObject parent, string name)

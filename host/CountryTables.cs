@@ -1,6 +1,7 @@
 // The nation picker (five continent tabs of flag cells), the language panel, the option buttons that open them, the story book and MainScene's story viewer.
 using System;
 using UnityEngine;
+using static Tables;
 
 public static class CountryTables
 {
@@ -96,12 +97,5 @@ public static class CountryTables
 		var v = Tables.Kid<CUIListView>(parent, "List");
 		v.m_ItemPrefab = Resources.Load(cell) as GameObject;
 		return v;
-	}
-
-	static GameObject Obj(GameObject parent, string name)
-	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go;
 	}
 }

@@ -2,6 +2,7 @@
 // A lock object lies over its claim button: while it shows, the touch lands on the lock, not on the button.
 using System;
 using UnityEngine;
+using static Tables;
 
 public static class MissionTables
 {
@@ -112,27 +113,6 @@ public static class MissionTables
 			UILabel l;
 			Tables.Button(go, "DetailBtn", c.OnClickDetailArmor, out l);
 		};
-	}
-
-	static CUIListView List(GameObject parent, string name, string cell)
-	{
-		CUIListView v = Tables.Kid<CUIListView>(parent, name);
-		v.m_ItemPrefab = Resources.Load(cell) as GameObject;
-		return v;
-	}
-
-	static GameObject Obj(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go;
-	}
-
-	static GameObject Hidden(GameObject parent, string name)
-	{
-		GameObject go = Obj(parent, name);
-		go.SetActive(false);
-		return go;
 	}
 
 	static GameObject[] Many(GameObject parent, string name, int n)

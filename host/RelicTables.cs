@@ -1,6 +1,7 @@
 // The materials screen (list, sell, alchemy tab), the alchemy result popup with their cells, and the relic screen's buttons and popups in MainScene.
 using System;
 using UnityEngine;
+using static Tables;
 
 public static class RelicTables
 {
@@ -61,12 +62,5 @@ public static class RelicTables
 		buy.SetActive(false);
 		Tables.Set(r, "PurchaseRelic", buy);
 		r.ReSellRelic.SetActive(false);
-	}
-
-	static GameObject Obj(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go;
 	}
 }

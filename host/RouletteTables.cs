@@ -2,6 +2,7 @@
 // and MainScene's ad service (RewardADS) and Tapjoy handlers.
 using System;
 using UnityEngine;
+using static Tables;
 
 public static class RouletteTables
 {
@@ -64,12 +65,5 @@ public static class RouletteTables
 		Tables.Button(panel, "AdsCloseBtn", () => panel.SetActive(false), out l);
 		panel.SetActive(false);
 		Tables.Button(ui, "AdsPanelBtn", () => panel.SetActive(true), out l);
-	}
-
-	static GameObject Obj(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go;
 	}
 }

@@ -2,6 +2,7 @@
 // the grow-up banner with its price popups, reward table and review prompt; the package cell and grow-up row prefabs.
 using System;
 using UnityEngine;
+using static Tables;
 
 public static class ShopTables
 {
@@ -95,19 +96,5 @@ public static class ShopTables
 		Tables.Button(p.gameObject, name + "CloseBtn", () => p.gameObject.SetActive(false), out l);
 		p.gameObject.SetActive(false);
 		return p.gameObject;
-	}
-
-	static GameObject Obj(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go;
-	}
-
-	static GameObject Hidden(GameObject parent, string name)
-	{
-		GameObject go = Obj(parent, name);
-		go.SetActive(false);
-		return go;
 	}
 }

@@ -70,6 +70,28 @@ public static class Tables
 	}
 
 	// Sets a (possibly private) serialized field.
+	public static GameObject Obj(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+
+	public static GameObject Hidden(GameObject parent, string name)
+	{
+		GameObject go = Obj(parent, name);
+		go.SetActive(false);
+		return go;
+	}
+
+	// A recycling list under parent whose rows are built from the cell prefab at the given path.
+	public static CUIListView List(GameObject parent, string name, string cell)
+	{
+		CUIListView v = Kid<CUIListView>(parent, name);
+		v.m_ItemPrefab = Resources.Load(cell) as GameObject;
+		return v;
+	}
+
 	public static void Set(object o, string field, object value) =>
 		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
 }
