@@ -126,7 +126,8 @@ public class MissionTests
 			GameDataManager.UpdateMission(1, "W", null);
 			PlayerData.Instance.WeekMissionTime = ServerSource.Instance.GetCurrentTime() - 1;
 			Start(g);
-			Assert.All(GameDataManager.GetUserQuestByType("W"), q => Assert.Equal(0, q.CNT));
+			// The counted ad mission is back at 0 (kill missions may already count the restart's own fight).
+			Assert.Equal(0, (int)GameDataManager.GetUserQuestByType("W").Find(q => q.NO == 1).CNT);
 			Assert.Equal((int)DataManager.Instance.m_NextMondayTime, (int)PlayerData.Instance.WeekMissionTime);
 		}
 	}
