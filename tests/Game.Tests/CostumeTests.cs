@@ -5,15 +5,6 @@ using Xunit;
 [Collection("Game")]
 public class CostumeTests
 {
-	static GameFixture Main()
-	{
-		var g = new GameFixture();
-		g.StartGame();
-		Assert.True(GameFixture.RunUntil(() => IdleGameManager.Instance != null && IdleGameManager.Instance.cpopup != null));
-		GameFixture.RunUntil(() => false, 3);
-		return g;
-	}
-
 	static T Cell<T>(string shop, int i) where T : Component =>
 		GameObject.Find(shop).GetComponentsInChildren<T>()[i];
 
@@ -27,7 +18,7 @@ public class CostumeTests
 	[Fact]
 	public void BuyArmorCostumeForAllClasses()
 	{
-		using (Main())
+		using (GameFixture.Main())
 		{
 			Costume c = GameDataManager.GetCostumeArmorListForShop()[0];
 			PlayerData.Instance.SetDia(5000 - PlayerData.Instance.Dia);
@@ -47,7 +38,7 @@ public class CostumeTests
 	[Fact]
 	public void BuyWeaponCostumeChargesOnlyMissingClasses()
 	{
-		using (Main())
+		using (GameFixture.Main())
 		{
 			Costume c = GameDataManager.GetCostumeSwordListForShop()[0];
 			PlayerData.Instance.CSwordK |= c.BIT_NO;
@@ -71,7 +62,7 @@ public class CostumeTests
 	[Fact]
 	public void BuyWithTooFewGems()
 	{
-		using (Main())
+		using (GameFixture.Main())
 		{
 			Costume c = GameDataManager.GetCostumeArmorListForShop()[0];
 			PlayerData.Instance.SetDia(100 - PlayerData.Instance.Dia);
@@ -88,7 +79,7 @@ public class CostumeTests
 	[Fact]
 	public void PreviewCostume()
 	{
-		using (Main())
+		using (GameFixture.Main())
 		{
 			Costume c = GameDataManager.GetCostumeSwordListForShop()[2];
 			Cell<CostumeSwordCellManager>("CostumeSword", 2).OnClickDetailBtn();
@@ -102,7 +93,7 @@ public class CostumeTests
 	[Fact]
 	public void WardrobeEquipsOwnedCostume()
 	{
-		using (Main())
+		using (GameFixture.Main())
 		{
 			Costume c = GameDataManager.GetCostumeArmorListForCloset()[1];
 			PlayerData.Instance.CostumeK |= c.BIT_NO;
@@ -127,7 +118,7 @@ public class CostumeTests
 	[Fact]
 	public void GalleryLocksWhatIsNotOwned()
 	{
-		using (Main())
+		using (GameFixture.Main())
 		{
 			PlayerData.Instance.CostumeK |= GameDataManager.GetCostumeArmorListForCloset()[0].BIT_NO;
 			IdleGameManager.Instance.OpenBook();
@@ -145,7 +136,7 @@ public class CostumeTests
 	[Fact]
 	public void BookShowsOwnedRelics()
 	{
-		using (Main())
+		using (GameFixture.Main())
 		{
 			PlayerData.Instance.Relic4 = 3;
 			IdleGameManager.Instance.OpenBook();

@@ -6,15 +6,6 @@ using Xunit;
 [Collection("Game")]
 public class CountryTests
 {
-	static GameFixture Main()
-	{
-		var g = new GameFixture();
-		g.StartGame();
-		Assert.True(GameFixture.RunUntil(() => IdleGameManager.Instance != null && IdleGameManager.Instance.cpopup != null));
-		GameFixture.RunUntil(() => false, 3);
-		return g;
-	}
-
 	static void Click(string obj, string method = "OnClick") { string e = Program.Click(obj, method); Assert.True(e == null, e); }
 	static T[] Cells<T>(string list) where T : Component => Engine.Find(list).GetComponentsInChildren<T>();
 	static string Nation => ObscuredPrefs.GetString("selected_nation");
@@ -27,7 +18,7 @@ public class CountryTests
 	[Fact]
 	public void FirstNationIsFreeAndGoesOn()
 	{
-		using (Main())
+		using (GameFixture.Main())
 		{
 			bool entered = false;
 			Gems(300);
@@ -47,7 +38,7 @@ public class CountryTests
 	[Fact]
 	public void ChangingNationSpends1000Gems()
 	{
-		using (Main())
+		using (GameFixture.Main())
 		{
 			DataManager.Instance.m_CountryCodePath = "asia_3";
 			Gems(1500);
@@ -65,7 +56,7 @@ public class CountryTests
 	[Fact]
 	public void ChangingNationWithTooFewGems()
 	{
-		using (Main())
+		using (GameFixture.Main())
 		{
 			DataManager.Instance.m_CountryCodePath = "asia_3";
 			Gems(999);
@@ -82,7 +73,7 @@ public class CountryTests
 	[Fact]
 	public void LanguageIsSavedAndGameReloadsInIt()
 	{
-		using (var g = Main())
+		using (var g = GameFixture.Main())
 		{
 			try
 			{
@@ -108,7 +99,7 @@ public class CountryTests
 	[Fact]
 	public void StoryBookLocksChaptersAboveBestStage()
 	{
-		using (Main())
+		using (GameFixture.Main())
 		{
 			PlayerData.Instance.StoryPrologue = true;
 			PlayerData.Instance.BestStage = 600;
@@ -131,7 +122,7 @@ public class CountryTests
 	[Fact]
 	public void StoryViewerPlaysFrameByFrame()
 	{
-		using (Main())
+		using (GameFixture.Main())
 		{
 			Assert.True(Viewer.gameObject.activeSelf);
 			Assert.EndsWith("story_44", Frame);

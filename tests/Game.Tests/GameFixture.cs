@@ -39,6 +39,16 @@ public sealed class GameFixture : IDisposable
 		Engine.LoadScene("LoadingScene");
 	}
 
+	// A fresh game started up to its main screen, with the main popup ready.
+	public static GameFixture Main()
+	{
+		var g = new GameFixture();
+		g.StartGame();
+		Assert.True(RunUntil(() => IdleGameManager.Instance != null && IdleGameManager.Instance.cpopup != null));
+		RunUntil(() => false, 3);
+		return g;
+	}
+
 	// Steps frames of simulated time until done() holds (false after the given number of frames); small real sleeps let HTTP replies come in.
 	public static bool RunUntil(Func<bool> done, int frames = 3000)
 	{
