@@ -61,17 +61,17 @@ public static class Program
 		return true;
 	}
 
-	// What a button does: calls method on the first component of the active object that has it. Null, or the error.
+	// What a button does: calls the public method on the first component of the active object that has it. Null, or the error.
 	public static string Click(string obj, string method, string arg = null)
 	{
-		GameObject go = Engine.Find(obj);
+		GameObject go = Find(obj);
 		if (go == null) return "no active object " + obj;
 		int n = arg == null ? 0 : 1;
 		foreach (Component c in go.GetComponents<Component>())
 		{
 			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
-				MethodInfo mi = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+				MethodInfo mi = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly)
 					.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == n);
 				if (mi == null) continue;
 				object r;
@@ -84,10 +84,18 @@ public static class Program
 		return "no method " + method + (n == 0 ? "()" : "(ARG)") + " on " + obj;
 	}
 
+	// NAME: the first active object so named (Engine.Find); NAME#N: the N-th, in the order they were made, as show numbers them.
+	static GameObject Find(string name)
+	{
+		int i = name.LastIndexOf('#'), n;
+		if (i < 0 || !int.TryParse(name.Substring(i + 1), out n)) return Engine.Find(name);
+		return UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == name.Substring(0, i)).ElementAtOrDefault(n - 1);
+	}
+
 	// ARG as the parameter's type: an object name, an enum, a number/bool/string, or a type that converts from one.
 	static object Arg(string s, Type t)
 	{
-		if (t == typeof(GameObject)) return Engine.Find(s);
+		if (t == typeof(GameObject)) return Find(s);
 		if (t.IsEnum) return Enum.Parse(t, s, true);
 		if (typeof(IConvertible).IsAssignableFrom(t)) return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 		foreach (MethodInfo op in t.GetMethods(BindingFlags.Static | BindingFlags.Public))
@@ -99,10 +107,12 @@ public static class Program
 		return s;
 	}
 
-	// The stand-in for the screen: the scene, then each active label's text and each active sprite's name.
+	// The stand-in for the screen: the scene, then each active label's text and each active sprite's name; a repeated name gets its #N.
 	public static string Show()
 	{
 		var sb = new StringBuilder("scene " + Engine.ActiveSceneName + "\n");
+		var named = UnityEngine.Object.FindObjectsOfType<GameObject>().GroupBy(g => g.name).Where(x => x.Count() > 1).ToDictionary(x => x.Key, x => x.ToList());
+		string Path(Transform t) => (t.parent == null ? "" : Path(t.parent) + "/") + t.name + (named.TryGetValue(t.name, out var same) ? "#" + (same.IndexOf(t.gameObject) + 1) : "");
 		foreach (UIWidget w in UnityEngine.Object.FindObjectsOfType<UIWidget>())
 		{
 			if (w is UILabel l) sb.Append(Path(w.transform) + ": \"" + l.text + "\"\n");
@@ -111,6 +121,4 @@ public static class Program
 		}
 		return sb.ToString();
 	}
-
-	static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
 }

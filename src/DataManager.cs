@@ -124,8 +124,8 @@ public class DataManager : CSingleton<DataManager>
         "ahonor1:1000,ahonor2:4900,ahonor3:9900,ahonor4:29000,ahonor5:49000,ahonor6:99000," +
         "new_dia_armor:19900,new_dia_weapon:29900,new_honor_armor:4900,new_honor_weapon:6900,month1:11000,month2:33000," +
         "growup:33000,growup2:66000,growup3:99000,growup4:121000," +
-        "package_shop_once_dia:1100,package_shop_once_honor:3300,package_shop_once_item:5500," +
-        "package_shop_once_package_low:11000,package_shop_once_package_middle:33000,package_shop_once_package_high:55000," +
+        "package_shop_once_dia:1000,package_shop_once_honor:3300,package_shop_once_item:5500," +
+        "package_shop_once_package_low:11000,package_shop_once_package_middle:33000,package_shop_once_package_high:49000," +
         "package_shop_once_tournament_low:5500,package_shop_once_tournament_middle:11000,package_shop_once_tournament_high:33000";
 
     /// <summary>{product id, price}; "0" for an unknown product.</summary>

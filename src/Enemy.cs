@@ -107,6 +107,9 @@ public class Enemy : CSingleton<Enemy>
 		else pd.KillNormalMonster += 1;
 		pd.Stage = stage + 1;
 		if (pd.Stage > pd.BestStage) pd.BestStage = pd.Stage;
+		// The first time the best stage reaches 60 / 200, its 24-hour daily pack starts.
+		if (pd.BestStage == 60 && pd.Stage == 60 && pd.GetStage60 == 0) ServerBrigde.Instance.GetStage60_DailyPack();
+		if (pd.BestStage == 200 && pd.Stage == 200 && pd.GetStage200 == 0) ServerBrigde.Instance.GetStage200_DailyPack();
 
 		if (UIPoolManager.Instance != null) UIPoolManager.Instance.ReuseObject(1, Vector3.zero, abcprint.Calcul(gold));
 		if (bangchi != null) { bangchi.PlusKillCnt(1); bangchi.PlusGold(gold); }

@@ -26,13 +26,13 @@ public static class GameServerApp
 {
     public static void Main(string[] args) => Build(args).Run();
 
-    // Builds the server (tests call this with --urls http://127.0.0.1:0, then StartAsync).
-    public static WebApplication Build(string[] args)
+    // Builds the server (tests call this with --urls http://127.0.0.1:0 and their own State, then StartAsync).
+    public static WebApplication Build(string[] args, State st = null)
     {
         var builder = WebApplication.CreateBuilder(args);
         builder.Logging.SetMinimumLevel(LogLevel.Warning);
         var app = builder.Build();
-        var st = new State(Environment.GetEnvironmentVariable("GAME_VERSION") ?? "1.0.0", Environment.GetEnvironmentVariable("BLOCKED_USERS") ?? "");
+        st ??= new State(Environment.GetEnvironmentVariable("GAME_VERSION") ?? "1.0.0", Environment.GetEnvironmentVariable("BLOCKED_USERS") ?? "");
 
         void Map(string path, Func<Req, object> f, params string[] methods) =>
             app.MapMethods(path, methods.Length > 0 ? methods : new[] { "GET", "POST" }, async (HttpContext c) =>
@@ -186,7 +186,7 @@ public static class GameServerApp
         Map("/dungeon/personal_tournament/result/receive_reward.php", r => Receive(r, "personal"));
         Map("/dungeon/team/result/receive_reward.php", r => Receive(r, "team"));
 
-        // shop.example: never paid here; only a credit delivered by /admin/credit is listed and verifies, once.
+        // shop.example: never paid here; only a credit a test adds to the state is listed and verifies, once.
         Map("/payment/request_purchase.php", r => new { url = r.Base + "/checkout?user=" + Uri.EscapeDataString(r["uid"]) + "&product=" + Uri.EscapeDataString(r["ag_external_id"]) });
         Map("/payment/receive_credit.php", r => new { goods_list = st.Credits.Where(c => c.User == r["uid"] && !c.Used).Select(c => new { goods_id = c.Product, unique_ref = c.Ref }) });
         Map("/receipt_cloud_new.php", r =>
@@ -200,12 +200,6 @@ public static class GameServerApp
 
         // Admin calls for tests and tries.
         Map("/admin/clock", r => { st.Offset += r.Int("add_seconds"); return new { time = st.Now }; }, "POST");
-        Map("/admin/credit", r =>
-        {
-            var c = new Credit { User = r["user"], Product = r["product"], Ref = Guid.NewGuid().ToString("N") };
-            st.Credits.Add(c);
-            return new { goods_id = c.Product, unique_ref = c.Ref };
-        }, "POST");
         Map("/admin/block", r => { st.Blocked.Add(r["user"]); return new { blocked = st.Blocked }; }, "POST");
         Map("/admin/post", r =>
         {

@@ -12,7 +12,7 @@ namespace UnityEngine
         public static string version = "1.0.0";
         public static string productName = "Game";
         public static string identifier = "com.example.game";
-        public static SystemLanguage systemLanguage = SystemLanguage.English;
+        public static SystemLanguage systemLanguage = Enum.TryParse(Environment.GetEnvironmentVariable("SYSTEM_LANGUAGE"), out SystemLanguage l) ? l : SystemLanguage.English;   // the setting SYSTEM_LANGUAGE
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static string LastOpenedURL;
         public static bool isEditor => false;

@@ -68,7 +68,7 @@ public class DailyTests
 		{
 			Start(g);
 			string id = PlayerData.Instance.id;
-			string r = SimpleJSON.JSON.Parse(Post(g, "admin/credit?product=month1&user=" + id))["unique_ref"].Value;
+			string r = g.Credit("month1");
 			Post(g, "receipt_cloud_new.php?item=month1&id=" + id + "&transactionID=" + r);
 			Post(g, "admin/clock?add_seconds=86400");
 			int honor = PlayerData.Instance.Honor;

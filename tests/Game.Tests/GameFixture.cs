@@ -12,6 +12,7 @@ using Xunit;
 public sealed class GameFixture : IDisposable
 {
 	public WebApplication Server;
+	public State State;
 	public string DataDir;
 
 	// server false: GAME_SERVER_URL points at a closed port (the server can't be reached).
@@ -22,9 +23,8 @@ public sealed class GameFixture : IDisposable
 		PlayerPrefs.Reload();
 		if (server)
 		{
-			Environment.SetEnvironmentVariable("GAME_VERSION", gameVersion);
-			Server = GameServerApp.Build(new[] { "--urls", "http://127.0.0.1:0" });
-			Environment.SetEnvironmentVariable("GAME_VERSION", null);
+			State = new State(gameVersion, "");
+			Server = GameServerApp.Build(new[] { "--urls", "http://127.0.0.1:0" }, State);
 			Server.StartAsync().GetAwaiter().GetResult();
 		}
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server ? Server.Urls.First() : "http://127.0.0.1:1");
@@ -47,6 +47,14 @@ public sealed class GameFixture : IDisposable
 		Assert.True(RunUntil(() => IdleGameManager.Instance != null && IdleGameManager.Instance.cpopup != null));
 		RunUntil(() => false, 3);
 		return g;
+	}
+
+	// Test code alone delivers a paid credit: one for the current player added to the server's state; its ref.
+	public string Credit(string product)
+	{
+		var c = new Credit { User = PlayerData.Instance.id, Product = product, Ref = Guid.NewGuid().ToString("N") };
+		lock (State) State.Credits.Add(c);
+		return c.Ref;
 	}
 
 	// Steps frames of simulated time until done() holds (false after the given number of frames); small real sleeps let HTTP replies come in.

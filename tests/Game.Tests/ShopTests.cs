@@ -16,24 +16,20 @@ public class ShopTests
 		GameFixture.RunUntil(() => false, 3);
 	}
 
-	// Test code alone delivers a paid credit (the server stand-in's admin call).
-	static void Credit(GameFixture g, string product) =>
-		new HttpClient().PostAsync(g.Server.Urls.First() + "/admin/credit?user=" + Uri.EscapeDataString(PlayerData.Instance.id) + "&product=" + product, null).Result.EnsureSuccessStatusCode();
-
 	static void Click(string obj) => Assert.Null(Program.Click(obj, "OnClick"));
 
 	static bool Bought() => CPopup.Instance.gameObject.activeSelf && CPopup.Instance._msg.text == StringManager.Instance.GetString("str_shop_msg_buy_complete");
 
-	// Collects the credits and waits for the "bought" popup (false: none came).
-	static bool Receive()
+	// Buys on the open shop: the checkout opens, its web view collects the credits when done; waits for the "bought" popup (false: none came).
+	static bool Checkout(string product)
 	{
-		InAppPurchaser.Instance.ReceiveCredit();
-		return GameFixture.RunUntil(Bought, 150);
+		Click("Buy_" + product);
+		return GameFixture.RunUntil(Bought, 300);
 	}
 
 	static PackageCellManager[] Cells() => GameObject.Find("PackageList").GetComponentsInChildren<PackageCellManager>();
 
-	// J62: buying gems sends the request and opens the checkout page; unpaid, no credit comes and a forged receipt verifies nothing.
+	// J62: buying gems sends the request and opens the checkout page; unpaid (the server has no route that delivers a credit), no credit comes and a forged receipt verifies nothing.
 	[Fact]
 	public void CheckoutOpensPageAndGrantsNothingUnpaid()
 	{
@@ -42,18 +38,17 @@ public class ShopTests
 			Start(g);
 			int dia = PlayerData.Instance.Dia;
 			Application.LastOpenedURL = null;
+			Assert.False(new HttpClient().PostAsync(g.Server.Urls.First() + "/admin/credit?user=" + Uri.EscapeDataString(PlayerData.Instance.id) + "&product=cash1", null).Result.IsSuccessStatusCode);
 			Click("ShopBtn");
-			Click("Buy_cash1");
-			Assert.True(GameFixture.RunUntil(() => Application.LastOpenedURL != null, 300));
+			Assert.False(Checkout("cash1"));
 			Assert.EndsWith("/checkout?user=" + Uri.EscapeDataString(PlayerData.Instance.id) + "&product=cash1", Application.LastOpenedURL);
-			Assert.False(Receive());
 			InAppPurchaser.Instance.ProcessPurchase("cash6", "forged");
 			Assert.False(GameFixture.RunUntil(Bought, 150));
 			Assert.Equal(dia, (int)PlayerData.Instance.Dia);
 		}
 	}
 
-	// J63, J64: a delivered credit is verified, and after the cloud save and the "bought" popup its gems arrive, once.
+	// J63, J64: a credit delivered by test code is collected when the checkout is done, verified, and after the cloud save and the "bought" popup its gems arrive, once.
 	[Fact]
 	public void DeliveredCreditGrantsItsProductOnce()
 	{
@@ -61,12 +56,13 @@ public class ShopTests
 		{
 			Start(g);
 			int dia = PlayerData.Instance.Dia;
-			Credit(g, "cash2");
-			Assert.True(Receive());
+			g.Credit("cash2");
+			Click("ShopBtn");
+			Assert.True(Checkout("cash2"));
 			Assert.Equal(dia, (int)PlayerData.Instance.Dia);
 			Click("ConfirmBtn");
 			Assert.Equal(dia + 900, (int)PlayerData.Instance.Dia);
-			Assert.False(Receive());
+			Assert.False(Checkout("cash2"));
 			Assert.Equal(dia + 900, (int)PlayerData.Instance.Dia);
 		}
 	}
@@ -79,8 +75,9 @@ public class ShopTests
 		{
 			Start(g);
 			int honor = PlayerData.Instance.Honor;
-			Credit(g, "month1");
-			Assert.True(Receive());
+			g.Credit("month1");
+			Click("ShopBtn");
+			Assert.True(Checkout("month1"));
 			Click("ConfirmBtn");
 			Assert.True(GameFixture.RunUntil(() => PlayerData.Instance.Honor > honor, 150));
 			Assert.Equal(honor + 520, (int)PlayerData.Instance.Honor);
