@@ -43,7 +43,7 @@ public static class MissionTables
 			MissionItem c = go.AddComponent<MissionItem>();
 			UILabel l;
 			c.m_GetBtn = Tables.Button(go, "GetBtn", c.OnClickGetBtn, out l).GetComponent<UIButton>();
-			Tables.Button(go, "DetailBtn", c.OnClickDetailBtn, out l);
+			c.m_DetailBtn = Tables.Button(go, "DetailBtn", c.OnClickDetailBtn, out l);
 			c.m_DoneObj = Hidden(go, "Done");
 		};
 

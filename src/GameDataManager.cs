@@ -82,7 +82,7 @@ public static class GameDataManager
 
         foreach (var r in Table("costume"))
         {
-            // The special-attendance costume NO 24 is bit 1 << 25, so a costume's bit is 1 << (NO + 1).
+            // The special-attendance costume NO 24 is bit 1 << 25, so a costume's bit is 1 << (NO + 1); the VIP weapon pack's bit 1 is NO -1.
             var c = new Costume { NO = Int(r[1]), NAME = r[2], ABILITY = r[3], STAND = r[4], PATH = r[5], PRICE = r[6], BIT_NO = 1 << (Int(r[1]) + 1) };
             (r[0] == "S" ? s_CostumeSword : s_CostumeArmor).Add(c);
             if (r[7] != "1") s_NotInShop.Add(r[0] + r[1]);

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 
-// A row of MissionManager's lists: a mission's text, its count against the goal and its reward, or ("M") a mileage box and its price.
+// A row of MissionManager's lists: a mission's text, its count against the goal and its reward, or ("M") a mileage box, its price and a detail button for what the box holds.
 // The get button answers only while the reward waits: the goal reached and not yet taken, or the mileage covering the box (box 1 leads to the shop).
 public class MissionItem : MonoBehaviour
 {
@@ -12,6 +12,7 @@ public class MissionItem : MonoBehaviour
     public UILabel m_RewardLabel = null;
     public UISprite m_RewardIcon = null;
     public UIButton m_GetBtn = null;
+    public GameObject m_DetailBtn = null;
     public GameObject m_DoneObj = null;
 
     private ObscuredInt m_No = 0;
@@ -36,6 +37,7 @@ public class MissionItem : MonoBehaviour
         m_RewardIcon.spriteName = mileage ? "mileage_box" : quest.R_TYPE;
         m_RewardLabel.text = mileage ? string.Empty : sm.AddComma(quest.R_CNT);
         m_DoneObj.SetActive(quest.OPEN > 0);
+        m_DetailBtn.SetActive(mileage);
         m_GetBtn.enabled = mileage ? quest.NO == 1 || cnt >= quest.GOAL : quest.READY > 0 && quest.OPEN < 1;
     }
 

@@ -26,11 +26,11 @@ public class Notice : CSingleton<Notice>
 		m_Window.SetActive(true);
 	}
 
-	// A watched ad (ad) pays 10 gems per 100 best stages (at least 10) or 5 honor per 500; give: add it now.
+	// A watched ad (ad) pays what the ads panel's row offers: 24 gems + 1 per 100 best stages or 6 honor + 1 per 500, twice that while event 4 runs; give: add it now.
 	public void honordiaOpen(string type, int amount, bool ad, bool give, Action close)
 	{
 		bool dia = type == "D";
-		if (ad) amount = dia ? 10 * Math.Max(1, (int)DataManager.Instance.m_DiaAdCnt) : 5 * Math.Max(1, (int)DataManager.Instance.m_HonorAdCnt);
+		if (ad) amount = (dia ? 24 + (int)DataManager.Instance.m_DiaAdCnt : 6 + (int)DataManager.Instance.m_HonorAdCnt) * (DataManager.Instance.GetCurrentEvent(4) ? 2 : 1);
 		if (give)
 		{
 			if (dia) PlayerData.Instance.SetDia(amount);

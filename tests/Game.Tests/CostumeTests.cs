@@ -132,6 +132,28 @@ public class CostumeTests
 		}
 	}
 
+	// J64: the VIP weapon pack, delivered as a credit, unlocks its costume for every class in the wardrobe.
+	[Fact]
+	public void VipWeaponPackCostumeShowsInWardrobe()
+	{
+		using (var g = GameFixture.Main())
+		{
+			g.Credit("new_dia_weapon");
+			InAppPurchaser.Instance.ReceiveCredit();
+			Assert.True(GameFixture.RunUntil(() => CPopup.Instance.gameObject.activeSelf && CPopup.Instance._msg.text == StringManager.Instance.GetString("str_shop_msg_buy_complete"), 150));
+			Assert.Null(Program.Click("ConfirmBtn", "OnClick"));
+			IdleGameManager.Instance.OpenCloset();
+			Closet.Instance.Tab_Weapon();
+			foreach (GameObject grid in Closet.Instance.m_SwordCostumeGrid)
+			{
+				ClosetSwordCell[] owned = System.Array.FindAll(grid.GetComponentsInChildren<ClosetSwordCell>(), x => !x.m_Lock.activeSelf);
+				Assert.Single(owned);
+				owned[0].OnClick();
+				Assert.Equal("VIP Weapon Costume", Closet.Instance.m_ItemName.text);
+			}
+		}
+	}
+
 	// J85: the book shows a relic locked until it has a level, then its level.
 	[Fact]
 	public void BookShowsOwnedRelics()

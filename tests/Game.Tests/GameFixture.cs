@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Threading;
 using Microsoft.AspNetCore.Builder;
 using UnityEngine;
@@ -47,6 +48,13 @@ public sealed class GameFixture : IDisposable
 		Assert.True(RunUntil(() => IdleGameManager.Instance != null && IdleGameManager.Instance.cpopup != null));
 		RunUntil(() => false, 3);
 		return g;
+	}
+
+	// Test code alone delivers a paid credit for the current player.
+	public string Credit(string product)
+	{
+		var r = new HttpClient().PostAsync(Server.Urls.First() + "/admin/credit?user=" + Uri.EscapeDataString(PlayerData.Instance.id) + "&product=" + product, null).Result;
+		return System.Text.Json.JsonDocument.Parse(r.EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result).RootElement.GetProperty("unique_ref").GetString();
 	}
 
 	// Steps frames of simulated time until done() holds (false after the given number of frames); small real sleeps let HTTP replies come in.

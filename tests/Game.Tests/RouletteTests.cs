@@ -8,7 +8,7 @@ using Xunit;
 [Collection("Game")]
 public class RouletteTests
 {
-	// Sprite of a prize -> Item.m_Time index of its buff (gems and honor give none).
+	// Sprite of a prize -> Item.m_Time index of its buff (the misses give none).
 	static readonly string[] Buffs = { "roulette_1", "roulette_2", "roulette_5", "roulette_6", "roulette_7", "roulette_18" };
 
 	static GameFixture Main()
