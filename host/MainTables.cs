@@ -12,7 +12,7 @@ public static class MainTables
 		Engine.Prefabs["Prefab/Main/Relic/RelicDetail"] = go => go.AddComponent<RelicDetailManager>();
 		Engine.Prefabs["Prefab/Main/Shop/ShopADPopup"] = go => go.AddComponent<ShopDetailManager>();
 		Engine.Prefabs["Prefab/Dungeon/pop_dungeon_detail"] = go => go.AddComponent<DungeonDetailManager>();
-		Engine.Prefabs["Prefab/Common/Talk_END"] = go => go.AddComponent<EndContentsManager>();
+		Engine.Prefabs["Prefab/Common/Talk_END"] = go => { UILabel l; Tables.Button(go, "EndCloseBtn", go.AddComponent<EndContentsManager>().Hide, out l); };
 		Engine.Prefabs["Prefab/Main/Attend/SpecialAttendance"] = go =>
 		{
 			SpecialAttendManager m = go.AddComponent<SpecialAttendManager>();

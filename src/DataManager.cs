@@ -14,9 +14,7 @@ public class DataManager : CSingleton<DataManager>
 {
     public bool m_PostActive, m_MissionActive, m_RouletteActive, m_RebirthActive, m_AccessoryActive, m_MaterialActive, m_AncientRelicActive, m_LegendRelicActive, m_LoginManagerActive;
     public bool m_BangchiKingOpen, m_CostumeBuyFlag, m_AccessoryBuyFlag, m_AccResetFlag, m_AfterLoad;
-    public bool m_PlayingTournament, m_ExitTournament, m_GetTournamentReward;
-    public ObscuredInt m_RemainTournamentTime, m_TournamentType, m_TeamTournamentTeamIdx;    // end epoch; 1 personal, 2 team
-    public string m_TournamentJoinDate = string.Empty;
+    public ObscuredInt m_TeamTournamentTeamIdx;
     public ObscuredInt m_ThisMonthClient, m_ThisDayClient, m_DiaAdCnt, m_HonorAdCnt, m_RouletteIdx, m_ItemIconClicked;
     public ObscuredInt m_RandomlyMainImageIdx = 1;
     public ObscuredInt m_SwordMaxLv = 49;
@@ -50,6 +48,14 @@ public class DataManager : CSingleton<DataManager>
     public ObscuredInt m_NeglectTimeDay { get => GI(); set => SI(value); }
     public ObscuredInt m_NeglectTimeHour { get => GI(); set => SI(value); }
     public ObscuredInt m_NeglectTimeMinute { get => GI(); set => SI(value); }
+
+    // The tournament joined, kept across a restart: type 1 personal, 2 team; the round's end epoch.
+    public bool m_PlayingTournament { get => GB(); set => SB(value); }
+    public bool m_ExitTournament { get => GB(); set => SB(value); }
+    public bool m_GetTournamentReward { get => GB(); set => SB(value); }
+    public ObscuredInt m_TournamentType { get => GI(); set => SI(value); }
+    public string m_TournamentJoinDate { get => GS(); set => SS(value); }
+    public ObscuredInt m_RemainTournamentTime { get => GI(); set => SI(value); }
 
     // The idle-king (solo) dungeon.
     public ObscuredInt BangchiEnded { get => GI(); set => SI(value); }
@@ -87,11 +93,10 @@ public class DataManager : CSingleton<DataManager>
         while (Time.realtimeSinceStartup < end) yield return null;
     }
 
-    /// <summary>A session starts outside any tournament, with nothing to collect; then done runs.</summary>
+    /// <summary>A session goes on with the saved tournament state; a round whose reward was taken is over. Then done runs.</summary>
     public void SetTournamentData(Action done)
     {
-        m_PlayingTournament = m_ExitTournament = m_GetTournamentReward = false;
-        m_RemainTournamentTime = 0;
+        if (m_GetTournamentReward) m_PlayingTournament = m_ExitTournament = m_GetTournamentReward = false;
         if (done != null) done();
     }
 

@@ -92,12 +92,12 @@ public class State
     public List<(Team t, int score)> TeamsOf(Round r, Member m) =>
         r.Teams.Where(t => t.Group == m.Team.Group).Select(t => (t, r.Members.Where(x => x.Team == t).Sum(x => x.Stage))).OrderByDescending(p => p.Item2).ToList();
 
-    // Reward by final rank: (dia, honor), doubled when the tournament event (3) runs.
+    // Reward by final rank as the game's tournament.csv has it: (dia, honor), none past its last rank, doubled when the tournament event (3) runs.
     public (int, int, int) Reward(int rank, bool team)
     {
-        int[][] table = team ? new[] { new[] { 1, 800, 80 }, new[] { 2, 500, 50 }, new[] { 3, 300, 30 }, new[] { int.MaxValue, 100, 10 } }
-                             : new[] { new[] { 1, 1000, 100 }, new[] { 2, 700, 70 }, new[] { 3, 500, 50 }, new[] { 10, 300, 30 }, new[] { int.MaxValue, 100, 10 } };
-        int[] row = table.First(x => rank <= x[0]);
+        int[][] table = team ? new[] { new[] { 1, 800, 80 }, new[] { 2, 500, 50 }, new[] { 3, 300, 30 }, new[] { 10, 100, 10 } }
+                             : new[] { new[] { 1, 1000, 100 }, new[] { 2, 700, 70 }, new[] { 3, 500, 50 }, new[] { 10, 300, 30 }, new[] { 100, 100, 10 } };
+        int[] row = table.FirstOrDefault(x => rank >= 1 && rank <= x[0]) ?? new int[3];
         int mul = EventOn(3) ? 2 : 1;
         return (mul, row[1] * mul, row[2] * mul);
     }

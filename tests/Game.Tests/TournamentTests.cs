@@ -47,6 +47,14 @@ public class TournamentTests
 		Post(g, "/dungeon/" + kind + (kind == "team" ? "/rank" : "") + "/rank_tournament.php", "user_id", "rival", "stage", "900", "join_date", date);
 	}
 
+	// The game closes (its save written) and starts again.
+	static void Restart(GameFixture g)
+	{
+		PlayerPrefs.Save();
+		g.StartGame();
+		Until(() => Engine.ActiveSceneName == "MainScene" && Enemy.Instance != null && Enemy.Instance.EnemyLive);
+	}
+
 	static DungeonCellManager Row(int i)
 	{
 		if (!Engine.Find("Dungeon")) Assert.Null(Program.Click("DungeonBtn", "OnClick"));
@@ -98,11 +106,26 @@ public class TournamentTests
 			Assert.Null(Program.Click("DetailBtn0", "OnClick"));
 			Assert.Equal("Idle King Dungeon", DungeonDetailManager.Instance.m_Title.text);
 			Assert.True(DungeonDetailManager.Instance.gameObject.activeSelf);
+		}
+	}
+
+	// J71: the idle-king dungeon switches the field to its own best stage, ends by itself with that best raised,
+	// the main stage comes back and the row reads done.
+	[Fact]
+	public void IdleKingRunEndsByItself()
+	{
+		using (Main())
+		{
 			int n = PlayerData.Instance.TotalBangchi, stage = PlayerData.Instance.Stage;
-			Door(0);   // J71: the idle-king dungeon keeps the field's stage and opens
-			Until(() => DataManager.Instance.m_BangchiKingOpen);
+			Door(0);
 			Assert.Equal(n + 1, (int)PlayerData.Instance.TotalBangchi);
-			Assert.Equal(stage, (int)DataManager.Instance.BangchiStage);
+			Until(() => DataManager.Instance.m_BangchiKingOpen);
+			Assert.Equal(1, (int)PlayerData.Instance.Stage);
+			Until(() => !DataManager.Instance.m_BangchiKingOpen);
+			Assert.Equal(stage, (int)PlayerData.Instance.Stage);
+			Assert.True(DataManager.Instance.BangchiMaxStage > 1);
+			Assert.Equal(1, (int)DataManager.Instance.BangchiEnded);
+			Assert.Equal("Done today", Text(Row(0), "m_CommentLabel"));
 		}
 	}
 
@@ -174,6 +197,32 @@ public class TournamentTests
 			Assert.Null(Program.Click("PResultAcquireBtn", "OnClick"));
 			Until(Rewarded);
 			Assert.Equal(dia + 1400, (int)PlayerData.Instance.Dia);
+		}
+	}
+
+	// J74, J77: the game closes mid-round and starts again still in it (timer, stage); the round ends while it is
+	// closed again, and the next start leads to the result, whose reward is claimed.
+	[Fact]
+	public void TournamentLastsAcrossRestarts()
+	{
+		using (var g = Main())
+		{
+			PlayerData.Instance.NewTuto = 13;   // past the tutorial: the start reads the tournament state
+			Enter(1);
+			GameFixture.RunUntil(() => false, 300);
+			int stage = PlayerData.Instance.Stage;
+			Restart(g);
+			Assert.True(DataManager.Instance.m_PlayingTournament);
+			Near(DataManager.Instance.m_RemainTournamentTime - ServerSource.Instance.GetCurrentTime(), Text(TournamentManager.Instance, "m_TournamentRemainTime"));
+			Assert.InRange((int)PlayerData.Instance.Stage, stage, 49);
+
+			Clock(g, DataManager.Instance.m_RemainTournamentTime - Clock(g, 0) + 86400);
+			Restart(g);
+			int dia = PlayerData.Instance.Dia;
+			Assert.Equal("2,000", Text(Result<TournamentPersonalResultManager>(), "m_RewardDiaCntLabel"));
+			Assert.Null(Program.Click("PResultAcquireBtn", "OnClick"));
+			Until(Rewarded);
+			Assert.Equal(dia + 2000, (int)PlayerData.Instance.Dia);
 		}
 	}
 
