@@ -69,7 +69,7 @@ public class CountryTests
 		}
 	}
 
-	// J82: the choice is saved, TempScene reloads in it, and the next start shows the title in it.
+	// J82: the choice is saved, TempScene reloads in it with the main screen in it, and the next start shows the title in it.
 	[Fact]
 	public void LanguageIsSavedAndGameReloadsInIt()
 	{
@@ -79,17 +79,18 @@ public class CountryTests
 			{
 				Click("IdleGameManager", "OpenOption");
 				Click("LanguageBtn");
-				Click(((int)SystemLanguage.Japanese).ToString());
+				Click(((int)SystemLanguage.Korean).ToString());
 				CPopup.Instance.OnClickOkBtn();
-				Assert.Equal((int)SystemLanguage.Japanese, ObscuredPrefs.GetInt("language_idx"));
+				Assert.Equal((int)SystemLanguage.Korean, ObscuredPrefs.GetInt("language_idx"));
 				Assert.Equal("TempScene", Engine.ActiveSceneName);
-				Assert.True(GameFixture.RunUntil(() => Engine.ActiveSceneName == "MainScene" && IdleGameManager.Instance != null));
-				Assert.Equal("Japanese", Localization.language);
+				Assert.True(GameFixture.RunUntil(() => Engine.ActiveSceneName == "MainScene" && IdleGameManager.Instance != null && IdleGameManager.Instance.Label_Stage.text != ""));
+				Assert.Equal("Korean", Localization.language);
+				Assert.Matches(@"^스테이지 \d+$", IdleGameManager.Instance.Label_Stage.text);
 				Localization.language = "English";
 				g.StartGame();
 				GameFixture.RunUntil(() => false, 2);
-				Assert.Equal("Japanese", Localization.language);
-				Assert.EndsWith("title_Japanese", Engine.Find("m_LogoImage").GetComponent<UI2DSprite>().sprite2D.name);
+				Assert.Equal("Korean", Localization.language);
+				Assert.EndsWith("title_Korean", Engine.Find("m_LogoImage").GetComponent<UI2DSprite>().sprite2D.name);
 			}
 			finally { Localization.language = "English"; }
 		}
