@@ -214,7 +214,7 @@ public class TournamentTests
 			Restart(g);
 			Assert.True(DataManager.Instance.m_PlayingTournament);
 			Near(DataManager.Instance.m_RemainTournamentTime - ServerSource.Instance.GetCurrentTime(), Text(TournamentManager.Instance, "m_TournamentRemainTime"));
-			Assert.InRange((int)PlayerData.Instance.Stage, stage, 49);
+			Assert.Equal(stage, (int)PlayerData.Instance.Stage);
 
 			Clock(g, DataManager.Instance.m_RemainTournamentTime - Clock(g, 0) + 86400);
 			Restart(g);
