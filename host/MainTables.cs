@@ -93,13 +93,13 @@ public static class MainTables
 		Window(Tables.Kid<Tutorial>(ui, "Tutorial"), "m_Window", "m_Label");
 		Size(Tables.Kid<ServerBrigde>(ui, "ServerBrigde"), "TimeRemain", 2);
 
-		// Hit feedback: floating numbers (UI) and drops (world), each pool made from a hidden template.
+		// Hit feedback: floating numbers (UI) and drops (world), each pool made from a hidden template; a shown number hides after a second.
 		UIChildManager fonts = Tables.Kid<UIPoolManager>(ui, "UIPoolManager").gameObject.AddComponent<UIChildManager>();
-		fonts.m_GFonts = Template(fonts, "GFont", typeof(UILabel));
-		fonts.m_DFonts = Template(fonts, "DFont", typeof(UILabel));
-		fonts.m_D2Fonts = Template(fonts, "D2Font", typeof(UILabel));
-		fonts.m_HFonts = Template(fonts, "HFont", typeof(UILabel));
-		fonts.m_H2Fonts = Template(fonts, "H2Font", typeof(UILabel));
+		fonts.m_GFonts = Font(fonts, "GFont");
+		fonts.m_DFonts = Font(fonts, "DFont");
+		fonts.m_D2Fonts = Font(fonts, "D2Font");
+		fonts.m_HFonts = Font(fonts, "HFont");
+		fonts.m_H2Fonts = Font(fonts, "H2Font");
 		ChildManager drops = new GameObject("PoolManager").AddComponent<PoolManager>().gameObject.AddComponent<ChildManager>();
 		drops.m_Materials = Template(drops, "Material", typeof(SpriteRenderer), typeof(DropedItem));
 		drops.m_Golds = Template(drops, "Gold", typeof(SpriteRenderer));
@@ -119,6 +119,13 @@ public static class MainTables
 	{
 		GameObject go = Obj(owner.gameObject, name, comps);
 		go.SetActive(false);
+		return go;
+	}
+
+	static GameObject Font(Component owner, string name)
+	{
+		GameObject go = Template(owner, name, typeof(UILabel), typeof(ActiveTimer));
+		Tables.Set(go.GetComponent<ActiveTimer>(), "time", 1f);
 		return go;
 	}
 

@@ -4,7 +4,8 @@ using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 // The fight: the monster of PlayerData.Stage is worn down by the five heroes; when it falls its gold is won
-// (bosses every 10th stage also give keys), the stage goes on and the next monster comes.
+// (bosses every 10th stage also give keys), the stage goes on and the next monster comes. The monster strikes
+// back; when the whole team has fallen the stage steps back one.
 public class Enemy : CSingleton<Enemy>
 {
 	public Hero knight;
@@ -22,6 +23,8 @@ public class Enemy : CSingleton<Enemy>
 	ObscuredDouble m_Hp = 0;
 	ObscuredDouble m_MaxHp = 1;
 	bool m_Attack = false;
+	float m_Round = 0f;
+	double m_Dealt = 0;
 	ABCPrint abcprint = new ABCPrint();
 
 	public Hero[] Team { get { return new Hero[] { knight, assassin, archer, wizard, doctor }; } }
@@ -71,6 +74,7 @@ public class Enemy : CSingleton<Enemy>
 			TeamWalk(false);
 		}
 		EDataSetting();
+		foreach (Hero h in Team) h.Revival(m_Attack);
 		m_MonsterParent.SetActive(true);
 		EnemyLive = true;
 		IdleGameManager.Instance.Label_StagePrint();
@@ -82,8 +86,30 @@ public class Enemy : CSingleton<Enemy>
 		double dmg = 0;
 		foreach (Hero h in Team) dmg += h.Hit(Time.deltaTime);
 		m_Hp -= dmg;
+		m_Dealt += dmg;
 		m_HealthBar.value = (float)Math.Max(0, m_Hp / m_MaxHp);
 		if (m_Hp <= 0) Kill();
+		else if ((m_Round += Time.deltaTime) >= 1f) Strike();
+	}
+
+	// Each second of the fight the team's damage floats up and the monster strikes the front hero still standing.
+	void Strike()
+	{
+		if (UIPoolManager.Instance != null) UIPoolManager.Instance.ReuseObject(2, Vector3.zero, abcprint.Calcul(m_Dealt));
+		m_Round = 0;
+		m_Dealt = 0;
+		Hero front = Array.Find(Team, h => h.m_Attack);
+		if (front != null) front.Struck(Math.Pow(1.15, Stage - 1));
+		if (!Array.Exists(Team, h => h.m_Attack)) AllDie();
+	}
+
+	// The whole team has fallen: counted, a stage back; the team stands again with the next monster.
+	void AllDie()
+	{
+		EnemyLive = false;
+		PlayerData.Instance.TotalAllDie += 1;
+		PlayerData.Instance.Stage = Math.Max(1, Stage - 1);
+		Monsterselect(1f);
 	}
 
 	void Kill()

@@ -3,7 +3,7 @@ using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 // One of the five heroes (Enemy.knight/assassin/archer/wizard/doctor). Its level is PlayerData.KPower..DPower;
-// it hurts the monster every frame and buys its next level with gold.
+// it hurts the monster every frame, falls once the monster's blows pass its health and buys its next level with gold.
 public class Hero : MonoBehaviour
 {
 	public ObscuredString m_Job = "K";
@@ -21,6 +21,7 @@ public class Hero : MonoBehaviour
 
 	ObscuredFloat m_RelicRate = 0f;
 	float m_SkillTimer = 0f;
+	double m_Hurt = 0;
 	ABCPrint abcprint = new ABCPrint();
 
 	int Idx { get { return Array.IndexOf(JOBS, m_Job.ToString()); } }
@@ -117,8 +118,23 @@ public class Hero : MonoBehaviour
 		{
 			m_SkillTimer = 0;
 			d += SkillDmg();
+			if (UIPoolManager.Instance != null) UIPoolManager.Instance.ReuseObject(3, Vector3.zero, abcprint.Calcul(SkillDmg()));
 		}
 		return d;
+	}
+
+	// Health: 3000 a level, raised by the armor as the damage is.
+	public double Health() { return 3000 * Lv * (1 + 0.2 * Stat(2)); }
+
+	// The monster's blow: the hurt face and the number taken (pool 4); the blow that passes its health fells
+	// the hero (fallen face, pool 5) and it stops attacking.
+	public void Struck(double dmg)
+	{
+		m_Hurt += dmg;
+		if (m_Hurt >= Health()) m_Attack = false;
+		IdleGameManager igm = IdleGameManager.Instance;
+		new[] { igm.KnightCharChange, igm.AssassinCharChange, igm.ArcherCharChange, igm.WizardCharChange, igm.DoctorCharChange }[Idx].GetComponent<CharChange>().P_Hitface(!m_Attack);
+		if (UIPoolManager.Instance != null) UIPoolManager.Instance.ReuseObject(m_Attack ? 4 : 5, Vector3.zero, abcprint.Calcul(dmg));
 	}
 
 	public double SkillDmg() { return Damage() * 10; }
@@ -146,6 +162,7 @@ public class Hero : MonoBehaviour
 		PlayerData p = PlayerData.Instance;
 		switch (Idx) { case 0: p.KDieflag = false; break; case 1: p.SDieflag = false; break; case 2: p.ADieflag = false; break; case 3: p.WDieflag = false; break; default: p.DDieflag = false; break; }
 		m_Attack = attack && Lv > 0;
+		m_Hurt = 0;
 	}
 
 	// Ends every attack and skill in progress (kind: the attack's shots, 0 melee, 1 heal, 2 magic).

@@ -212,8 +212,8 @@ public class PlayerData : CSingleton<PlayerData>
     public ObscuredFloat Bufftime3 { get => GF(); set => SF(value); }
     public ObscuredFloat Bufftime4 { get => GF(); set => SF(value); }
 
-    // Each adds the amount given; a negative amount spends.
-    public void SetDia(ObscuredInt amount) { Dia += amount; }
+    // Each adds the amount given; a negative amount spends. SetDia also prints the HUD's gem label when the main screen is up.
+    public void SetDia(ObscuredInt amount) { Dia += amount; if (IdleGameManager.Instance != null) IdleGameManager.Instance.Label_Dia_Print(); }
     public void SetGold(ObscuredDouble amount) { Gold += amount; }
     public void SetKey(ObscuredDouble amount) { Key += amount; }
 

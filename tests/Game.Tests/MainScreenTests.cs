@@ -41,6 +41,46 @@ public class MainScreenTests
 		}
 	}
 
+	// Issue 21 gap 2: a level-1 knight at stage 60 falls to the first blow (its loss floats up in the fallen hero's pool); the team's
+	// fall is counted, the stage steps back one below the best, and the team stands again with the next monster.
+	[Fact]
+	public void TeamFallsStepsBackAndRevives()
+	{
+		using (var g = new GameFixture())
+		{
+			EnterMain(g);
+			PlayerData pd = PlayerData.Instance;
+			pd.Stage = 60;
+			pd.BestStage = 60;
+			int falls = pd.TotalAllDie;
+			Assert.True(GameFixture.RunUntil(() => pd.TotalAllDie == falls + 1));
+			int stage = pd.Stage;
+			Assert.True(stage >= 59);
+			Assert.Equal(stage + 1, (int)pd.BestStage);
+			Assert.False(Enemy.Instance.knight.m_Attack);
+			Assert.Equal(IdleGameManager.Instance.abcprint.Calcul(Math.Pow(1.15, stage)), Label("H2Font"));
+			Assert.True(GameFixture.RunUntil(() => Enemy.Instance.EnemyLive));
+			Assert.True(Enemy.Instance.knight.m_Attack);
+			Assert.Equal(stage, (int)pd.Stage);
+			Assert.Contains(stage.ToString(), Label("Label_Stage"));
+		}
+	}
+
+	// Issue 21 gap 1: gems won (the special attendance's first day) show on the HUD's gem label at once.
+	[Fact]
+	public void GemLabelFollowsGemsWon()
+	{
+		using (var g = new GameFixture())
+		{
+			EnterMain(g);
+			int dia = PlayerData.Instance.Dia;
+			Assert.Null(Program.Click("IdleGameManager", "OpenSpecialAttend"));
+			Assert.Null(Program.Click("SpecialGetBtn", "OnClick"));
+			Assert.Equal(dia + 300, (int)PlayerData.Instance.Dia);
+			Assert.Equal(PlayerData.Instance.Dia.ToString("###,###"), Label("Label_Dia"));
+		}
+	}
+
 	[Fact]
 	public void LevelUpAllSpendsTheHeroesPrices()
 	{
