@@ -1,4 +1,4 @@
-// The materials screen (list, sell, alchemy tab), the alchemy result popup with their cells, and the relic screen's buttons and popups in MainScene.
+// The materials screen (list, sell, alchemy tab), the alchemy result popup with their cells, and the relic screen's buttons, rows and popups in MainScene.
 using System;
 using UnityEngine;
 using static Tables;
@@ -62,5 +62,20 @@ public static class RelicTables
 		buy.SetActive(false);
 		Tables.Set(r, "PurchaseRelic", buy);
 		r.ReSellRelic.SetActive(false);
+
+		// The random relics' rows in the bought order under reSeliItem (a purchase turns it off and on): level, and the upgrade button with its cost and key or gem icon.
+		GameObject rows = Obj(r.gameObject, "reSeliItem");
+		Tables.Set(r, "reSeliItem", rows);
+		for (int i = 0; i < 20; i++)
+		{
+			RelicRow row = Tables.Kid<RelicRow>(rows, "RelicRow" + i);
+			row.m_Index = i;
+			row.m_Body = Obj(row.gameObject, "m_Body");
+			row.m_LvLabel = Tables.Kid<UILabel>(row.m_Body, "m_LvLabel");
+			row.m_Btn = Tables.Button(row.m_Body, "Btn_RelicRow" + i, row.OnClickUpgrade, out row.m_CostLabel).GetComponent<UIButton>();
+			row.m_KeyIcon = Obj(row.m_Btn.gameObject, "Key");
+			row.m_GemIcon = Obj(row.m_Btn.gameObject, "Gem");
+			row.m_Body.SetActive(false);
+		}
 	}
 }

@@ -89,6 +89,7 @@ public class AccessoryManager : MonoBehaviour
 		m_TotalCntLabel.text = string.Format(CSingleton<StringManager>.Instance.GetString("str_total_accessory_have_cnt"), total);
 		m_TotalSetCntLabel.text = string.Format(CSingleton<StringManager>.Instance.GetString("str_total_accessory_set_cnt"), total_set_cnt);
 		m_HonorCntLabel.text = CSingleton<StringManager>.Instance.AddComma((int)CSingleton<PlayerData>.Instance.Honor);
+		HomeTeam.Instance.Set_m_AccPower();
 		// Scales the team's accessory power to a percentage; for example, 0.25 shows as 25%.
 		ObscuredFloat acc_power = (float)HomeTeam.Instance.AccPower() * 100f;
 		m_TotalRelicRateLabel.text = StringManager.Instance.Concat(string.Format(CSingleton<StringManager>.Instance.GetString("str_total_relic_rate_increase"), CSingleton<StringManager>.Instance.AddComma((float)acc_power)), "%");

@@ -107,6 +107,7 @@ public class Enemy : CSingleton<Enemy>
 		else pd.KillNormalMonster += 1;
 		pd.Stage = stage + 1;
 		if (pd.Stage > pd.BestStage) pd.BestStage = pd.Stage;
+		if (pd.BestStage >= 1000) pd.SpecialState |= 16;
 
 		if (UIPoolManager.Instance != null) UIPoolManager.Instance.ReuseObject(1, Vector3.zero, abcprint.Calcul(gold));
 		if (bangchi != null) { bangchi.PlusKillCnt(1); bangchi.PlusGold(gold); }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The home team's shared bonus from accessories: each owned accessory adds its kind's ability 38 (K..D for kinds 1..5).
+// The home team's shared bonus from accessories: the sum of the relic rates the accessory screen shows for the owned pieces (AccessoryItemManager), as a fraction.
 public class HomeTeam : CSingleton<HomeTeam>
 {
 	float m_AccPower = -1f;
@@ -15,9 +15,15 @@ public class HomeTeam : CSingleton<HomeTeam>
 	public void Set_m_AccPower()
 	{
 		string[] kinds = { "K", "S", "A", "W", "D" };
-		m_AccPower = 0;
+		int[] rates = { 2, 5, 10, 20, 40 };
+		int sum = 0;
 		for (int i = 0; i < 5; i++)
-			m_AccPower += GameDataManager.GetUserAccessoryDataByType(i + 1).Count * CSingleton<AccAbility>.Instance.Get_Ability(kinds[i], 38);
+		{
+			List<Dictionary<string, int>> owned = GameDataManager.GetUserAccessoryDataByType(i + 1);
+			foreach (Dictionary<string, int> d in owned)
+				sum += rates[System.Math.Min(d["lv"], 5) - 1] * (GameDataManager.GetAccessorySet(d["set_no"]).Count >= 5 ? 2 : 1) + (int)(owned.Count * CSingleton<AccAbility>.Instance.Get_Ability(kinds[i], 38) * 100);
+		}
+		m_AccPower = sum / 100f;
 	}
 
 	// The level-up-all button: when the gold covers every open hero's price, each goes up one level.

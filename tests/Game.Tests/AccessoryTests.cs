@@ -192,6 +192,52 @@ public class AccessoryTests
 		}
 	}
 
+	// Issue 22, gap 1: a kill once the best stage is 1,000 opens the accessory screen (str_Acc_lock).
+	[Fact]
+	public void BestStage1000UnlocksTheScreen()
+	{
+		using (var g = new GameFixture())
+		{
+			g.StartGame();
+			Assert.True(GameFixture.RunUntil(() => Engine.ActiveSceneName == "MainScene" && Enemy.Instance != null && Enemy.Instance.EnemyLive));
+			GameFixture.RunUntil(() => SpecialAttendManager.Instance != null && SpecialAttendManager.Instance.gameObject.activeSelf, 300);
+			if (SpecialAttendManager.Instance != null) SpecialAttendManager.Instance.Hide();
+			Click("IdleGameManager", "OpenAccessory");
+			Assert.Equal(StringManager.Instance.GetString("str_Acc_lock"), IdleGameManager.Instance.cpopup._msg.text);
+			PlayerData pd = PlayerData.Instance;
+			pd.BestStage = 1000;
+			Assert.True(GameFixture.RunUntil(() => (pd.SpecialState & 16) != 0));
+			Click("IdleGameManager", "OpenAccessory");
+			Assert.NotNull(Object.FindObjectOfType<AccessoryManager>());
+		}
+	}
+
+	// Issue 22, gap 2: the total relic rate is the sum of the rates the pieces show, also after an enchant; the relic screen and the AC detail show it.
+	[Fact]
+	public void TotalRelicRateIsTheSumOfThePiecesRates()
+	{
+		using (var g = new GameFixture())
+		{
+			AccessoryManager m = Open(g, 1000, 1, 1, 1, 4, 1, 1);
+			PlayerData pd = PlayerData.Instance;
+			pd.Dia = 1000; pd.m_Material[13] = 10; pd.m_Catal[3] = 1;
+			Cells(m.m_BroochListView)[0].OnClickEnchantBtn();
+			Click("pop_accessory_enchant", "OnClickCatalystBtn", "1");
+			Click("pop_accessory_enchant", "OnClickEnchantBtn");
+			Click("OkBtn", "OnClick");
+			Assert.True(GameFixture.RunUntil(() => GameDataManager.GetUserAccessoryLevel(1, 1) == 2));
+			int sum = Cells(m.m_BroochListView).Where(c => c.m_AddedRateLabel.gameObject.activeSelf).Sum(c => int.Parse(c.m_AddedRateLabel.text.Split('+')[1].TrimEnd('%')));
+			Assert.True(sum >= 5 + 2);
+			Assert.Equal(string.Format(StringManager.Instance.GetString("str_total_relic_rate_increase"), sum) + "%", m.m_TotalRelicRateLabel.text);
+			Relic.Instance.gameObject.SetActive(false);   // the relic tab opened again
+			Relic.Instance.gameObject.SetActive(true);
+			Click("IdleGameManager", "OnClickAccDetail");
+			string power = StringManager.Instance.GetString("str_side_power") + sum + "%";
+			Assert.Equal(power, RelicDetailManager.Instance.m_Label.text);
+			Assert.Equal(power, Engine.Find("AccBoogafuntion").GetComponent<UILabel>().text);
+		}
+	}
+
 	[Fact]
 	public void BookAndRelicDetailOpen()
 	{

@@ -198,6 +198,33 @@ public class RelicTests
 		Assert.Equal(1, no.Sum(Lv));
 	}
 
+	// Issue 22, gap 3: the first bought relic's row shows its level and key cost and upgrades it; too few keys spend nothing; unbought rows stay hidden.
+	[Fact]
+	public void BoughtRelicsRowUpgradesItWithKeys()
+	{
+		using GameFixture g = Enter();
+		RelicRow row = Engine.Find("RelicRow0").GetComponent<RelicRow>();
+		Assert.False(row.m_Body.activeSelf);
+		Pd.Key = 50;
+		Click("Relic", "OpenPurchaseRelic");
+		Click("BtnOK", "OnClick");
+		int no = new[] { 3, 7 }.Concat(Enumerable.Range(9, 18)).ToArray()[Order[0]];
+		Assert.True(GameFixture.RunUntil(() => row.m_Body.activeSelf));
+		Assert.Null(Engine.Find("Btn_RelicRow1"));
+		int cost = (int)RelicAbility.Instance.CostRelic(no);
+		Assert.Equal("LV.1", row.m_LvLabel.text);
+		Assert.Equal(StringManager.Instance.AddComma(cost), row.m_CostLabel.text);
+		Pd.Key = cost - 1;
+		Click("Btn_RelicRow0", "OnClick");
+		Assert.Equal(cost - 1, (double)Pd.Key);
+		Assert.Equal(1, Lv(no));
+		Pd.Key = cost;
+		Click("Btn_RelicRow0", "OnClick");
+		Assert.Equal(0, (double)Pd.Key);
+		Assert.Equal(2, Lv(no));
+		Assert.Equal("LV.2", row.m_LvLabel.text);
+	}
+
 	[Fact]
 	public void BuyingWithTooFewKeysIsLocked()
 	{
