@@ -55,6 +55,17 @@ public class AccessoryTests
 		}
 	}
 
+	// Enchants the first brooch (set 1, piece 1) with a catalyst, paid from the materials and gems given here, and waits for level 2.
+	static void EnchantFirstBrooch(AccessoryManager m, PlayerData pd)
+	{
+		pd.Dia = 1000; pd.m_Material[13] = 10; pd.m_Catal[3] = 1;
+		Cells(m.m_BroochListView)[0].OnClickEnchantBtn();
+		Click("pop_accessory_enchant", "OnClickCatalystBtn", "1");
+		Click("pop_accessory_enchant", "OnClickEnchantBtn");
+		Click("OkBtn", "OnClick");
+		Assert.True(GameFixture.RunUntil(() => GameDataManager.GetUserAccessoryLevel(1, 1) == 2));
+	}
+
 	[Fact]
 	public void EnchantWithCatalystSpendsCostsAndRaisesLevel()
 	{
@@ -62,12 +73,7 @@ public class AccessoryTests
 		{
 			AccessoryManager m = Open(g, 1000, 1, 1, 1);
 			PlayerData pd = PlayerData.Instance;
-			pd.Dia = 1000; pd.m_Material[13] = 10; pd.m_Catal[3] = 1;
-			Cells(m.m_BroochListView)[0].OnClickEnchantBtn();
-			Click("pop_accessory_enchant", "OnClickCatalystBtn", "1");
-			Click("pop_accessory_enchant", "OnClickEnchantBtn");
-			Click("OkBtn", "OnClick");
-			Assert.True(GameFixture.RunUntil(() => GameDataManager.GetUserAccessoryLevel(1, 1) == 2));
+			EnchantFirstBrooch(m, pd);
 			Assert.Equal(980, (int)pd.Honor);   // price 100 x 0.2
 			Assert.Equal(930, (int)pd.Dia);
 			Assert.Equal(8, (int)pd.m_Material[13]);
@@ -220,12 +226,7 @@ public class AccessoryTests
 		{
 			AccessoryManager m = Open(g, 1000, 1, 1, 1, 4, 1, 1);
 			PlayerData pd = PlayerData.Instance;
-			pd.Dia = 1000; pd.m_Material[13] = 10; pd.m_Catal[3] = 1;
-			Cells(m.m_BroochListView)[0].OnClickEnchantBtn();
-			Click("pop_accessory_enchant", "OnClickCatalystBtn", "1");
-			Click("pop_accessory_enchant", "OnClickEnchantBtn");
-			Click("OkBtn", "OnClick");
-			Assert.True(GameFixture.RunUntil(() => GameDataManager.GetUserAccessoryLevel(1, 1) == 2));
+			EnchantFirstBrooch(m, pd);
 			int sum = Cells(m.m_BroochListView).Where(c => c.m_AddedRateLabel.gameObject.activeSelf).Sum(c => int.Parse(c.m_AddedRateLabel.text.Split('+')[1].TrimEnd('%')));
 			Assert.True(sum >= 5 + 2);
 			Assert.Equal(string.Format(StringManager.Instance.GetString("str_total_relic_rate_increase"), sum) + "%", m.m_TotalRelicRateLabel.text);
