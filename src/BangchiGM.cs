@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-// The idle-king dungeon: Save_data keeps the main field's stage (BangchiStage), ChangeState(1) switches the field to the
+// The idle-king dungeon: Save_data keeps the main field's stage (BangchiStage) and marks the day's run used, ChangeState(1) switches the field to the
 // dungeon's own best stage (BangchiMaxStage) for a run of RunSeconds, after which ChangeState(0) brings the main stage back.
 public class BangchiGM : CSingleton<BangchiGM>
 {
@@ -11,6 +11,7 @@ public class BangchiGM : CSingleton<BangchiGM>
 	public void Save_data(Action done)
 	{
 		DataManager.Instance.BangchiStage = PlayerData.Instance.Stage;
+		DataManager.Instance.BangchiEnded = 1;
 		Menu.Instance.DataSave();
 		if (done != null) done();
 	}
@@ -31,7 +32,6 @@ public class BangchiGM : CSingleton<BangchiGM>
 		else
 		{
 			if (pd.Stage > dm.BangchiMaxStage) dm.BangchiMaxStage = pd.Stage;
-			dm.BangchiEnded = 1;
 			pd.Stage = dm.BangchiStage;
 		}
 		dm.m_BangchiKingOpen = idx == 1;

@@ -382,6 +382,12 @@ public partial class DBManager : CSingleton<DBManager>
         // The stored key is "Local_Stage", not the property name. Renaming it would lose the saved
         // stage.
         CSingleton<DataManager>.Instance.BangchiStage = (ObscuredInt)ObscuredPrefs.GetInt("Local_Stage", 1);
+        // An idle-king run cut off by a restart leaves the player on the main stage he left.
+        if (CSingleton<DataManager>.Instance.m_BangchiKingOpen)
+        {
+            CSingleton<DataManager>.Instance.m_BangchiKingOpen = false;
+            CSingleton<PlayerData>.Instance.Stage = CSingleton<DataManager>.Instance.BangchiStage;
+        }
 
         CSingleton<PlayerData>.Instance.PTsvae = (ObscuredFloat)ObscuredPrefs.GetFloat("PTsvae");
         CSingleton<PlayerData>.Instance.BTsave = (ObscuredFloat)ObscuredPrefs.GetFloat("BTsave");

@@ -401,9 +401,11 @@ public partial class DBManager : CSingleton<DBManager>
 		}
 		else
 		{
-			for (ObscuredInt idx = 0; idx < 6; ++idx)
+			var qListD = GameDataManager.PickMissions("D");
+
+			for (ObscuredInt idx = 0; idx < qListD.Count; ++idx)
 			{
-				var quest = GameDataManager.GetQuestUnique("D", idx + 1);
+				var quest = qListD[idx];
 				quest.CNT = 0;
 				quest.READY = 0;
 				quest.OPEN = 0;
@@ -411,18 +413,22 @@ public partial class DBManager : CSingleton<DBManager>
 				GameDataManager.m_UserQuestList.Add(quest);
 			}
 
-			for (ObscuredInt idx = 0; idx < 6; ++idx)
+			var qListW = GameDataManager.PickMissions("W");
+
+			for (ObscuredInt idx = 0; idx < qListW.Count; ++idx)
 			{
-				var quest = GameDataManager.GetQuestUnique("W", idx + 1);
+				var quest = qListW[idx];
 				quest.CNT = 0;
 				quest.READY = 0;
 				quest.OPEN = 0;
 				quest.STEP = 1;
 				GameDataManager.m_UserQuestList.Add(quest);
 			}
-			for (ObscuredInt idx = 0; idx < 6; ++idx)
+			var qListI = GameDataManager.PickMissions("I");
+
+			for (ObscuredInt idx = 0; idx < qListI.Count; ++idx)
 			{
-				var quest = GameDataManager.GetQuestUnique("I", idx + 1);
+				var quest = qListI[idx];
 				quest.CNT = 0;
 				quest.READY = 0;
 				quest.OPEN = 0;

@@ -13,7 +13,7 @@ using static Saved;
 public class DataManager : CSingleton<DataManager>
 {
     public bool m_PostActive, m_MissionActive, m_RouletteActive, m_RebirthActive, m_AccessoryActive, m_MaterialActive, m_AncientRelicActive, m_LegendRelicActive, m_LoginManagerActive;
-    public bool m_BangchiKingOpen, m_CostumeBuyFlag, m_AccessoryBuyFlag, m_AccResetFlag, m_AfterLoad;
+    public bool m_CostumeBuyFlag, m_AccessoryBuyFlag, m_AccResetFlag, m_AfterLoad;
     public ObscuredInt m_TeamTournamentTeamIdx;
     public ObscuredInt m_ThisMonthClient, m_ThisDayClient, m_DiaAdCnt, m_HonorAdCnt, m_RouletteIdx, m_ItemIconClicked;
     public ObscuredInt m_RandomlyMainImageIdx = 1;
@@ -51,6 +51,7 @@ public class DataManager : CSingleton<DataManager>
 
     // The tournament joined, kept across a restart: type 1 personal, 2 team; the round's end epoch.
     public bool m_PlayingTournament { get => GB(); set => SB(value); }
+    public bool m_BangchiKingOpen { get => GB(); set => SB(value); }
     public bool m_ExitTournament { get => GB(); set => SB(value); }
     public bool m_GetTournamentReward { get => GB(); set => SB(value); }
     public ObscuredInt m_TournamentType { get => GI(); set => SI(value); }

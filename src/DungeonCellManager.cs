@@ -134,7 +134,7 @@ public class DungeonCellManager : MonoBehaviour
         m_DoorIcon.spriteName = "bottom_5_off ";
         if (idx == 0)
         {
-            if (ServerBrigde.Instance.GetCurrentBangchiVar() < 1 && !CSingleton<DataManager>.Instance.m_BangchiKingOpen)
+            if (ServerBrigde.Instance.GetCurrentBangchiVar() < 1)
             {
                 m_DoorIcon.spriteName = "bottom_5_open ";
                 flag = true;

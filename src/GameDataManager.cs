@@ -147,7 +147,7 @@ public static class GameDataManager
     }
 
     /// <summary>Reads "MissionData" ("TYPE_NO_CNT_READY_OPEN_STEP",...) into m_UserQuestList; with none saved, starts daily,
-    /// weekly and infinite 1..6 and every special and mileage mission.</summary>
+    /// weekly and infinite sets as a fresh period draws them and every special and mileage mission.</summary>
     public static void SetUserQuest(Action<List<Quest>> callback = null)
     {
         Load();
@@ -156,7 +156,7 @@ public static class GameDataManager
         if (string.IsNullOrEmpty(data))
         {
             foreach (var type in new[] { "D", "W", "I" })
-                for (int no = 1; no <= 6; no++) AddNewQuest(GetQuestUnique(type, no));
+                foreach (var q in PickMissions(type)) AddNewQuest(q);
             foreach (var type in new[] { "S", "M" })
                 foreach (var q in GetQuestByType(type)) AddNewQuest(q);
             SaveQuests();
@@ -206,6 +206,13 @@ public static class GameDataManager
     {
         Load();
         m_UserQuestList.RemoveAll(q => q.TYPE == type);
+        foreach (var q in PickMissions(type)) AddNewQuest(q);
+        if (type == "W") PlayerData.Instance.WeekMissionTime = DataManager.Instance.m_NextMondayTime;
+        SaveQuests();
+    }
+
+    public static List<Quest> PickMissions(string type)
+    {
         var pool = GetQuestByType(type);
         var picked = pool.GetRange(0, Math.Min(3, pool.Count));
         var rest = pool.GetRange(picked.Count, pool.Count - picked.Count);
@@ -216,9 +223,7 @@ public static class GameDataManager
             rest.RemoveAt(i);
         }
         picked.Sort((a, b) => a.NO.CompareTo(b.NO));
-        foreach (var q in picked) AddNewQuest(q);
-        if (type == "W") PlayerData.Instance.WeekMissionTime = DataManager.Instance.m_NextMondayTime;
-        SaveQuests();
+        return picked;
     }
 
     public static void UpdateMission(int no, string type, Action callback)

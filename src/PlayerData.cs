@@ -41,7 +41,8 @@ public class PlayerData : CSingleton<PlayerData>
     public ObscuredDouble Key { get => GD(); set => SD(value); }
     public ObscuredDouble TotalKey { get => GD(); set => SD(value); }
     public ObscuredInt Dia { get => GI(); set => SI(value); }
-    public ObscuredInt Honor { get => GI(); set => SI(value); }
+    // Setting honor also prints the HUD's honor label when the main screen is up.
+    public ObscuredInt Honor { get => GI(); set { SI(value); if (IdleGameManager.Instance != null) IdleGameManager.Instance.Print_Honor(); } }
     public ObscuredInt MagicPowder { get => GI(); set => SI(value); }
 
     public ObscuredInt Stage { get => GI(); set => SI(value); }

@@ -97,11 +97,11 @@ public class GameDataTests
         GameDataManager.CreateMission("W");
 
         List<Quest> week = GameDataManager.GetUserQuestByType("W");
-        Assert.Equal(6, week.Count);
-        Assert.Equal(6, new HashSet<int>(week.ConvertAll(q => q.NO)).Count);
+        Assert.Equal(5, week.Count);
+        Assert.Equal(5, new HashSet<int>(week.ConvertAll(q => q.NO)).Count);
         Assert.All(week, q => Assert.True(q.CNT == 0 && q.READY == 0 && q.OPEN == 0 && q.STEP == 1));
         Assert.Contains(week, q => q.NO == 1);
         Assert.Equal((int)DataManager.Instance.m_NextMondayTime, (int)PlayerData.Instance.WeekMissionTime);
-        Assert.Equal(6, GameDataManager.GetUserQuestByType("D").Count);
+        Assert.Equal(5, GameDataManager.GetUserQuestByType("D").Count);
     }
 }

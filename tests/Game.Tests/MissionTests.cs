@@ -43,7 +43,7 @@ public class MissionTests
 		using (Main())
 		{
 			IdleGameManager.Instance.OpenMission();
-			Assert.Equal(6, Engine.Find("DailyList").GetComponentsInChildren<MissionItem>().Length);
+			Assert.Equal(5, Engine.Find("DailyList").GetComponentsInChildren<MissionItem>().Length);
 			UILabel timer = Missions.m_RemainQuestTimeLabel;
 			Assert.StartsWith("Daily reset in", timer.text);
 			Assert.InRange(DataManager.Instance.m_TournamentOpenTime - ServerSource.Instance.GetCurrentTime() - Secs(timer.text), 0, 2);
@@ -100,20 +100,20 @@ public class MissionTests
 		}
 	}
 
-	// An unfinished mission (daily 2: 1 of 100) can't be claimed: nothing is paid and it stays open.
+	// An unfinished mission (daily 12: 1 of 100) can't be claimed: nothing is paid and it stays open.
 	[Fact]
 	public void UnfinishedMissionCannotBeClaimed()
 	{
 		using (Main())
 		{
-			GameDataManager.UpdateMission(2, "D", null);
+			GameDataManager.UpdateMission(12, "D", null);
 			IdleGameManager.Instance.OpenMission();
-			MissionItem row = Row("DailyList", "D", 2);
+			MissionItem row = Row("DailyList", "D", 12);
 			int powder = PlayerData.Instance.MagicPowder;
 			Assert.Equal("1/100", row.m_CountLabel.text);
 			row.m_GetBtn.OnClick();
 			Assert.Equal(powder, (int)PlayerData.Instance.MagicPowder);
-			Assert.Equal(0, GameDataManager.GetUserQuestByType("D").Find(q => q.NO == 2).OPEN);
+			Assert.Equal(0, GameDataManager.GetUserQuestByType("D").Find(q => q.NO == 12).OPEN);
 		}
 	}
 

@@ -129,6 +129,23 @@ public class TournamentTests
 		}
 	}
 
+	// A restart mid-run comes back on the main stage from before the run; the row reads done during the run and after.
+	[Fact]
+	public void RestartMidRunKeepsTheMainStage()
+	{
+		using (var g = Main())
+		{
+			Until(() => PlayerData.Instance.Stage > 2);
+			int stage = PlayerData.Instance.Stage;
+			Door(0);
+			Until(() => DataManager.Instance.m_BangchiKingOpen);
+			Assert.Equal("Done today", Text(Row(0), "m_CommentLabel"));
+			Restart(g);
+			Assert.Equal(stage, (int)PlayerData.Instance.Stage);
+			Assert.Equal("Done today", Text(Row(0), "m_CommentLabel"));
+		}
+	}
+
 	// Friday: the personal round is closed and its door does nothing; the team round is open.
 	[Fact]
 	public void ClosedDayRefusesEntry()
