@@ -51,7 +51,6 @@ public class DataManager : CSingleton<DataManager>
 
     // The tournament joined, kept across a restart: type 1 personal, 2 team; the round's end epoch.
     public bool m_PlayingTournament { get => GB(); set => SB(value); }
-    public bool m_BangchiKingOpen { get => GB(); set => SB(value); }
     public bool m_ExitTournament { get => GB(); set => SB(value); }
     public bool m_GetTournamentReward { get => GB(); set => SB(value); }
     public ObscuredInt m_TournamentType { get => GI(); set => SI(value); }
@@ -62,6 +61,8 @@ public class DataManager : CSingleton<DataManager>
     public ObscuredInt BangchiEnded { get => GI(); set => SI(value); }
     public ObscuredInt BangchiMaxStage { get => GI(); set => SI(value); }
     public ObscuredInt BangchiStage { get => GI("Local_Stage"); set => SI(value, "Local_Stage"); }
+    // The idle-king run is on; kept so that a start after a cut-off run brings the main stage back.
+    public bool m_BangchiKingOpen { get => GB(); set => SB(value); }
     public ObscuredInt BKnight { get => GI(); set => SI(value); }
     public ObscuredInt BAssassin { get => GI(); set => SI(value); }
     public ObscuredInt BArcher { get => GI(); set => SI(value); }
