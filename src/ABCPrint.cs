@@ -11,8 +11,9 @@ public class ABCPrint {
         ObscuredInt number = 0;
 
         // Divides until below 1000 and counts the steps. 1,234,567 ends as 1.234567 with number 2,
-        // printed "1.2B". Values below 1000, including negatives, are never divided.
-        while (DD >= 1000)
+        // printed "1.2B". Values below 1000, including negatives, are never divided. A scaled part
+        // that would round to 1,000.0 moves on too, so 999,960 prints "1.0B".
+        while (DD >= 1000 || (number > 0 && DD >= 999.95))
         {
             DD /= 1000;
             number++;

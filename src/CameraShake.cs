@@ -50,7 +50,7 @@ public class CameraShake : MonoBehaviour
 		float time = 0;
 		while (time < 0.3f)
 		{
-			time += Time.deltaTime * 1000f;
+			time += Time.deltaTime;
 			transform.localPosition = originalPos + Random.insideUnitSphere * 0.2f;
 			yield return null;
 		}

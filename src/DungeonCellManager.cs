@@ -131,12 +131,12 @@ public class DungeonCellManager : MonoBehaviour
         m_CommentLabel.text = CSingleton<StringManager>.Instance.GetString(key);
             
         CodeStage.AntiCheat.ObscuredTypes.ObscuredBool flag = false;
-        m_DoorIcon.spriteName = "bottom_5_off ";
+        m_DoorIcon.spriteName = "bottom_5_off";
         if (idx == 0)
         {
             if (ServerBrigde.Instance.GetCurrentBangchiVar() < 1)
             {
-                m_DoorIcon.spriteName = "bottom_5_open ";
+                m_DoorIcon.spriteName = "bottom_5_open";
                 flag = true;
             }
         }
@@ -145,13 +145,13 @@ public class DungeonCellManager : MonoBehaviour
             if (CSingleton<DataManager>.Instance.m_DayOfWeek == 5 || CSingleton<DataManager>.Instance.m_PlayingTournament || 
                 CSingleton<DataManager>.Instance.m_ExitTournament || CSingleton<DataManager>.Instance.m_GetTournamentReward)
             {
-                m_DoorIcon.spriteName = "bottom_5_off ";
+                m_DoorIcon.spriteName = "bottom_5_off";
             }
             else
             {
                 if (CSingleton<TimeManager>.Instance.m_DungeonPersonalTournamentInning > 0 && !CSingleton<TimeManager>.Instance.m_DungeonPersonalTournamentReady)
                 {
-                    m_DoorIcon.spriteName = "bottom_5_open ";
+                    m_DoorIcon.spriteName = "bottom_5_open";
                     flag = true;
                 }
             }
@@ -161,13 +161,13 @@ public class DungeonCellManager : MonoBehaviour
             if (CSingleton<DataManager>.Instance.m_DayOfWeek == 1 || CSingleton<DataManager>.Instance.m_DayOfWeek == 3 || 
                 CSingleton<DataManager>.Instance.m_PlayingTournament || CSingleton<DataManager>.Instance.m_ExitTournament || CSingleton<DataManager>.Instance.m_GetTournamentReward)
             {
-                m_DoorIcon.spriteName = "bottom_5_off ";
+                m_DoorIcon.spriteName = "bottom_5_off";
             }
             else
             {
                 if (CSingleton<TimeManager>.Instance.m_DungeonTeamTournamentInning > 0 && !CSingleton<TimeManager>.Instance.m_DungeonTeamTournamentReady)
                 {
-                    m_DoorIcon.spriteName = "bottom_5_open ";
+                    m_DoorIcon.spriteName = "bottom_5_open";
                     flag = true;
                 }
             }

@@ -354,7 +354,7 @@ public class IdleGameManager : MonoBehaviour
 
 	private IEnumerator HideMissionClear(){
 
-		TweenAlpha.Begin (m_MissionClear, 3, 150);
+		TweenAlpha.Begin (m_MissionClear, 3, 0).from = 1;
 
 		yield return (StartCoroutine(CSingleton<DataManager>.Instance.WaitForRealSeconds(3)));
 		m_MissionClear.SetActive(false);
@@ -1390,7 +1390,7 @@ public class IdleGameManager : MonoBehaviour
     public void DunjeonLightOn()
     {
         //어둔거
-        m_DoorImg.spriteName = "bottom_5_off ";
+        m_DoorImg.spriteName = "bottom_5_off";
         //방치
         if ((int)CSingleton<DataManager>.Instance.BangchiEnded < 1)
         {   //파란거
