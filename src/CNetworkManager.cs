@@ -105,11 +105,16 @@ public class CNetworkManager : CSingleton<CNetworkManager>
                                   CSingleton<StringManager>.Instance.GetString("popup_title_network_error"),
                                   string.Empty,
                                   () => { m_ClickBtn = true; data.m_Popup.Hide(); StartCoroutine(CheckInternet(3.0f, data)); },
-                                  () => { data.m_Popup.Hide(); },
+                                  () => { data.m_Popup.Hide(); Application.Quit(); },
                                   null,
-                                  () => { data.m_Popup.Hide(); });
+                                  () => { data.m_Popup.Hide(); Application.Quit(); });
 
                 StartCoroutine(DecreaseSecond(data));
+            }
+            else
+            {
+                m_DataQueue.Dequeue();
+                data.m_Callback(null);
             }
         }
     }
@@ -139,8 +144,9 @@ public class CNetworkManager : CSingleton<CNetworkManager>
                                   () => { data.m_Popup.Hide(); Application.Quit(); });
 
                 StartCoroutine(DecreaseSecond(data));
+                response.Dispose();
+                yield break;
             }
-            yield break;
         }
         else
         {
@@ -154,6 +160,7 @@ public class CNetworkManager : CSingleton<CNetworkManager>
             if ((ObscuredBool)LoadingSpinManager.Instance.m_IsActive == true)
                 LoadingSpinManager.Instance.Hide();
 
+            m_DataQueue.Dequeue();
             data.m_Callback(response);
             response.Dispose();
         }

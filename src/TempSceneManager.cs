@@ -104,7 +104,7 @@ public class TempSceneManager : MonoBehaviour {
 							});
 						});
 					}
-				});
+				}, m_PopupManager);
 			}
 		});
 	}
