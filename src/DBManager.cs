@@ -365,17 +365,18 @@ public partial class DBManager : CSingleton<DBManager>
 
 					// A weekly ("W") mission numbered above 11 is renumbered to a random 4..11
 					// (Range's int max is exclusive). The new number is kept only once it is
-					// already in qNoList.
+					// not yet in qNoList, and is then added to it.
 					if (CSingleton<StringManager>.Instance.Compare(type, "W") && no > 11)
 					{
 						no = UnityEngine.Random.Range(4, 12);
 
-						while (!qNoList.Exists(delegate (ObscuredInt args) {
+						while (qNoList.Exists(delegate (ObscuredInt args) {
 							return args == no;
 						}))
 						{
 							no = UnityEngine.Random.Range(4, 12);
 						}
+						qNoList.Add(no);
 					}
 
 					// The mission layout is "TYPE_NO_CNT_READY_OPEN_STEP", the same as the default

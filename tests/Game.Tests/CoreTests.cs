@@ -150,4 +150,19 @@ public class CoreTests
 			Assert.InRange(ServerSource.Instance.GetIntTime() - now, 9, 11);
 		}
 	}
+
+	[Fact]
+	public void WeeklyMissionAboveElevenTakesUnusedNumber()
+	{
+		using (new GameFixture(server: false))
+		{
+			Engine.Reset();
+			GameDataManager.GetData(null);
+			DBManager.Instance.InsertUserData(JSON.Parse(Reply + ",\"mission_list\":[[{\"type\":\"D\",\"no\":1}]," +
+				"[{\"type\":\"W\",\"no\":4},{\"type\":\"W\",\"no\":8},{\"type\":\"W\",\"no\":9},{\"type\":\"W\",\"no\":12}]]}"), null);
+			var nos = ObscuredPrefs.GetString("MissionData").Split(',').Where(m => m.StartsWith("W_")).Select(m => m.Split('_')[1]).ToList();
+			Assert.Equal(4, nos.Distinct().Count());
+			Assert.DoesNotContain("12", nos);
+		}
+	}
 }
