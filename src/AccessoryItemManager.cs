@@ -163,8 +163,8 @@ public class AccessoryItemManager : MonoBehaviour
 		}
 		else
 		{
-			m_HavingSlot.SetActive(true);
-			m_EmptySlot.SetActive(false);
+			m_HavingSlot.SetActive(false);
+			m_EmptySlot.SetActive(true);
 			m_SetImage.SetActive(false);
 			SetVisible(false);
 			m_SetNo = 0;

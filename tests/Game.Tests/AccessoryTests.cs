@@ -50,7 +50,9 @@ public class AccessoryTests
 			Click("pop_accessory", "OnClickTab", "2");
 			Assert.True(m.m_EarringListView.m_scItemList.activeSelf);
 			Assert.False(m.m_BroochListView.m_scItemList.activeSelf);
-			Cells(m.m_EarringListView)[3].OnClickPlusSlotBtn();
+			AccessoryItemManager empty = Cells(m.m_EarringListView)[3];   // past the one earring owned
+			Assert.True(empty.m_EmptySlot.activeSelf && !empty.m_HavingSlot.activeSelf);
+			empty.OnClickPlusSlotBtn();
 			Assert.True(m.m_Popup.activeSelf);
 		}
 	}
