@@ -293,7 +293,8 @@ public class Relic : MonoBehaviour
                 CSingleton<PlayerData>.Instance.Key -= (double)CSingleton<RelicAbility>.Instance.CostRelic(3);
         }
 
-        CSingleton<PlayerData>.Instance.Relic3 += 1;    //유물 레벨 업
+        if ((int)CSingleton<PlayerData>.Instance.Relic3 < (int)CSingleton<RelicAbility>.Instance.Get_RelicInfo(3).MaxLv)
+            CSingleton<PlayerData>.Instance.Relic3 += 1;    //유물 레벨 업
 
 
         if (tempCost != 0)
@@ -416,7 +417,8 @@ public class Relic : MonoBehaviour
                 CSingleton<PlayerData>.Instance.Key -= (double)CSingleton<RelicAbility>.Instance.CostRelic(7);
         }
 
-        CSingleton<PlayerData>.Instance.Relic7 += 1;    //유물 레벨 업
+        if ((int)CSingleton<PlayerData>.Instance.Relic7 < (int)CSingleton<RelicAbility>.Instance.Get_RelicInfo(7).MaxLv)
+            CSingleton<PlayerData>.Instance.Relic7 += 1;    //유물 레벨 업
 
 
         if (tempCost != 0)
@@ -458,7 +460,8 @@ public class Relic : MonoBehaviour
                 CSingleton<PlayerData>.Instance.Key -= (double)CSingleton<RelicAbility>.Instance.CostRelic(9);
         }
 
-        CSingleton<PlayerData>.Instance.Relic9 += 1;    //유물 레벨 업
+        if ((int)CSingleton<PlayerData>.Instance.Relic9 < (int)CSingleton<RelicAbility>.Instance.Get_RelicInfo(9).MaxLv)
+            CSingleton<PlayerData>.Instance.Relic9 += 1;    //유물 레벨 업
 
 
         if (tempCost != 0)
@@ -499,7 +502,8 @@ public class Relic : MonoBehaviour
                 CSingleton<PlayerData>.Instance.Key -= (double)CSingleton<RelicAbility>.Instance.CostRelic(10);
         }
 
-        CSingleton<PlayerData>.Instance.Relic10 += 1;    //유물 레벨 업
+        if ((int)CSingleton<PlayerData>.Instance.Relic10 < (int)CSingleton<RelicAbility>.Instance.Get_RelicInfo(10).MaxLv)
+            CSingleton<PlayerData>.Instance.Relic10 += 1;    //유물 레벨 업
 
 
         if (tempCost != 0)
@@ -540,7 +544,8 @@ public class Relic : MonoBehaviour
                 CSingleton<PlayerData>.Instance.Key -= (double)CSingleton<RelicAbility>.Instance.CostRelic(11);
         }
 
-        CSingleton<PlayerData>.Instance.Relic11 += 1;    //유물 레벨 업
+        if ((int)CSingleton<PlayerData>.Instance.Relic11 < (int)CSingleton<RelicAbility>.Instance.Get_RelicInfo(11).MaxLv)
+            CSingleton<PlayerData>.Instance.Relic11 += 1;    //유물 레벨 업
 
 
         if (tempCost != 0)
@@ -580,7 +585,8 @@ public class Relic : MonoBehaviour
                 CSingleton<PlayerData>.Instance.Key -= (double)CSingleton<RelicAbility>.Instance.CostRelic(12);
         }
 
-        CSingleton<PlayerData>.Instance.Relic12 += 1;    //유물 레벨 업
+        if ((int)CSingleton<PlayerData>.Instance.Relic12 < (int)CSingleton<RelicAbility>.Instance.Get_RelicInfo(12).MaxLv)
+            CSingleton<PlayerData>.Instance.Relic12 += 1;    //유물 레벨 업
 
 
         if (tempCost != 0)
@@ -621,7 +627,8 @@ public class Relic : MonoBehaviour
                 CSingleton<PlayerData>.Instance.Key -= (double)CSingleton<RelicAbility>.Instance.CostRelic(13);
         }
 
-        CSingleton<PlayerData>.Instance.Relic13 += 1;    //유물 레벨 업
+        if ((int)CSingleton<PlayerData>.Instance.Relic13 < (int)CSingleton<RelicAbility>.Instance.Get_RelicInfo(13).MaxLv)
+            CSingleton<PlayerData>.Instance.Relic13 += 1;    //유물 레벨 업
 
 
         if (tempCost != 0)
@@ -662,7 +669,8 @@ public class Relic : MonoBehaviour
                 CSingleton<PlayerData>.Instance.Key -= (double)CSingleton<RelicAbility>.Instance.CostRelic(14);
         }
 
-        CSingleton<PlayerData>.Instance.Relic14 += 1;    //유물 레벨 업
+        if ((int)CSingleton<PlayerData>.Instance.Relic14 < (int)CSingleton<RelicAbility>.Instance.Get_RelicInfo(14).MaxLv)
+            CSingleton<PlayerData>.Instance.Relic14 += 1;    //유물 레벨 업
 
 
         if (tempCost != 0)
@@ -702,7 +710,8 @@ public class Relic : MonoBehaviour
                 CSingleton<PlayerData>.Instance.Key -= (double)CSingleton<RelicAbility>.Instance.CostRelic(15);
         }
 
-        CSingleton<PlayerData>.Instance.Relic15 += 1;    //유물 레벨 업
+        if ((int)CSingleton<PlayerData>.Instance.Relic15 < (int)CSingleton<RelicAbility>.Instance.Get_RelicInfo(15).MaxLv)
+            CSingleton<PlayerData>.Instance.Relic15 += 1;    //유물 레벨 업
 
 
         if (tempCost != 0)
@@ -742,7 +751,8 @@ public class Relic : MonoBehaviour
                 CSingleton<PlayerData>.Instance.Key -= (double)CSingleton<RelicAbility>.Instance.CostRelic(16);
         }
 
-        CSingleton<PlayerData>.Instance.Relic16 += 1;    //유물 레벨 업
+        if ((int)CSingleton<PlayerData>.Instance.Relic16 < (int)CSingleton<RelicAbility>.Instance.Get_RelicInfo(16).MaxLv)
+            CSingleton<PlayerData>.Instance.Relic16 += 1;    //유물 레벨 업
 
 
         if (tempCost != 0)
@@ -783,7 +793,8 @@ public class Relic : MonoBehaviour
                 CSingleton<PlayerData>.Instance.Key -= (double)CSingleton<RelicAbility>.Instance.CostRelic(17);
         }
 
-        CSingleton<PlayerData>.Instance.Relic17 += 1;    //유물 레벨 업
+        if ((int)CSingleton<PlayerData>.Instance.Relic17 < (int)CSingleton<RelicAbility>.Instance.Get_RelicInfo(17).MaxLv)
+            CSingleton<PlayerData>.Instance.Relic17 += 1;    //유물 레벨 업
 
 
         if (tempCost != 0)
@@ -824,7 +835,8 @@ public class Relic : MonoBehaviour
                 CSingleton<PlayerData>.Instance.Key -= (double)CSingleton<RelicAbility>.Instance.CostRelic(18);
         }
 
-        CSingleton<PlayerData>.Instance.Relic18 += 1;    //유물 레벨 업
+        if ((int)CSingleton<PlayerData>.Instance.Relic18 < (int)CSingleton<RelicAbility>.Instance.Get_RelicInfo(18).MaxLv)
+            CSingleton<PlayerData>.Instance.Relic18 += 1;    //유물 레벨 업
 
 
         if (tempCost != 0)
@@ -865,7 +877,8 @@ public class Relic : MonoBehaviour
                 CSingleton<PlayerData>.Instance.Key -= (double)CSingleton<RelicAbility>.Instance.CostRelic(19);
         }
 
-        CSingleton<PlayerData>.Instance.Relic19 += 1;    //유물 레벨 업
+        if ((int)CSingleton<PlayerData>.Instance.Relic19 < (int)CSingleton<RelicAbility>.Instance.Get_RelicInfo(19).MaxLv)
+            CSingleton<PlayerData>.Instance.Relic19 += 1;    //유물 레벨 업
 
 
         if (tempCost != 0)
@@ -906,7 +919,8 @@ public class Relic : MonoBehaviour
                 CSingleton<PlayerData>.Instance.Key -= (double)CSingleton<RelicAbility>.Instance.CostRelic(20);
         }
 
-        CSingleton<PlayerData>.Instance.Relic20 += 1;    //유물 레벨 업
+        if ((int)CSingleton<PlayerData>.Instance.Relic20 < (int)CSingleton<RelicAbility>.Instance.Get_RelicInfo(20).MaxLv)
+            CSingleton<PlayerData>.Instance.Relic20 += 1;    //유물 레벨 업
 
 
         if (tempCost != 0)
@@ -946,7 +960,8 @@ public class Relic : MonoBehaviour
                 CSingleton<PlayerData>.Instance.Key -= (double)CSingleton<RelicAbility>.Instance.CostRelic(21);
         }
 
-        CSingleton<PlayerData>.Instance.Relic21 += 1;    //유물 레벨 업
+        if ((int)CSingleton<PlayerData>.Instance.Relic21 < (int)CSingleton<RelicAbility>.Instance.Get_RelicInfo(21).MaxLv)
+            CSingleton<PlayerData>.Instance.Relic21 += 1;    //유물 레벨 업
 
 
         if (tempCost != 0)
@@ -987,7 +1002,8 @@ public class Relic : MonoBehaviour
                 CSingleton<PlayerData>.Instance.Key -= (double)CSingleton<RelicAbility>.Instance.CostRelic(22);
         }
 
-        CSingleton<PlayerData>.Instance.Relic22 += 1;    //유물 레벨 업
+        if ((int)CSingleton<PlayerData>.Instance.Relic22 < (int)CSingleton<RelicAbility>.Instance.Get_RelicInfo(22).MaxLv)
+            CSingleton<PlayerData>.Instance.Relic22 += 1;    //유물 레벨 업
 
 
         if (tempCost != 0)
@@ -1028,7 +1044,8 @@ public class Relic : MonoBehaviour
                 CSingleton<PlayerData>.Instance.Key -= (double)CSingleton<RelicAbility>.Instance.CostRelic(23);
         }
 
-        CSingleton<PlayerData>.Instance.Relic23 += 1;    //유물 레벨 업
+        if ((int)CSingleton<PlayerData>.Instance.Relic23 < (int)CSingleton<RelicAbility>.Instance.Get_RelicInfo(23).MaxLv)
+            CSingleton<PlayerData>.Instance.Relic23 += 1;    //유물 레벨 업
 
 
         if (tempCost != 0)
@@ -1069,7 +1086,8 @@ public class Relic : MonoBehaviour
                 CSingleton<PlayerData>.Instance.Key -= (double)CSingleton<RelicAbility>.Instance.CostRelic(24);
         }
 
-        CSingleton<PlayerData>.Instance.Relic24 += 1;    //유물 레벨 업
+        if ((int)CSingleton<PlayerData>.Instance.Relic24 < (int)CSingleton<RelicAbility>.Instance.Get_RelicInfo(24).MaxLv)
+            CSingleton<PlayerData>.Instance.Relic24 += 1;    //유물 레벨 업
 
 
         if (tempCost != 0)
@@ -1115,7 +1133,8 @@ public class Relic : MonoBehaviour
                 CSingleton<PlayerData>.Instance.Key -= (double)CSingleton<RelicAbility>.Instance.CostRelic(25);
         }
 
-        CSingleton<PlayerData>.Instance.Relic25 += 1;    //유물 레벨 업
+        if ((int)CSingleton<PlayerData>.Instance.Relic25 < (int)CSingleton<RelicAbility>.Instance.Get_RelicInfo(25).MaxLv)
+            CSingleton<PlayerData>.Instance.Relic25 += 1;    //유물 레벨 업
 
 
         if (tempCost != 0)
@@ -1156,7 +1175,8 @@ public class Relic : MonoBehaviour
                 CSingleton<PlayerData>.Instance.Key -= (double)CSingleton<RelicAbility>.Instance.CostRelic(26);
         }
 
-        CSingleton<PlayerData>.Instance.Relic26 += 1;    //유물 레벨 업
+        if ((int)CSingleton<PlayerData>.Instance.Relic26 < (int)CSingleton<RelicAbility>.Instance.Get_RelicInfo(26).MaxLv)
+            CSingleton<PlayerData>.Instance.Relic26 += 1;    //유물 레벨 업
 
 
         if (tempCost != 0)
@@ -1421,6 +1441,7 @@ public class Relic : MonoBehaviour
     private void Shuffle()
     {
         ObscuredInt id = 0;
+        remain = new ObscuredInt[20];
 
 
         if ((int)CSingleton<PlayerData>.Instance.Relic3 == 0)

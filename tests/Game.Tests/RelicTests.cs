@@ -184,6 +184,16 @@ public class RelicTests
 	}
 
 	[Fact]
+	public void RandomRelicAtMaxLevelNeitherCostsNorRises()
+	{
+		using GameFixture g = Enter();
+		Pd.Relic3 = 30; Pd.Key = 1000;
+		Relic.Instance.Relic3(() => { });
+		Assert.Equal(30, (int)Pd.Relic3);
+		Assert.Equal(1000, (double)Pd.Key);
+	}
+
+	[Fact]
 	public void BuyingARelicSpendsKeysAndAddsTheNextInOrder()
 	{
 		using GameFixture g = Enter();
@@ -249,6 +259,18 @@ public class RelicTests
 		Assert.Equal(Enumerable.Range(0, 20), Order.OrderBy(x => x));
 		Click("Relic", "BTn_Notyet");
 		Assert.Equal("Coming in the next update.", F<CPopup>("cpopup")._msg.text);
+	}
+
+	// A second re-select, after purchases, draws the relics not yet owned, each once.
+	[Fact]
+	public void ReselectAfterPurchasesKeepsEachRelicOnce()
+	{
+		using GameFixture g = Enter();
+		Pd.Key = 1000;
+		Click("Relic", "Relic_ReSelect", "20");
+		for (int i = 0; i < 3; i++) { Click("Relic", "OpenPurchaseRelic"); Click("BtnOK", "OnClick"); }
+		Click("Relic", "Relic_ReSelect", (Order[19] + 1).ToString());
+		Assert.Equal(Enumerable.Range(0, 20), Order.OrderBy(x => x));
 	}
 
 	[Fact]
