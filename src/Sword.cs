@@ -428,8 +428,8 @@ public class Sword : MonoBehaviour
 		// 1-based, hence the -1 before the index mapping. The counts are passed by ref because
 		// ObscuredInt is a struct, and a copy would not change the stored amounts.
 		CodeStage.AntiCheat.ObscuredTypes.ObscuredInt result = TryMake(type, lv, ref CSingleton<PlayerData>.Instance.m_Material[CSingleton<DataManager>.Instance.ExecReturnIdx(CSingleton<SwordDataManager>.Instance.GetIngreNumber(lv, 0) - 1)], ref CSingleton<PlayerData>.Instance.m_Material[CSingleton<DataManager>.Instance.ExecReturnIdx(CSingleton<SwordDataManager>.Instance.GetIngreNumber(lv, 1) - 1)], ref CSingleton<PlayerData>.Instance.m_Material[CSingleton<DataManager>.Instance.ExecReturnIdx(CSingleton<SwordDataManager>.Instance.GetIngreNumber(lv, 2) - 1)], ref CSingleton<PlayerData>.Instance.m_Material[CSingleton<DataManager>.Instance.ExecReturnIdx(CSingleton<SwordDataManager>.Instance.GetIngreNumber(lv, 3) - 1)], flag);
-		// TryMake returns 0 when gems are short and nothing was spent, 1 on success, and 2
-		// otherwise.
+		// TryMake returns 0 when gems or materials are short and nothing was spent, 1 on success,
+		// and 2 on a failed roll.
 		if ((int)result == 1)
 		{
 			SoundGM.Instance.CallSound_3();
@@ -660,7 +660,7 @@ public class Sword : MonoBehaviour
 			result = (((float)roll >= (float)rate) ? 2 : 1);
 			return result;
 		}
-		return 2;
+		return 0;
 	}
 
 	/// <summary>

@@ -207,11 +207,14 @@ public class HeroesTests : IClassFixture<HeroesGame>
 		Assert.Equal(Str("str_dia_shortage"), PopupMsg);
 		Assert.Equal(20, Left(3));
 		PD.Dia = 1000;
+		PD.m_Catal[1] = 1;
 		Mats(3, 0);
 		var label = IdleGameManager.Instance.GetEffect.GetComponent<GetEffect>().m_Label;
 		label.text = "";
+		Click("Sword", "Catal_Middle");
 		Click("Sword", "OnClickAdYesBtn");
-		Assert.Equal(Str("str_sword_fail"), label.text);
+		Assert.Equal("", label.text);   // no attempt: no failure shown, the catalyst kept
+		Assert.Equal(1, (int)PD.m_Catal[1]);
 		Assert.Equal(1000, (int)PD.Dia);
 		Assert.Equal(3, (int)PD.ASwordLV);
 	}
