@@ -255,9 +255,8 @@ public class AccessoryEnchantManager : MonoBehaviour {
 
             m_HonorCntLabel.text = StringManager.Instance.Concat("(", StringManager.Instance.AddComma(honor), "/", StringManager.Instance.AddComma((int)(float)required), ")");
             m_HonorCntLabel.color = SetLabelColor(honor, (int)(float)required);
-            // The check compares against the unrounded float, while the label and the deduction
-            // use the truncated int.
-            m_HonorCondition = (honor >= (float)required) ? true : false;
+            // The check, the label and the deduction all use the truncated int.
+            m_HonorCondition = (honor >= (int)(float)required) ? true : false;
 
             for (ObscuredInt i = 0; i < m_MaterialImages.Length; i++) {
                 m_MaterialImages[i].gameObject.SetActive((m_AccNo == i + 1) ? true : false);

@@ -45,6 +45,8 @@ public class AccessoryShopManager : MonoBehaviour
 
     private System.Action m_Action;
 
+    private Coroutine m_DiaTimer;
+
     private void Awake ()
     {
         if ( m_Instance == null )
@@ -82,7 +84,7 @@ public class AccessoryShopManager : MonoBehaviour
         StartCoroutine ( CheckDailyTimer () );
 
         SetActiveObject ();
-        StartCoroutine ( CheckDiaTimer () );
+        m_DiaTimer = StartCoroutine ( CheckDiaTimer () );
 
         // Handlers are added with += on every enable. OnDisable nulls them so they don't pile up
         // across openings.
@@ -456,8 +458,8 @@ public class AccessoryShopManager : MonoBehaviour
                // Any refresh starts a one-hour (3600 s) wait before the free refresh returns.
                CSingleton<DataManager>.Instance.AccessoryShopChangeTimer = ( ObscuredInt )CSingleton<ServerSource>.Instance.GetCurrentTime () + 3600;
                // The countdown restarts so it picks up the new end time.
-               StopCoroutine ( CheckDiaTimer () );
-               StartCoroutine ( CheckDiaTimer () );
+               StopCoroutine ( m_DiaTimer );
+               m_DiaTimer = StartCoroutine ( CheckDiaTimer () );
 
                ObscuredString writeData = string.Empty;
                // 상점 악세사리 리스트 저장

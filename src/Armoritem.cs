@@ -84,15 +84,15 @@ public class Armoritem : MonoBehaviour
         ArmorData(lv);
         m_ArmorName.text = StringManager.Instance.GetString(ArmorDataManager.Instance.GetArmorName(job, lv + 1));
         // Each pass cuts a growing number of trailing characters (1, then 2, then 3) from the
-        // current text, which already ends in "..." after the first pass. It then appends "..."
-        // again, and repeats until the label is at most 293 wide.
+        // full name and appends "...", until the label is at most 293 wide.
         if (m_ArmorName.width >= 293f)
         {
             ObscuredInt i = 0;
+            string name = m_ArmorName.text;
             while (m_ArmorName.width > 293)
             {
                 ++i;
-                m_ArmorName.text = StringManager.Instance.Concat(m_ArmorName.text.Substring(0, m_ArmorName.text.Length - i), "...");
+                m_ArmorName.text = StringManager.Instance.Concat(name.Substring(0, name.Length - i), "...");
             }
         }
 

@@ -182,6 +182,7 @@ public class MaterialManager : MonoBehaviour
 
     public void OnClickInfoBtn()
     {
+        OnClickCloseInfoBtn();
         m_InfoObj.SetActive(true);
 
         Materials material = m_MaterialList[m_SelectedIdx];
