@@ -27,6 +27,9 @@ public class CountryAfricaManager : MonoBehaviour
 			cell_mgr.SetData(delegate
 			{
 				m_ListView.Reset();
+
+				CountryManager.Instance.ExecuteTournament();
+				CountryManager.Instance.Hide();
 			}, Continent.Africa, idx);
 		};
 

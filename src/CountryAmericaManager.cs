@@ -27,6 +27,9 @@ public class CountryAmericaManager : MonoBehaviour
 			cell_mgr.SetData(delegate
 			{
 				m_ListView.Reset();
+
+				CountryManager.Instance.ExecuteTournament();
+				CountryManager.Instance.Hide();
 			}, Continent.America, idx);
 		};
 		m_ListView.OnUpdateItem = m_ListView.OnUpdateItem + OnUpdateItem;

@@ -41,6 +41,7 @@ public class CountryManager : MonoBehaviour
 
     public void Hide()
     {
+        m_TournamentCallback = null;
         this.gameObject.SetActive(false);
     }
 

@@ -27,6 +27,9 @@ public class CountryOceaniaManager : MonoBehaviour
 			cell_mgr.SetData(delegate
 			{
 				m_ListView.Reset();
+
+				CountryManager.Instance.ExecuteTournament();
+				CountryManager.Instance.Hide();
 			}, Continent.Oceania, idx);
 		};
 

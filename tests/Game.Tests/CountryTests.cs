@@ -69,6 +69,34 @@ public class CountryTests
 		}
 	}
 
+	// The other tabs' first pick goes on as Asia's; a later change from the options joins nothing.
+	[Theory]
+	[InlineData("America")]
+	[InlineData("Africa")]
+	[InlineData("Oceania")]
+	[InlineData("Europe")]
+	public void FirstNationOnEveryTabGoesOn(string tab)
+	{
+		using (GameFixture.Main())
+		{
+			int entered = 0;
+			Gems(1000);
+			CountryManager.Instance.Show(() => entered++);
+			Click(tab + "Tab");
+			Cells<CountryCellManager>(tab)[1].OnClickCountry();
+			CPopup.Instance.OnClickOkBtn();
+			Assert.Equal(tab.ToLower() + "_2", Nation);
+			Assert.Equal(1, entered);
+			Assert.False(CountryManager.Instance.gameObject.activeSelf);
+			Click("IdleGameManager", "OpenOption");
+			Click("CountryBtn");
+			Cells<CountryCellManager>(tab)[0].OnClickCountry();
+			Click("DiaYesBtn");
+			Assert.Equal(tab.ToLower() + "_1", Nation);
+			Assert.Equal(1, entered);
+		}
+	}
+
 	// J82: the choice is saved, TempScene reloads in it with the main screen in it, and the next start shows the title in it.
 	[Fact]
 	public void LanguageIsSavedAndGameReloadsInIt()
