@@ -14,6 +14,7 @@ public class DungeonCellManager : MonoBehaviour
     [SerializeField] private UIButton m_DoorButton;
 
     private BoxCollider m_BoxCollider;
+    private Coroutine m_Timer;
 
     private CodeStage.AntiCheat.ObscuredTypes.ObscuredInt m_Index = -1;
 
@@ -41,8 +42,8 @@ public class DungeonCellManager : MonoBehaviour
         // Timer
         if (gameObject.activeInHierarchy)
         {
-            StopCoroutine(Timer(idx));
-            StartCoroutine(Timer(idx));
+            if (m_Timer != null) StopCoroutine(m_Timer);
+            m_Timer = StartCoroutine(Timer(idx));
         }
     }
 

@@ -36,6 +36,8 @@ public class TournamentManager : MonoBehaviour {
     [SerializeField]
     private UISprite m_TournamentObjSprite;
 
+    private Coroutine m_Timer;
+
     private void Start()
     {
         CheckPlay();
@@ -86,15 +88,16 @@ public class TournamentManager : MonoBehaviour {
         }
 
         // 토너먼트 종료 시간까지 타이머
+        if ( m_Timer != null ) StopCoroutine( m_Timer );
         if ( isPlay )
         {
-            StartCoroutine( Timer() );
+            m_Timer = StartCoroutine( Timer() );
 
             SetTournamentRank( 0 );
         }
         else if( isLastPlay )
         {
-            StartCoroutine( Timer() );
+            m_Timer = StartCoroutine( Timer() );
 
             SetTournamentRank( 0 );
         }

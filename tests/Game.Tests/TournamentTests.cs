@@ -2,6 +2,7 @@
 using System;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using System.Text.Json;
 using UnityEngine;
 using Xunit;
@@ -69,6 +70,7 @@ public class TournamentTests
 
 	static void Until(Func<bool> done) => Assert.True(GameFixture.RunUntil(done));
 	static void Near(float secs, string hhmmss) => Assert.InRange(TimeSpan.Parse(hhmmss).TotalSeconds, secs - 2, secs + 2);
+	static object F(object o, string f) => o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 	static string Text(Component c, string child) => c.transform.Find(child).GetComponent<UILabel>().text;
 
 	// Joins through the row's door with a nation chosen: the run restarts at stage 1.
@@ -106,6 +108,19 @@ public class TournamentTests
 			Assert.Null(Program.Click("DetailBtn0", "OnClick"));
 			Assert.Equal("Idle King Dungeon", DungeonDetailManager.Instance.m_Title.text);
 			Assert.True(DungeonDetailManager.Instance.gameObject.activeSelf);
+		}
+	}
+
+	// The menu filled again while open (on opening, on joining a round): one countdown a row.
+	[Fact]
+	public void DungeonRowRunsOneCountdown()
+	{
+		using (Main())
+		{
+			var row = Row(1);
+			DungeonManager.Instance.ResetListView();
+			var all = ((System.Collections.IList)typeof(Engine).GetField("cos", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Cast<Coroutine>();
+			Assert.Single(all.Where(c => F(c, "owner") == row && !(bool)F(c, "done")));
 		}
 	}
 
