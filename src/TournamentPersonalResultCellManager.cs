@@ -18,7 +18,7 @@ public class TournamentPersonalResultCellManager : MonoBehaviour
 	public void SetData(Dictionary<string, string> dict)
 	{
 		ObscuredInt rank = CSingleton<StringManager>.Instance.StringToInteger(dict["rank"].ToString());
-		if (rank > 3)
+		if (rank > 3 || rank < 1)
 		{
 			m_RankLabelObj.SetActive(true);
 			m_RankLabel.text = rank.ToString();

@@ -62,8 +62,8 @@ public class TournamentPersonalResultManager : MonoBehaviour
 				TournamentPersonalResultCellManager manager = obj.GetComponent<TournamentPersonalResultCellManager>();
 				manager.SetData(m_RankList[idx]);
 			};
-			m_ListView.OnUpdateItem		+= update_tournament_rank;
-			m_ListView.OnGetItemCount	+= () => { return m_RankList.Count; };
+			m_ListView.OnUpdateItem		= update_tournament_rank;
+			m_ListView.OnGetItemCount	= () => { return m_RankList.Count; };
 			m_ListView.Init();
  			StartCoroutine(SetTimeScale());
 		});

@@ -80,8 +80,8 @@ public class TournamentTeamResultManager : MonoBehaviour
                 });
             };
 
-            m_ListView.OnUpdateItem += cell_set_action;
-            m_ListView.OnGetItemCount += delegate { return m_RankList.Count; };
+            m_ListView.OnUpdateItem = cell_set_action;
+            m_ListView.OnGetItemCount = delegate { return m_RankList.Count; };
 
             m_ListView.Init();
 

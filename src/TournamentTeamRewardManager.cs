@@ -27,8 +27,8 @@ public class TournamentPersonalReawrdManager : MonoBehaviour
                 cell.SetData(m_RewardList[idx], idx);
             };
 
-            m_ListView.OnUpdateItem += cell_set_action;
-            m_ListView.OnGetItemCount += delegate { return m_RewardList.Count; };
+            m_ListView.OnUpdateItem = cell_set_action;
+            m_ListView.OnGetItemCount = delegate { return m_RewardList.Count; };
 
             m_ListView.Init();
         });
@@ -164,8 +164,8 @@ public class TournamentTeamRewardManager : MonoBehaviour
                 cell.SetData(m_RewardList[idx], idx);
             };
 
-            m_ListView.OnUpdateItem += cell_set_action;
-            m_ListView.OnGetItemCount += delegate { return m_RewardList.Count; };
+            m_ListView.OnUpdateItem = cell_set_action;
+            m_ListView.OnGetItemCount = delegate { return m_RewardList.Count; };
 
             m_ListView.Init();
         });
