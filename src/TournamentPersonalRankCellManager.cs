@@ -15,7 +15,7 @@ public class TournamentPersonalRankCellManager : MonoBehaviour
     {   
         CodeStage.AntiCheat.ObscuredTypes.ObscuredInt rank = CSingleton<StringManager>.Instance.StringToInteger(dict["rank"].ToString());
 
-        if (rank > 3)
+        if (rank > 3 || rank < 1)
         {
             m_RankLabelObj.SetActive(true);
             m_RankLabel.text = rank.ToString();

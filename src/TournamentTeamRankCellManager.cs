@@ -38,8 +38,8 @@ public class TournamentTeamRankCellManager : MonoBehaviour {
 
         ObscuredInt rank = CSingleton<StringManager>.Instance.StringToInteger(dict["rank"]);
         {
-            // Ranks above 3 show the number. Ranks 3 and below, including 0, show a medal.
-            if (3 < rank)
+            // Ranks above 3, and 0 from an unparsable value, show the number. Ranks 1 to 3 show a medal.
+            if (3 < rank || rank < 1)
             {
                 m_RankLabelObj.SetActive(true);
                 m_RankLabel.text = "" + rank;
