@@ -12,6 +12,7 @@ public class AttendManager : MonoBehaviour
     [SerializeField] private UILabel[] m_Seconds = null;
 
     [SerializeField] private CUIListView m_ListView = null;
+    private Coroutine m_Timer = null;
 
     private void Awake()
     {
@@ -33,12 +34,12 @@ public class AttendManager : MonoBehaviour
 
     private void OnEnable()
     {
-        StartCoroutine(Timer());
+        m_Timer = StartCoroutine(Timer());
     }
 
     private void OnDisable()
     {
-        StopCoroutine(Timer());
+        StopCoroutine(m_Timer);
     }
 
     private System.Collections.IEnumerator Timer()
@@ -66,8 +67,8 @@ public class AttendManager : MonoBehaviour
         CSingleton<ServerSource>.Instance.GetTime(() =>
         {
             dt = CSingleton<DataManager>.Instance.GetTournamentOpenTime();
-            StopCoroutine(Timer());
-            StartCoroutine(Timer());
+            StopCoroutine(m_Timer);
+            m_Timer = StartCoroutine(Timer());
         }, IdleGameManager.Instance.cpopup);
     }
 

@@ -57,13 +57,14 @@ public class Attendance : MonoBehaviour
     private Color Color_honor = new Color(0.95f, 0.86f, 0.27f);
     private ObscuredInt m_PlusDia;
     private ObscuredInt m_PlusHonor;
+    private Coroutine m_Timer;
     private void OnEnable()
     {
-        StartCoroutine(Timer());
+        m_Timer = StartCoroutine(Timer());
     }
     private void OnDisable()
     {
-        StopCoroutine(Timer());
+        StopCoroutine(m_Timer);
     }
     /// <summary>
     /// Counts down on unscaled time, so pausing or a changed timeScale does not slow it. When it
@@ -90,8 +91,8 @@ public class Attendance : MonoBehaviour
         CSingleton<ServerSource>.Instance.GetTime(new Action(() =>
         {
             dt = CSingleton<DataManager>.Instance.GetTournamentOpenTime();
-            StopCoroutine(Timer());
-            StartCoroutine(Timer());
+            StopCoroutine(m_Timer);
+            m_Timer = StartCoroutine(Timer());
         }), IdleGameManager.Instance.cpopup);
 
     }

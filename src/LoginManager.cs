@@ -140,6 +140,8 @@ public class LoginManager : MonoBehaviour
 						GetTimer = 144;
 
 					goldCnt = m_AcquireGoldValue.LoginGold() * GetTimer;
+					m_DiaCnt = 0;
+					m_KeyCnt = 0;
 					m_GoldCnt = goldCnt;
 					m_GoldLabel.text = IdleGameManager.Instance.abcprint.Calcul(goldCnt);
 					m_KeyLabel.text = "0";

@@ -14,6 +14,7 @@ public class SpecialAttendManager : MonoBehaviour
 
     private CodeStage.AntiCheat.ObscuredTypes.ObscuredInt[] m_TimeSplit = null;
     private System.Action m_Action = null;
+    private Coroutine m_Timer = null;
 
     private List<int> m_List = new List<int>();
 
@@ -43,7 +44,7 @@ public class SpecialAttendManager : MonoBehaviour
         m_ListView.OnGetItemCount += OnGetItemCount;
         m_ListView.Init();
 
-        StartCoroutine(Timer());
+        m_Timer = StartCoroutine(Timer());
     }
 
     private void OnDisable()
@@ -51,7 +52,7 @@ public class SpecialAttendManager : MonoBehaviour
         m_ListView.OnUpdateItem = null;
         m_ListView.OnGetItemCount = null;
 
-        StopCoroutine(Timer());
+        StopCoroutine(m_Timer);
     }
 
     private System.Collections.IEnumerator Timer()
@@ -79,8 +80,8 @@ public class SpecialAttendManager : MonoBehaviour
         CSingleton<ServerSource>.Instance.GetTime(() =>
         {
             dt = CSingleton<DataManager>.Instance.GetTournamentOpenTime();
-            StopCoroutine(Timer());
-            StartCoroutine(Timer());
+            StopCoroutine(m_Timer);
+            m_Timer = StartCoroutine(Timer());
         }, IdleGameManager.Instance.cpopup);
     }
 
@@ -196,8 +197,8 @@ public class SpecialAttendManager : MonoBehaviour
             m_Action = action;
         }
 
-        SetBtnState();
         gameObject.SetActive(true);
+        SetBtnState();
     }
 
     public void Hide()

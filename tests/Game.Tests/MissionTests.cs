@@ -167,7 +167,7 @@ public class MissionTests
 		}
 	}
 
-	// J53: the returning-player board: day 1 pays 1000 gems; day 5 gives the 3-hour buff and goes back to the 20-day cycle.
+	// J53: the returning-player board: day 1 pays 1000 gems and stays marked when reopened; day 5 gives the 3-hour buff and goes back to the 20-day cycle.
 	[Fact]
 	public void ReturningPlayerBoard()
 	{
@@ -178,6 +178,8 @@ public class MissionTests
 			IdleGameManager.Instance.OpenReturnAttend();
 			Assert.Null(Program.Click("BokgiGetBtn", "OnClick"));
 			Assert.Equal(dia + 1000, Dia);
+			IdleGameManager.Instance.OpenReturnAttend();
+			Assert.NotNull(Engine.Find("BokgiRedV0"));
 			PlayerData.Instance.BokgiCnt = 4;
 			PlayerData.Instance.AttendDate = 0;
 			IdleGameManager.Instance.OpenReturnAttend();
@@ -207,7 +209,7 @@ public class MissionTests
 		}
 	}
 
-	// J55: the special board pauses the game; day 1 pays 300 gems, then the lock takes a second touch; closing resumes the game.
+	// J55: the special board pauses the game; day 1 pays 300 gems, then the lock takes a second touch; closing resumes the game; with all seven taken it no longer opens.
 	[Fact]
 	public void SpecialAttendancePausesAndPaysOnce()
 	{
@@ -222,6 +224,10 @@ public class MissionTests
 			Assert.Equal(dia + 300, Dia);
 			Assert.Equal(1, (int)PlayerData.Instance.AcquireValue);
 			Assert.Null(Program.Click("SpecialCloseBtn", "OnClick"));
+			Assert.True(Time.timeScale >= 1);
+			PlayerData.Instance.AcquireValue = 7;
+			IdleGameManager.Instance.OpenSpecialAttend();
+			Assert.Null(Engine.Find("SpecialAttendance"));
 			Assert.True(Time.timeScale >= 1);
 		}
 	}
