@@ -35,15 +35,16 @@ public class Armoritem : MonoBehaviour
     public GameObject m_Lock;
     public GameObject m_LockMax;
     public GameObject m_FreeArmorBtn;
+    private Coroutine m_GoldLock;
 
     private void OnEnable()
     {
-        StartCoroutine(C_SetGoldLock());
+        m_GoldLock = StartCoroutine(C_SetGoldLock());
     }
 
     private void OnDisable()
     {
-        StopCoroutine(C_SetGoldLock());
+        StopCoroutine(m_GoldLock);
     }
 
     /// <summary>
@@ -56,7 +57,7 @@ public class Armoritem : MonoBehaviour
         m_Lock.SetActive(PlayerData.Instance.Gold >= m_GoldPrice ? false : true);
 
         yield return new WaitForSeconds(1f);
-        StartCoroutine(C_SetGoldLock());
+        m_GoldLock = StartCoroutine(C_SetGoldLock());
     }
 
     public void SetName(ObscuredString job, ObscuredInt lv)
