@@ -71,6 +71,7 @@ public class AdvertisementManager : CSingleton<AdvertisementManager> {
     {
         ExecuteAdvertisement((ObscuredBool args) =>
         {
+            if (!args) return;
             Notice.Instance.honordiaOpen("D", 0, true, true, () =>
             {
                 // The 600 s cooldown starts only once the notice's closing callback fires.
@@ -87,6 +88,7 @@ public class AdvertisementManager : CSingleton<AdvertisementManager> {
     {
         ExecuteAdvertisement((ObscuredBool args) =>
         {
+            if (!args) return;
             Notice.Instance.honordiaOpen("H", 0, true, true, () =>
             {
                 // Honour ads cool down for 1200 s, twice the gem cooldown.
@@ -103,6 +105,7 @@ public class AdvertisementManager : CSingleton<AdvertisementManager> {
     {
         ExecuteAdvertisement((ObscuredBool args) =>
         {
+            if (!args) return;
             // Boost lasts 600 s, doubled to 1200 s with a different message while the SPECIAL
             // event is current.
             ObscuredFloat duration = 600f;

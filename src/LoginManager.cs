@@ -216,6 +216,7 @@ public class LoginManager : MonoBehaviour
 	{
 		CSingleton<AdvertisementManager>.Instance.ExecuteAdvertisement((rs) =>
 		{
+			if (!rs) return;
 			m_DiaCnt = m_DiaCnt*2;
 			m_KeyCnt = m_KeyCnt * 2;
 			m_GoldCnt = m_GoldCnt * 2;

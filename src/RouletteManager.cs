@@ -193,7 +193,7 @@ public class RouletteManager : MonoBehaviour
         if (CSingleton<PlayerData>.Instance.RouletteFree > 0)
         {
             CSingleton<AdvertisementManager>.Instance.ExecuteAdvertisement((ObscuredBool args) => {
-                action();
+                if (args) action();
             });
         }
         else

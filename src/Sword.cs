@@ -393,6 +393,7 @@ public class Sword : MonoBehaviour
 		// in the labels.
 		CSingleton<AdvertisementManager>.Instance.ExecuteAdvertisement(delegate(ObscuredBool args)
 		{
+			if (!args) return;
 			m_AdPopup.SetActive(false);
 			MakeSword(ClassStr, true);
 		});

@@ -1,4 +1,4 @@
-// Stand-in for the Yomob TGSDK ad SDK: an ad is always ready, and showing one runs the callbacks of a fully watched ad.
+// Stand-in for the Yomob TGSDK ad SDK: an ad is ready unless a test clears Ready, and showing one runs the callbacks of a fully watched ad.
 using System;
 
 namespace Together
@@ -10,7 +10,8 @@ namespace Together
 
 		public static void Initialize(string appId, string channelId = null) { }
 		public static void PreloadAd() { }
-		public static bool CouldShowAd(string sceneId) { return true; }
+		public static bool Ready = true;
+		public static bool CouldShowAd(string sceneId) { return Ready; }
 
 		public static void ShowAd(string sceneId)
 		{

@@ -115,6 +115,32 @@ public class RouletteTests
 		}
 	}
 
+	// The panel's three rows and the roulette's ad spin tapped while no ad can play: no gems, honor, boost, cooldown or spin.
+	[Fact]
+	public void NoAdReadyGrantsNothing()
+	{
+		using (Main())
+		{
+			Together.TGSDK.Ready = false;
+			try
+			{
+				int dia = Dia, honor = PlayerData.Instance.Honor;
+				Assert.Null(Program.Click("AdsPanelBtn", "OnClick"));
+				foreach (string b in new[] { "PlayBtn#1", "PlayBtn#2", "PlayBtn#3" }) Assert.Null(Program.Click(b, "OnClick"));
+				GameFixture.RunUntil(() => false, 100);
+				Assert.Equal(new[] { dia, honor }, new[] { Dia, (int)PlayerData.Instance.Honor });
+				Assert.Equal(0f, Item.Instance.m_Time[5]);
+				Assert.Equal(0, PlayerData.Instance.ShopRaward + PlayerData.Instance.ShopRaward2 + PlayerData.Instance.ShopReward3);
+				PlayerData.Instance.RouletteFree = 1;
+				RouletteManager rm = Roulette();
+				Assert.Null(Program.Click("RouletteStartBtn", "OnClick"));
+				Assert.Equal(1, (int)PlayerData.Instance.RouletteFree);
+				Assert.Equal("roullette_face1", rm.m_CharacterSprite.spriteName);
+			}
+			finally { Together.TGSDK.Ready = true; }
+		}
+	}
+
 	// J58: the service other screens call: the ad plays through RewardADS, counts the daily ad mission, and the caller hears true.
 	[Fact]
 	public void RewardedVideoCallsBackAfterClose()
