@@ -118,6 +118,7 @@ public class RouletteManager : MonoBehaviour
                 if(CSingleton<PlayerData>.Instance.RouletteFree > 1)
                 {
                     CSingleton<DataManager>.Instance.m_RouletteTimer = 1800;
+                    m_Factor = 450;
                 }
                 else
                 {
