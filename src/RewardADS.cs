@@ -45,6 +45,7 @@ public class RewardADS : MonoBehaviour
 	public void OnAdShowFailed(string error)
 	{
 		CLogManager.Log("OnAdShowFailed ==>> " + error);
+		m_Action = null;
 	}
 
 	public void OnAdComplete(string ret)
@@ -55,8 +56,10 @@ public class RewardADS : MonoBehaviour
 	public void OnAdClose(string ret)
 	{
 		CLogManager.Log("OnAdClose ==>> " + ret);
-		if (m_Action != null)
-			m_Action();
+		System.Action action = m_Action;
+		m_Action = null;
+		if (action != null)
+			action();
 	}
 
 	public void OnAdClick(string ret)
