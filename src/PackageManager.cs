@@ -214,7 +214,8 @@ public class PackageManager : MonoBehaviour
         }
         else if (m_PurchasedIdx > -1)
         {
-            m_TypeList.RemoveAt(m_PurchasedIdx);
+            if (m_PurchasedIdx < m_TypeList.Count)
+                m_TypeList.RemoveAt(m_PurchasedIdx);
             m_ListView.Reset();
             m_PurchasedIdx = -1;
         }
