@@ -107,6 +107,7 @@ public class GrowUpPack : MonoBehaviour
 
         if (m_Callback != null)
         {
+            ObscuredInt bit = m_Bit;
             m_Callback((int)m_RewardNumber);
 
             PlayerData.Instance.GrowUpPack ^= m_Bit;      
@@ -117,7 +118,7 @@ public class GrowUpPack : MonoBehaviour
 
             FreeUse();
             
-            if ( m_Bit == 1 || m_Bit == 2 )
+            if ( (bit == 1 || bit == 2) && m_Callback == null )
             {
                 MemoryPool.Instance.NewIconGrowUP(false);
             }
