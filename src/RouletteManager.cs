@@ -118,6 +118,7 @@ public class RouletteManager : MonoBehaviour
                 if(CSingleton<PlayerData>.Instance.RouletteFree > 1)
                 {
                     CSingleton<DataManager>.Instance.m_RouletteTimer = 1800;
+                    m_Factor = 450;
                 }
                 else
                 {
@@ -193,7 +194,7 @@ public class RouletteManager : MonoBehaviour
         if (CSingleton<PlayerData>.Instance.RouletteFree > 0)
         {
             CSingleton<AdvertisementManager>.Instance.ExecuteAdvertisement((ObscuredBool args) => {
-                action();
+                if (args) action();
             });
         }
         else
