@@ -1,4 +1,4 @@
-// Accessories (issue 10): the screen, enchanting, the shop (rerolls, purchases), the book and the relic detail.
+// Accessories: the screen, enchanting, the shop (rerolls, purchases), the book and the relic detail.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -200,7 +200,7 @@ public class AccessoryTests
 		}
 	}
 
-	// Issue 22, gap 1: a kill once the best stage is 1,000 opens the accessory screen (str_Acc_lock).
+	// A kill once the best stage is 1,000 opens the accessory screen (str_Acc_lock).
 	[Fact]
 	public void BestStage1000UnlocksTheScreen()
 	{
@@ -220,7 +220,7 @@ public class AccessoryTests
 		}
 	}
 
-	// Issue 22, gap 2: the total relic rate is the sum of the rates the pieces show, also after an enchant; the relic screen and the AC detail show it.
+	// The total relic rate is the sum of the rates the pieces show, also after an enchant; the relic screen and the AC detail show it.
 	[Fact]
 	public void TotalRelicRateIsTheSumOfThePiecesRates()
 	{

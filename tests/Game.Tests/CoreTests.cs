@@ -1,4 +1,4 @@
-// Core state (issue 3): a new player from a server reply, saved and loaded again through DBManager; the cloud save string; the server clock.
+// Core state: a new player from a server reply, saved and loaded again through DBManager; the cloud save string; the server clock.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Costumes (issue 9): the armor and weapon costume shops, the preview, the wardrobe, the equipment gallery and the collection book.
+// Costumes: the armor and weapon costume shops, the preview, the wardrobe, the equipment gallery and the collection book.
 using UnityEngine;
 using Xunit;
 
@@ -14,7 +14,7 @@ public class CostumeTests
 
 	static CharChange Knight => IdleGameManager.Instance.KnightCharChange.GetComponent<CharChange>();
 
-	// J31: nobody owns costume 1: its full price, a yes/no question, then all five own it and wear it.
+	// Nobody owns costume 1: its full price, a yes/no question, then all five own it and wear it.
 	[Fact]
 	public void BuyArmorCostumeForAllClasses()
 	{
@@ -34,7 +34,7 @@ public class CostumeTests
 		}
 	}
 
-	// J32 and the partial buy: two classes own weapon costume 1, so only the three missing are charged (1000 / 5 * 3).
+	// The partial buy: two classes own weapon costume 1, so only the three missing are charged (1000 / 5 * 3).
 	[Fact]
 	public void BuyWeaponCostumeChargesOnlyMissingClasses()
 	{
@@ -75,7 +75,7 @@ public class CostumeTests
 		}
 	}
 
-	// J33: the preview shows the costume's name and one sprite per class.
+	// The preview shows the costume's name and one sprite per class.
 	[Fact]
 	public void PreviewCostume()
 	{
@@ -89,7 +89,7 @@ public class CostumeTests
 		}
 	}
 
-	// J34: the knight owns armor costume 2: unlocked in the wardrobe, picked and equipped; costume 3 stays locked.
+	// The knight owns armor costume 2: unlocked in the wardrobe, picked and equipped; costume 3 stays locked.
 	[Fact]
 	public void WardrobeEquipsOwnedCostume()
 	{
@@ -114,7 +114,7 @@ public class CostumeTests
 		}
 	}
 
-	// J35: in the gallery the knight's first armor and his costume 1 are unlocked; his last armor and costume 2 are locked.
+	// In the gallery the knight's first armor and his costume 1 are unlocked; his last armor and costume 2 are locked.
 	[Fact]
 	public void GalleryLocksWhatIsNotOwned()
 	{
@@ -132,7 +132,7 @@ public class CostumeTests
 		}
 	}
 
-	// J64: the VIP weapon pack, delivered as a credit, unlocks its costume for every class in the wardrobe.
+	// The VIP weapon pack, delivered as a credit, unlocks its costume for every class in the wardrobe.
 	[Fact]
 	public void VipWeaponPackCostumeShowsInWardrobe()
 	{
@@ -154,7 +154,7 @@ public class CostumeTests
 		}
 	}
 
-	// J85: the book shows a relic locked until it has a level, then its level.
+	// The book shows a relic locked until it has a level, then its level.
 	[Fact]
 	public void BookShowsOwnedRelics()
 	{

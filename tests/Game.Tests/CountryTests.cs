@@ -1,4 +1,4 @@
-// Nation, language and story book (issue 16): each job through its handler on the MainScene the host's tables build.
+// Nation, language and story book: each action through its handler on the MainScene the host's tables build.
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
@@ -14,7 +14,7 @@ public class CountryTests
 
 	static void Gems(int n) => PlayerData.Instance.SetDia(n - PlayerData.Instance.Dia);
 
-	// J80: the first nation is free after a yes; the screen closes and the tournament entry goes on.
+	// The first nation is free after a yes; the screen closes and the tournament entry goes on.
 	[Fact]
 	public void FirstNationIsFreeAndGoesOn()
 	{
@@ -97,7 +97,7 @@ public class CountryTests
 		}
 	}
 
-	// J82: the choice is saved, TempScene reloads in it with the main screen in it, and the next start shows the title in it.
+	// The choice is saved, TempScene reloads in it with the main screen in it, and the next start shows the title in it.
 	[Fact]
 	public void LanguageIsSavedAndGameReloadsInIt()
 	{
@@ -124,7 +124,7 @@ public class CountryTests
 		}
 	}
 
-	// J83: with best stage 600 the 500 chapter opens the viewer, the 1000 chapter stays locked.
+	// With best stage 600 the 500 chapter opens the viewer, the 1000 chapter stays locked.
 	[Fact]
 	public void StoryBookLocksChaptersAboveBestStage()
 	{
@@ -147,7 +147,7 @@ public class CountryTests
 		}
 	}
 
-	// J84: the prologue on the first start, frame by frame, then marked seen; the last chapter ends in the game's ending.
+	// The prologue on the first start, frame by frame, then marked seen; the last chapter ends in the game's ending.
 	[Fact]
 	public void StoryViewerPlaysFrameByFrame()
 	{

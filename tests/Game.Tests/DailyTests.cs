@@ -1,4 +1,4 @@
-// Daily login (issue 7): the day's resets, the "while you were away" reward, the idle overlay and the block popup.
+// Daily login: the day's resets, the "while you were away" reward, the idle overlay and the block popup.
 using System.Linq;
 using System.Net.Http;
 using UnityEngine;
@@ -30,7 +30,7 @@ public class DailyTests
 
 	static string Text(string label) => Engine.Find(label).GetComponent<UILabel>().text;
 
-	// J9, J86: the next day's start resets the daily missions and the free spin and shows the offline reward; claiming adds the shown amounts.
+	// The next day's start resets the daily missions and the free spin and shows the offline reward; claiming adds the shown amounts.
 	[Fact]
 	public void NextDayResetsDailiesAndPaysOfflineReward()
 	{
@@ -60,7 +60,7 @@ public class DailyTests
 		}
 	}
 
-	// J9, month pack (J65's daily half): the day after it is bought (a credit only a test delivers), the login pays its 120 honor and shows the days left.
+	// The monthly pack's daily half: the day after it is bought (a credit only a test delivers), the login pays its 120 honor and shows the days left.
 	[Fact]
 	public void MonthPackPaysDailyHonor()
 	{
@@ -78,7 +78,7 @@ public class DailyTests
 		}
 	}
 
-	// J86, the ad button: the claim adds twice the shown amounts, once (a later popup's close button doesn't pay it again); the auto-advance toggle switches.
+	// The ad button: the claim adds twice the shown amounts, once (a later popup's close button doesn't pay it again); the auto-advance toggle switches.
 	[Fact]
 	public void AdDoublesOfflineRewardOnce()
 	{
@@ -106,7 +106,7 @@ public class DailyTests
 		}
 	}
 
-	// J14: after five idle minutes the overlay counts kills and gold; closing it clears its counters and keeps the gold.
+	// After five idle minutes the overlay counts kills and gold; closing it clears its counters and keeps the gold.
 	[Fact]
 	public void IdleOverlayCountsAndCloses()
 	{
@@ -126,7 +126,7 @@ public class DailyTests
 		}
 	}
 
-	// J8: a user the server lists as blocked gets the block popup (the game stops); its center button writes to support.
+	// A user the server lists as blocked gets the block popup (the game stops); its center button writes to support.
 	[Fact]
 	public void BlockedUserGetsBlockPopup()
 	{

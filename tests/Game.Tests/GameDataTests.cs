@@ -1,4 +1,4 @@
-// Game data (issue 4): missions and accessories through the game's own loader (DBManager) and the calls its screens make.
+// Game data: missions and accessories through the game's own loader (DBManager) and the calls its screens make.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Heroes, armor and weapons (issue 8): each job through its handler on the MainScene the host's tables build.
+// Heroes, armor and weapons: each action through its handler on the MainScene the host's tables build.
 using System;
 using System.Reflection;
 using CodeStage.AntiCheat.ObscuredTypes;

@@ -1,4 +1,4 @@
-// The main screen (issue 6): the fight moves the stage and gold on, level-up-all spends the heroes' prices, the start-up server chain.
+// The main screen: the fight moves the stage and gold on, level-up-all spends the heroes' prices, the start-up server chain.
 using System;
 using System.Collections;
 using System.Linq;
@@ -41,7 +41,7 @@ public class MainScreenTests
 		}
 	}
 
-	// Issue 21 gap 2: a level-1 knight at stage 60 falls to the first blow (its loss floats up in the fallen hero's pool); the team's
+	// A level-1 knight at stage 60 falls to the first blow (its loss floats up in the fallen hero's pool); the team's
 	// fall is counted, the stage steps back one below the best, and the team stands again with the next monster.
 	[Fact]
 	public void TeamFallsStepsBackAndRevives()
@@ -66,7 +66,7 @@ public class MainScreenTests
 		}
 	}
 
-	// Issue 21 gap 1: gems won (the special attendance's first day) show on the HUD's gem label at once.
+	// Gems won (the special attendance's first day) show on the HUD's gem label at once.
 	[Fact]
 	public void GemLabelFollowsGemsWon()
 	{
@@ -107,7 +107,7 @@ public class MainScreenTests
 		}
 	}
 
-	// J16, J17, J81, J87: pet shop (all pets owned), revival (stage 101), options and post open their prefabs.
+	// Pet shop (all pets owned), revival (stage 101), options and post open their prefabs.
 	[Fact]
 	public void PopupsOpen()
 	{

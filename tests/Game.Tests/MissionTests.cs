@@ -1,4 +1,4 @@
-// Missions and attendance (issue 12): the mission screen and its claims; the daily, returning-player, list and special attendance boards.
+// Missions and attendance: the mission screen and its claims; the daily, returning-player, list and special attendance boards.
 using UnityEngine;
 using Xunit;
 
@@ -36,7 +36,7 @@ public class MissionTests
 		return int.Parse(t[0]) * 3600 + int.Parse(t[1]) * 60 + int.Parse(t[2]);
 	}
 
-	// J50: the daily list with the countdown to the daily reset; the weekly tab counts down to Monday, the infinite tab has none.
+	// The daily list with the countdown to the daily reset; the weekly tab counts down to Monday, the infinite tab has none.
 	[Fact]
 	public void MissionsOpenWithResetCountdowns()
 	{
@@ -54,7 +54,7 @@ public class MissionTests
 		}
 	}
 
-	// J51, counted by play: buying a relic fills special mission 9; its row offers the claim, which pays 50 keys and 100 mileage once.
+	// Counted by play: buying a relic fills special mission 9; its row offers the claim, which pays 50 keys and 100 mileage once.
 	[Fact]
 	public void RelicMissionIsClaimedOnce()
 	{
@@ -76,7 +76,7 @@ public class MissionTests
 		}
 	}
 
-	// J51, mileage: box 4 costs 500 and holds 200 gems, 30 honor and 1000 powder (doubled in a mileage event); what is left can't buy it again.
+	// Mileage: box 4 costs 500 and holds 200 gems, 30 honor and 1000 powder (doubled in a mileage event); what is left can't buy it again.
 	[Fact]
 	public void MileageBuysABox()
 	{
@@ -132,7 +132,7 @@ public class MissionTests
 		}
 	}
 
-	// J52: the 20-day board: today's claim (day 1) pays 30 gems, shows the result and locks the board.
+	// The 20-day board: today's claim (day 1) pays 30 gems, shows the result and locks the board.
 	[Fact]
 	public void DailyAttendancePaysTodaysReward()
 	{
@@ -167,7 +167,7 @@ public class MissionTests
 		}
 	}
 
-	// J53: the returning-player board: day 1 pays 1000 gems and stays marked when reopened; day 5 gives the 3-hour buff and goes back to the 20-day cycle.
+	// The returning-player board: day 1 pays 1000 gems and stays marked when reopened; day 5 gives the 3-hour buff and goes back to the 20-day cycle.
 	[Fact]
 	public void ReturningPlayerBoard()
 	{
@@ -189,7 +189,7 @@ public class MissionTests
 		}
 	}
 
-	// J54: the list board inside the 20-day board: 20 days, the claimed ones checked, today focused; its claim counts the day, no reward.
+	// The list board inside the 20-day board: 20 days, the claimed ones checked, today focused; its claim counts the day, no reward.
 	[Fact]
 	public void ListBoardCountsTheDay()
 	{
@@ -209,7 +209,7 @@ public class MissionTests
 		}
 	}
 
-	// J55: the special board pauses the game; day 1 pays 300 gems, then the lock takes a second touch; closing resumes the game; with all seven taken it no longer opens.
+	// The special board pauses the game; day 1 pays 300 gems, then the lock takes a second touch; closing resumes the game; with all seven taken it no longer opens.
 	[Fact]
 	public void SpecialAttendancePausesAndPaysOnce()
 	{

@@ -1,4 +1,4 @@
-// Materials and relics (issue 11): selling, alchemy, relic upgrades, purchase, re-select, the ancient/legend screens.
+// Materials and relics: selling, alchemy, relic upgrades, purchase, re-select, the ancient/legend screens.
 using System.Linq;
 using System.Reflection;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -208,7 +208,7 @@ public class RelicTests
 		Assert.Equal(1, no.Sum(Lv));
 	}
 
-	// Issue 22, gap 3: the first bought relic's row shows its level and key cost and upgrades it; too few keys spend nothing; unbought rows stay hidden.
+	// The first bought relic's row shows its level and key cost and upgrades it; too few keys spend nothing; unbought rows stay hidden.
 	[Fact]
 	public void BoughtRelicsRowUpgradesItWithKeys()
 	{

@@ -1,4 +1,4 @@
-// Roulette and rewarded ads (issue 13): spins won at the slot the wheel stops on, the ads panel and HUD button, the ad service, Tapjoy.
+// Roulette and rewarded ads: spins won at the slot the wheel stops on, the ads panel and HUD button, the ad service, Tapjoy.
 using System;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -45,7 +45,7 @@ public class RouletteTests
 		for (int i = 0; i < Buffs.Length; i++) Assert.Equal(i == buff, Item.Instance.m_Time[i] > before[i]);
 	}
 
-	// J56: the first spin is free; the next follows an ad and starts the 30-minute wait.
+	// The first spin is free; the next follows an ad and starts the 30-minute wait.
 	[Fact]
 	public void SpinsGrantTheSlotsBuffThenWait()
 	{
@@ -78,7 +78,7 @@ public class RouletteTests
 		}
 	}
 
-	// J57: the panel's gem row: after the version check the ad plays, the notice pays, its close starts the 10-minute wait the row shows.
+	// The panel's gem row: after the version check the ad plays, the notice pays, its close starts the 10-minute wait the row shows.
 	[Fact]
 	public void PanelAdPaysGemsAndStartsCooldown()
 	{
@@ -141,7 +141,7 @@ public class RouletteTests
 		}
 	}
 
-	// J58: the service other screens call: the ad plays through RewardADS, counts the daily ad mission, and the caller hears true.
+	// The service other screens call: the ad plays through RewardADS, counts the daily ad mission, and the caller hears true.
 	[Fact]
 	public void RewardedVideoCallsBackAfterClose()
 	{
@@ -156,7 +156,7 @@ public class RouletteTests
 		}
 	}
 
-	// J59: the Tapjoy balance is kept, then paid out as gems when spent.
+	// The Tapjoy balance is kept, then paid out as gems when spent.
 	[Fact]
 	public void TapjoyPointsTurnIntoGems()
 	{

@@ -1,4 +1,4 @@
-// Shop (issue 14): the web checkout (unpaid), credits delivered by the test alone, the package shop, local prices, monthly packs, the grow-up pack.
+// Shop: the web checkout (unpaid), credits delivered by the test alone, the package shop, local prices, monthly packs, the grow-up pack.
 using System;
 using System.Linq;
 using System.Net.Http;
@@ -29,7 +29,7 @@ public class ShopTests
 
 	static PackageCellManager[] Cells() => GameObject.Find("PackageList").GetComponentsInChildren<PackageCellManager>();
 
-	// J62: buying gems sends the request and opens the checkout page; unpaid (the server has no route that delivers a credit), no credit comes and a forged receipt verifies nothing.
+	// Buying gems sends the request and opens the checkout page; unpaid (the server has no route that delivers a credit), no credit comes and a forged receipt verifies nothing.
 	[Fact]
 	public void CheckoutOpensPageAndGrantsNothingUnpaid()
 	{
@@ -48,7 +48,7 @@ public class ShopTests
 		}
 	}
 
-	// J63, J64: a credit delivered by test code is collected when the checkout is done, verified, and after the cloud save and the "bought" popup its gems arrive, once.
+	// A credit delivered by test code is collected when the checkout is done, verified, and after the cloud save and the "bought" popup its gems arrive, once.
 	[Fact]
 	public void DeliveredCreditGrantsItsProductOnce()
 	{
@@ -67,7 +67,7 @@ public class ShopTests
 		}
 	}
 
-	// J65: a paid monthly honor pack pays its first day (29 days left: 520 honor).
+	// A paid monthly honor pack pays its first day (29 days left: 520 honor).
 	[Fact]
 	public void MonthlyPackPaysFirstDay()
 	{
@@ -84,7 +84,7 @@ public class ShopTests
 		}
 	}
 
-	// J60, J61, J66: the package list with won and dollar prices; a one-time package bought leaves the list, also after reopening.
+	// The package list with won and dollar prices; a one-time package bought leaves the list, also after reopening.
 	[Fact]
 	public void PackageShopPricesAndOneTimePurchase()
 	{
@@ -117,7 +117,7 @@ public class ShopTests
 		}
 	}
 
-	// J67, J68, J69: a milestone reached by stage is claimed once (then the buy offer), the review prompt opens the store, the tier's table.
+	// A milestone reached by stage is claimed once (then the buy offer), the review prompt opens the store, the tier's table.
 	[Fact]
 	public void GrowUpMilestoneClaimedOnce()
 	{

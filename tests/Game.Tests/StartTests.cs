@@ -1,4 +1,4 @@
-// The start (issue 5): LoadingScene -> TempScene -> MainScene through the host's tables, the version check's maintenance branch, the network popup.
+// The start: LoadingScene -> TempScene -> MainScene through the host's tables, the version check's maintenance branch, the network popup.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Dungeon and tournaments (issue 15): the dungeon menu, the idle-king dungeon, personal and team tournaments against the server stand-in.
+// Dungeon and tournaments: the dungeon menu, the idle-king dungeon, personal and team tournaments against the server stand-in.
 using System;
 using System.Linq;
 using System.Net.Http;
@@ -95,7 +95,7 @@ public class TournamentTests
 		return Screen<T>();
 	}
 
-	// J70: the three rows, open or closed, with their countdown; the info button opens the details.
+	// The three rows, open or closed, with their countdown; the info button opens the details.
 	[Fact]
 	public void DungeonMenuShowsRowsAndDetails()
 	{
@@ -124,7 +124,7 @@ public class TournamentTests
 		}
 	}
 
-	// J71: the idle-king dungeon switches the field to its own best stage, ends by itself with that best raised,
+	// The idle-king dungeon switches the field to its own best stage, ends by itself with that best raised,
 	// the main stage comes back and the row reads done.
 	[Fact]
 	public void IdleKingRunEndsByItself()
@@ -192,7 +192,7 @@ public class TournamentTests
 		}
 	}
 
-	// J72, J73, J75, J74, J77, J79: join at stage 1; time left and rank on the HUD; the rival first in the list;
+	// Join at stage 1; time left and rank on the HUD; the rival first in the list;
 	// leaving brings stage and gold back; after the round, the result and its reward.
 	[Fact]
 	public void PersonalTournamentJoinRankLeaveAndReward()
@@ -221,7 +221,7 @@ public class TournamentTests
 			var res = Result<TournamentPersonalResultManager>();
 			Assert.EndsWith("Ranking.2", Text(res, "m_GroupLabel"));
 			Assert.Equal("1,400", Text(res, "m_RewardDiaCntLabel"));   // 700, doubled: the tournament event runs
-			Assert.Null(Program.Click("PResultRewardBtn", "OnClick"));   // J79: the table by rank
+			Assert.Null(Program.Click("PResultRewardBtn", "OnClick"));   // the table by rank
 			var p = Screen<TournamentPersonalReawrdManager>().GetComponentsInChildren<TournamentPersonalRewardCellManager>();
 			Assert.Equal(new[] { "1", "2", "3", "4~10", "11~20" }, p.Take(5).Select(c => Text(c, "m_NoLabel")));
 			Assert.Equal(new[] { "2000", "1400", "1000", "600", "200" }, p.Take(5).Select(c => Text(c, "m_DiaCntLabel")));
@@ -232,7 +232,7 @@ public class TournamentTests
 		}
 	}
 
-	// J74, J77: the game closes mid-round and starts again still in it (timer, stage); the round ends while it is
+	// The game closes mid-round and starts again still in it (timer, stage); the round ends while it is
 	// closed again, and the next start leads to the result, whose reward is claimed.
 	[Fact]
 	public void TournamentLastsAcrossRestarts()
@@ -276,7 +276,7 @@ public class TournamentTests
 		}
 	}
 
-	// J76, J78, J79: teams (one a nation) ranked by stage, a team's members, the team result and its reward.
+	// Teams (one a nation) ranked by stage, a team's members, the team result and its reward.
 	[Fact]
 	public void TeamTournamentRanksTeamsAndRewards()
 	{
