@@ -29,7 +29,6 @@ public class ABCPrint {
     public ObscuredString Abcreturn(ObscuredDouble dd, ObscuredInt num)
     {
         string abc = string.Empty;
-        ObscuredString rena = string.Empty;
 
         if (num == 0)
             abc = string.Empty;
@@ -140,8 +139,8 @@ public class ABCPrint {
         else
         {
             // The exponent is three times the step count. num 53 with dd 1.5 prints "1.5E+159".
-            ObscuredInt a = num * 3;
-            abc = CSingleton<StringManager>.Instance.Concat("E+", a.ToString());
+            ObscuredInt exponent = num * 3;
+            abc = CSingleton<StringManager>.Instance.Concat("E+", exponent.ToString());
         }
 
 
@@ -149,15 +148,13 @@ public class ABCPrint {
         // decimal. Separators follow the current culture.
         if (num == 0)
         {
-            abc = CSingleton<StringManager>.Instance.Concat(dd.ToString("n0"), (string)abc);
+            abc = CSingleton<StringManager>.Instance.Concat(dd.ToString("n0"), abc);
         }
         else
         {
-            abc = CSingleton<StringManager>.Instance.Concat(dd.ToString("n1"), (string)abc);
+            abc = CSingleton<StringManager>.Instance.Concat(dd.ToString("n1"), abc);
         }
 
-        rena = (ObscuredString)abc;
-
-        return rena;
+        return abc;
     }
 }
