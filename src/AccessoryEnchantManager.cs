@@ -96,14 +96,14 @@ public class AccessoryEnchantManager : MonoBehaviour {
         // charged.
         m_MaxObj.SetActive((m_Lv >= 5) ? true : false);
 
-        Accessary m_temp_Accessory = GameDataManager.GetAccessaryByAccNo(m_SetNo, m_AccNo);
-        m_Accessory = m_temp_Accessory;
+        Accessary accessory = GameDataManager.GetAccessaryByAccNo(m_SetNo, m_AccNo);
+        m_Accessory = accessory;
 
-        m_AccessoryIcon.spriteName = m_temp_Accessory.SET_NO + "_" + m_temp_Accessory.ACC_NO;
+        m_AccessoryIcon.spriteName = accessory.SET_NO + "_" + accessory.ACC_NO;
         m_AccessoryIcon.MakePixelPerfect();
 
         m_AccessoryLvLabel.text = (m_Lv >= 5) ? "#" : "LV." + m_Lv;
-        m_AccessoryNameLabel.text = m_temp_Accessory.NAME + " " + m_temp_Accessory.PARTS;
+        m_AccessoryNameLabel.text = accessory.NAME + " " + accessory.PARTS;
 
         if (m_Lv < 5) {
             // Indexed by level minus one, so only levels 1 to 4 are valid here; level 2 gives a
@@ -178,7 +178,7 @@ public class AccessoryEnchantManager : MonoBehaviour {
 
     void SetAbilities() {
         ObscuredString unique = m_Accessory.ABILITY;
-        float values = (float)m_Accessory.VALUES;
+        float values = m_Accessory.VALUES;
 
         // The level multiplier is 1.0 at level 1, then 1.1, 1.3, 1.6 and 2.0; a VALUES of 10 at
         // level 4 shows 16.
@@ -251,7 +251,7 @@ public class AccessoryEnchantManager : MonoBehaviour {
             ObscuredInt honor = CSingleton<PlayerData>.Instance.Honor;
             // PRICE is truncated to an int before scaling; a PRICE of 1000 at level 2 costs 400
             // honor.
-            ObscuredFloat required = (int)m_Accessory.PRICE * (float)m_GoalPrices[m_Lv - 1];
+            ObscuredFloat required = m_Accessory.PRICE * (float)m_GoalPrices[m_Lv - 1];
 
             m_HonorCntLabel.text = StringManager.Instance.Concat("(", StringManager.Instance.AddComma(honor), "/", StringManager.Instance.AddComma((int)(float)required), ")");
             m_HonorCntLabel.color = SetLabelColor(honor, (int)(float)required);
@@ -276,36 +276,36 @@ public class AccessoryEnchantManager : MonoBehaviour {
         }
     }
 
-    Color SetLabelColor(ObscuredInt args1, ObscuredInt args2) {
-        Color Color1 = Color.white;
+    Color SetLabelColor(ObscuredInt owned, ObscuredInt required) {
+        Color color = Color.white;
 
-        if (args1 >= args2) {
-            Color1 = new Color(0.5f, 0.98f, 0.27f, 1f); //충분
+        if (owned >= required) {
+            color = new Color(0.5f, 0.98f, 0.27f, 1f); //충분
         } else {
-            Color1 = new Color(0.9f, 0.59f, 0.1f, 1f); //부족
+            color = new Color(0.9f, 0.59f, 0.1f, 1f); //부족
         }
 
-        return Color1;
+        return color;
     }
 
     void SetCatalyst() {
         m_SelectedCatalyst = 0;
 
-        List<ObscuredInt> temp_catals = new List<ObscuredInt>();
+        List<ObscuredInt> catalystCounts = new List<ObscuredInt>();
 
         for (ObscuredInt i = 0; i < m_SelectedRingImage.Length; i++) {
             m_SelectedRingImage[i].gameObject.SetActive(false);
-            temp_catals.Add(CSingleton<PlayerData>.Instance.m_Catal[i]);
+            catalystCounts.Add(CSingleton<PlayerData>.Instance.m_Catal[i]);
         }
 
         // After the reverse, label i shows m_Catal[len-1-i]; with four rings, label 0 shows slot
         // 3. OnClickCatalystBtn and SetMinusItem use the same mapping: click 1 is slot 3 and click
         // 4 is slot 0.
-        temp_catals.Reverse();
+        catalystCounts.Reverse();
 
         for (ObscuredInt i = 0; i < m_CatalystCntLabels.Length; i++) {
-            m_CatalystCntLabels[i].text = StringManager.Instance.AddComma(temp_catals[i]);
-            m_CatalystBlockObj[i].SetActive((temp_catals[i] <= 0) ? true : false);
+            m_CatalystCntLabels[i].text = StringManager.Instance.AddComma(catalystCounts[i]);
+            m_CatalystBlockObj[i].SetActive((catalystCounts[i] <= 0) ? true : false);
         }
     }
 
@@ -345,21 +345,21 @@ public class AccessoryEnchantManager : MonoBehaviour {
     public void OnClickCatalystBtn(GameObject obj) {
         // The button's object name carries its catalyst number, from 1 to 4.
         ObscuredInt click = (ObscuredInt)StringManager.Instance.StringToInteger(obj.name);
-        ObscuredInt catal = 0;
+        ObscuredInt catalystSlot = 0;
 
         // This mapping must match the one in SetMinusItem, otherwise a different catalyst is
         // checked than the one consumed.
         if (click == 1) {
-            catal = 3;
+            catalystSlot = 3;
         } else if (click == 2) {
-            catal = 2;
+            catalystSlot = 2;
         } else if (click == 3) {
-            catal = 1;
+            catalystSlot = 1;
         } else {
-            catal = 0;
+            catalystSlot = 0;
         }
 
-        if (CSingleton<PlayerData>.Instance.m_Catal[catal] <= 0 || m_Lv >= 5) {
+        if (CSingleton<PlayerData>.Instance.m_Catal[catalystSlot] <= 0 || m_Lv >= 5) {
             return;
         }
 
@@ -418,48 +418,48 @@ public class AccessoryEnchantManager : MonoBehaviour {
 
         // Repeats the rate built in OnClickCatalystBtn so that the roll uses the same number the
         // player saw.
-        ObscuredInt temp = m_ConstRate;
+        ObscuredInt successRate = m_ConstRate;
 
         if (m_SelectedCatalyst > 0) {
-            temp = m_ConstRate + m_AddedRateByCatalyst[m_SelectedCatalyst - 1];
+            successRate = m_ConstRate + m_AddedRateByCatalyst[m_SelectedCatalyst - 1];
         }
 
-        ObscuredInt temp_add = 0;
+        ObscuredInt abilityBonus = 0;
         if (m_SelectedCatalyst == 2) {
-            temp_add += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability("D", 47) * 100);
+            abilityBonus += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability("D", 47) * 100);
         } else if (m_SelectedCatalyst == 3) {
-            temp_add += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability("W", 47) * 100);
+            abilityBonus += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability("W", 47) * 100);
         } else if (m_SelectedCatalyst == 4) {
-            temp_add += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability("A", 47) * 100);
+            abilityBonus += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability("A", 47) * 100);
         }
 
-        temp += temp_add;
+        successRate += abilityBonus;
 
-        if (temp >= 100) {
-            temp = 100;
+        if (successRate >= 100) {
+            successRate = 100;
         }
 
         IdleGameManager.Instance.cpopup.SetBtnLabel(StringManager.Instance.GetString("popup_btn_yes"), StringManager.Instance.GetString("popup_btn_no"), string.Empty);
-        IdleGameManager.Instance.cpopup.Init(CPopup.TYPE.SELECT, StringManager.Instance.GetString("popup_title_alert"), StringManager.Instance.Concat(StringManager.Instance.Format(StringManager.Instance.GetString("str_accessary_enchant_popup_question"), temp)), () => {
+        IdleGameManager.Instance.cpopup.Init(CPopup.TYPE.SELECT, StringManager.Instance.GetString("popup_title_alert"), StringManager.Instance.Concat(StringManager.Instance.Format(StringManager.Instance.GetString("str_accessary_enchant_popup_question"), successRate)), () => {
             IdleGameManager.Instance.cpopup.Hide();
             Accessary tempacc = GameDataManager.GetAccessaryByAccNo(m_SetNo, m_AccNo);
-            // Range(0, 100) returns 0 to 99, so rand < temp succeeds temp percent of the time, and
-            // a capped rate of 100 always succeeds.
+            // Range(0, 100) returns 0 to 99, so rand < successRate succeeds successRate percent of the
+            // time, and a capped rate of 100 always succeeds.
             ObscuredInt rand = UnityEngine.Random.Range(0, 100);
 
-            if (rand < temp) {
-                ObscuredInt temp_lv = 0;
+            if (rand < successRate) {
+                ObscuredInt newLv = 0;
 
                 IdleGameManager.Instance.GetEffect.GetComponent<GetEffect>().AboutAccessory(() => {
                     // The costs are charged before m_Lv is updated, so SetMinusItem still reads
                     // the pre-upgrade level and charges that level's honor, material and dia.
-                    temp_lv = GameDataManager.SetLvUp(m_SetNo, m_AccNo);
+                    newLv = GameDataManager.SetLvUp(m_SetNo, m_AccNo);
                     SetMinusItem();
 
                     // m_Lv is only updated after SetMinusItem has run; moving this earlier would
                     // charge the next level's costs, or index past the cost tables when the new
                     // level is 5.
-                    m_Lv = temp_lv;
+                    m_Lv = newLv;
                     SetData();
 
                     if (m_Action != null) {
@@ -483,33 +483,33 @@ public class AccessoryEnchantManager : MonoBehaviour {
 
     void SetMinusItem() {
         if (m_Lv < 5) {
-            ObscuredFloat honor = (int)m_Accessory.PRICE * (float)m_GoalPrices[m_Lv - 1];
+            ObscuredFloat honorCost = m_Accessory.PRICE * (float)m_GoalPrices[m_Lv - 1];
 
-            CSingleton<PlayerData>.Instance.Honor -= (int)honor;
-            ObscuredInt m_materialCnt = m_GoalMaterialCounts[m_Lv - 1];
-            CSingleton<PlayerData>.Instance.m_Material[12 + m_AccNo] -= m_materialCnt;
+            CSingleton<PlayerData>.Instance.Honor -= (int)honorCost;
+            ObscuredInt materialCnt = m_GoalMaterialCounts[m_Lv - 1];
+            CSingleton<PlayerData>.Instance.m_Material[12 + m_AccNo] -= materialCnt;
 
             ObscuredString ingKey = StringManager.Instance.Concat("Ingredient_", (12 + m_AccNo).ToString());
             ObscuredPrefs.SetInt(ingKey, CSingleton<PlayerData>.Instance.m_Material[12 + m_AccNo]);
 
             if (m_SelectedCatalyst > 0) {
-                ObscuredInt m_Catal = 0;
+                ObscuredInt catalystSlot = 0;
 
                 // Same click-to-slot mapping as OnClickCatalystBtn; the prefs key uses slot plus
                 // one.
                 if (m_SelectedCatalyst == 1) {
-                    m_Catal = 3;
+                    catalystSlot = 3;
                 } else if (m_SelectedCatalyst == 2) {
-                    m_Catal = 2;
+                    catalystSlot = 2;
                 } else if (m_SelectedCatalyst == 3) {
-                    m_Catal = 1;
+                    catalystSlot = 1;
                 } else {
-                    m_Catal = 0;
+                    catalystSlot = 0;
                 }
 
-                CSingleton<PlayerData>.Instance.m_Catal[m_Catal]--;
-                ingKey = StringManager.Instance.Concat("Catalyst_", (m_Catal + 1).ToString());
-                ObscuredPrefs.SetInt(ingKey, CSingleton<PlayerData>.Instance.m_Catal[m_Catal]);
+                CSingleton<PlayerData>.Instance.m_Catal[catalystSlot]--;
+                ingKey = StringManager.Instance.Concat("Catalyst_", (catalystSlot + 1).ToString());
+                ObscuredPrefs.SetInt(ingKey, CSingleton<PlayerData>.Instance.m_Catal[catalystSlot]);
             }
 
             CSingleton<PlayerData>.Instance.SetDia(-m_GoalDiaCnt);
