@@ -91,7 +91,7 @@ public class AccessoryItemManager : MonoBehaviour
 			m_SetImage.SetActive(setList.Count >= 5 ? true : false);
 			m_NameLabel.text = StringManager.Instance.Concat(accessory.NAME, " ", accessory.PARTS);
 			ObscuredString comment = accessory.ABILITY;
-			float value = (float)accessory.VALUES;
+			float value = accessory.VALUES;
 			// Scales the effect value by level: x1.1 at 2, x1.3 at 3, x1.6 at 4, x2 at 5, and
 			// unchanged at 1, so a VALUES of 10 at level 4 shows 16.
 			if((int)lv == 5)
@@ -128,23 +128,23 @@ public class AccessoryItemManager : MonoBehaviour
 			// becomes 40.
 			if(accessory.ACC_NO == 1)
 			{
-				added_relic_rate = added_relic_rate + (int)((float)userAccList.Count * (float)CSingleton<AccAbility>.Instance.Get_Ability("K", 38) * 100);
+				added_relic_rate = added_relic_rate + (int)((float)userAccList.Count * CSingleton<AccAbility>.Instance.Get_Ability("K", 38) * 100);
 			}
 			else if(accessory.ACC_NO == 2)
 			{
-				added_relic_rate = added_relic_rate + (int)((float)userAccList.Count * (float)CSingleton<AccAbility>.Instance.Get_Ability("S", 38) * 100);
+				added_relic_rate = added_relic_rate + (int)((float)userAccList.Count * CSingleton<AccAbility>.Instance.Get_Ability("S", 38) * 100);
 			}
 			else if(accessory.ACC_NO == 3)
 			{
-				added_relic_rate = added_relic_rate + (int)((float)userAccList.Count * (float)CSingleton<AccAbility>.Instance.Get_Ability("A", 38) * 100);
+				added_relic_rate = added_relic_rate + (int)((float)userAccList.Count * CSingleton<AccAbility>.Instance.Get_Ability("A", 38) * 100);
 			}
 			else if(accessory.ACC_NO == 4)
 			{
-				added_relic_rate = added_relic_rate + (int)((float)userAccList.Count * (float)CSingleton<AccAbility>.Instance.Get_Ability("W", 38) * 100);
+				added_relic_rate = added_relic_rate + (int)((float)userAccList.Count * CSingleton<AccAbility>.Instance.Get_Ability("W", 38) * 100);
 			}
 			else if(accessory.ACC_NO == 5)
 			{
-				added_relic_rate = added_relic_rate + (int)((float)userAccList.Count * (float)CSingleton<AccAbility>.Instance.Get_Ability("D", 38) * 100);
+				added_relic_rate = added_relic_rate + (int)((float)userAccList.Count * CSingleton<AccAbility>.Instance.Get_Ability("D", 38) * 100);
 			}
 
 			m_AddedRateLabel.text = StringManager.Instance.Concat(StringManager.Instance.Format(StringManager.Instance.GetString("str_accessary_added_relic_rate"), (int)added_relic_rate));
@@ -173,14 +173,14 @@ public class AccessoryItemManager : MonoBehaviour
 		}
 	}
 
-	private void SetVisible(bool args)
+	private void SetVisible(bool visible)
 	{
-		m_IconImage.gameObject.SetActive(args);
-		m_LvLabel.gameObject.SetActive(args);
-		m_NameLabel.gameObject.SetActive(args);
-		m_CommentLabel.gameObject.SetActive(args);
-		m_AddedRateLabel.gameObject.SetActive(args);
-		m_EnchantLabel.gameObject.SetActive(args);
+		m_IconImage.gameObject.SetActive(visible);
+		m_LvLabel.gameObject.SetActive(visible);
+		m_NameLabel.gameObject.SetActive(visible);
+		m_CommentLabel.gameObject.SetActive(visible);
+		m_AddedRateLabel.gameObject.SetActive(visible);
+		m_EnchantLabel.gameObject.SetActive(visible);
 	}
 
 	public void OnClickEnchantBtn()
