@@ -56,22 +56,22 @@ public class AccessoryManager : MonoBehaviour
 	{
 		// Category letters in slot-list order: position i pairs with slot count entry i and with
 		// accessory type i + 1.
-		ObscuredString[] Text = {"B", "E", "N", "R", "H"};
-		for(ObscuredInt i = 0;i < Text.Length;i++)
+		ObscuredString[] categoryLetters = {"B", "E", "N", "R", "H"};
+		for(ObscuredInt i = 0;i < categoryLetters.Length;i++)
 		{
 			// The callback runs synchronously inside SetList, so i still holds this iteration's
 			// index when the type's user data is fetched.
-			SetList(Text[i], CSingleton<DataManager>.Instance.m_AccessorySlotList[i], (type, cnt) => 
+			SetList(categoryLetters[i], CSingleton<DataManager>.Instance.m_AccessorySlotList[i], (type, cnt) => 
 			{
 				SetListView(type, GameDataManager.GetUserAccessoryDataByType((i + 1)), cnt);
 			});
 
 			// 악세사리 슬롯이 꽉찼을때
-			if(CSingleton<DataManager>.Instance.m_AccessorySlotList[i] > 50)
+			if(CSingleton<DataManager>.Instance.m_AccessorySlotList[i] > CConstants.MAX_ACC_TYPE_COUNT)
 			{
 				// The clamp runs after SetList has already used this count, so it bounds the count
 				// only for later rebuilds.
-				CSingleton<DataManager>.Instance.m_AccessorySlotList[i] = 50;
+				CSingleton<DataManager>.Instance.m_AccessorySlotList[i] = CConstants.MAX_ACC_TYPE_COUNT;
 			}
 		}
 
@@ -189,14 +189,14 @@ public class AccessoryManager : MonoBehaviour
 	}
 
 	// 리스트 뷰 설정
-	private void SetListView(ObscuredString type, List<Dictionary<string, int>> N, ObscuredInt slot_cnt)
+	private void SetListView(ObscuredString type, List<Dictionary<string, int>> userAccList, ObscuredInt slot_cnt)
 	{
-		// Runs for each visible cell: N is this category's user data, and the slot callback stores
-		// the accessory number and opens the popup.
+		// Runs for each visible cell: userAccList is this category's user data, and the slot
+		// callback stores the accessory number and opens the popup.
 		Action<int, GameObject> action = (idx, obj) => 
 		{
 			AccessoryItemManager accItem = obj.GetComponent<AccessoryItemManager>();
-			accItem.SetData(N, type, idx, GetSlotCount(type) - 1, (setNo, accNo, lv) => 
+			accItem.SetData(userAccList, type, idx, GetSlotCount(type) - 1, (setNo, accNo, lv) => 
 			{
 				AccessoryEnchantManager.Instance.Show(setNo, accNo, lv, () => 
 				{
