@@ -70,12 +70,12 @@ public class AccessoryShopManager : MonoBehaviour
 
         // Builds every key "1-1" … "50-5" (250 entries) before RemoveHaveAccessory runs. The
         // "set-acc" form is what ResetItemList later splits on '-'.
-        for ( ObscuredInt SetNo = 0; SetNo < 50; SetNo++ )
+        for ( ObscuredInt setIndex = 0; setIndex < 50; setIndex++ )
         {
-            for ( ObscuredInt AssNo = 0; AssNo < 5; AssNo++ )
+            for ( ObscuredInt accIndex = 0; accIndex < 5; accIndex++ )
             {
-                string assessory = CSingleton<StringManager>.Instance.Concat ( ( SetNo + 1 ).ToString (), "-", ( AssNo + 1 ).ToString () );
-                CSingleton<DataManager>.Instance.m_HavingAccessoryList.Add ( assessory.ToString () );
+                string accessoryKey = CSingleton<StringManager>.Instance.Concat ( ( setIndex + 1 ).ToString (), "-", ( accIndex + 1 ).ToString () );
+                CSingleton<DataManager>.Instance.m_HavingAccessoryList.Add ( accessoryKey );
             }
         }
 
@@ -211,8 +211,8 @@ public class AccessoryShopManager : MonoBehaviour
 
     private void OnUpdateItem ( int idx, GameObject obj )
     {
-        AccessoryShopCellManager AccHistoryCellManager = obj.GetComponent<AccessoryShopCellManager> ();
-        AccHistoryCellManager.SetData ( CSingleton<DataManager>.Instance.m_AccessoryShopList, idx, ( args, index ) =>
+        AccessoryShopCellManager cell = obj.GetComponent<AccessoryShopCellManager> ();
+        cell.SetData ( CSingleton<DataManager>.Instance.m_AccessoryShopList, idx, ( args, index ) =>
         {
             if ( IdleGameManager.Instance.cpopup._isActive )
                 IdleGameManager.Instance.cpopup.Hide ();
@@ -325,10 +325,10 @@ public class AccessoryShopManager : MonoBehaviour
                                 CSingleton<DataManager>.Instance.m_AccessoryShopList[index] = temp;
 
                                 // 구매 악세사리 소유 악세사리에서 삭제
-                                var assessory = CSingleton<StringManager>.Instance.Concat ( temp.SET_NO.ToString (), "-", temp.ACC_NO.ToString () );
+                                var accessoryKey = CSingleton<StringManager>.Instance.Concat ( temp.SET_NO.ToString (), "-", temp.ACC_NO.ToString () );
                                 // Removed from the candidates so later refreshes don't offer it
                                 // again.
-                                CSingleton<DataManager>.Instance.m_HavingAccessoryList.Remove ( assessory );
+                                CSingleton<DataManager>.Instance.m_HavingAccessoryList.Remove ( accessoryKey );
 
                                 ObscuredString writeData = string.Empty;
                                 // 상점 악세사리 리스트 저장
