@@ -58,12 +58,12 @@ public class AdsManager : MonoBehaviour
 
     private void OnUpdateItem(int idx, GameObject obj)
     {
-        AdsCellManager listData = obj.GetComponent<AdsCellManager>();
+        AdsCellManager cell = obj.GetComponent<AdsCellManager>();
 
         // Each row's callback runs the app-link check and then the version check. The ad for that
         // index is shown only inside the version callback, and when the ad completes, Reset
         // redraws the cooldowns.
-        listData.SetData(idx, delegate(ObscuredInt index)
+        cell.SetData(idx, delegate(ObscuredInt index)
         {
             CSingleton<LinkManager>.Instance.LinkToApp(delegate (ObscuredString link)
             {
