@@ -109,11 +109,11 @@ public class AdvertisementManager : CSingleton<AdvertisementManager> {
             // Boost lasts 600 s, doubled to 1200 s with a different message while the SPECIAL
             // event is current.
             ObscuredFloat duration = 600f;
-            ObscuredString str = "str_game_speed_1";
+            ObscuredString messageKey = "str_game_speed_1";
             if (CSingleton<DataManager>.Instance.GetCurrentEvent((ObscuredInt)(int)EventType.SPECIAL))
             {
                 duration *= 2f;
-                str = "str_game_speed_5";
+                messageKey = "str_game_speed_5";
             }
 
             Item.Instance.PlusGameSpeed(duration, false);
@@ -122,7 +122,7 @@ public class AdvertisementManager : CSingleton<AdvertisementManager> {
             // Both popup handlers hide it and start the 1800 s item cooldown, so either button
             // ends the flow the same way.
             IdleGameManager.Instance.cpopup.Init(CPopup.TYPE.CONFIRM, CSingleton<StringManager>.Instance.GetString("popup_title_alert"),
-                CSingleton<StringManager>.Instance.GetString(str), null, null, () =>
+                CSingleton<StringManager>.Instance.GetString(messageKey), null, null, () =>
                 {
                     IdleGameManager.Instance.cpopup.Hide();
                     CSingleton<TimeManager>.Instance.ExecuteAdCoroutine((ObscuredInt)(int)AdCoolType.ITEM, (ObscuredFloat)1800f);
