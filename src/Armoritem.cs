@@ -65,10 +65,10 @@ public class Armoritem : MonoBehaviour
         // At or above the last list index the entry counts as maxed: the max lock shows, the
         // comment is blanked, and lv drops by one so the last armor stays on show. With 30 armors,
         // lv 29 becomes 28 and displays armor 29 as LV.30.
-        ObscuredBool islocked = false;
+        ObscuredBool isMaxLevel = false;
         if (lv >= ArmorDataManager.Instance.GetArmorList().Count - 1)
         {
-            islocked = true;
+            isMaxLevel = true;
             m_LockMax.SetActive(true);
             lv -= 1;
         }
@@ -97,7 +97,7 @@ public class Armoritem : MonoBehaviour
             }
         }
 
-        if (islocked)
+        if (isMaxLevel)
         {
             m_Comment.text = string.Empty;
         }
