@@ -86,21 +86,21 @@ public class AttendCellManager : MonoBehaviour
         m_IndexLabel.text = (idx + 1).ToString();
 
         UIAtlas atlas = null;
-        CodeStage.AntiCheat.ObscuredTypes.ObscuredString target = string.Empty;
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredString spriteName = string.Empty;
 
         if (CSingleton<StringManager>.Instance.Compare(reward_type, "H"))
         {
             atlas = Resources.Load("Atlas/Passive", typeof(UIAtlas)) as UIAtlas;
-            target = "trophy_icon";
+            spriteName = "trophy_icon";
         }
         else
         {
             atlas = Resources.Load("Atlas/UIAtlas", typeof(UIAtlas)) as UIAtlas;
-            target = "jewel";
+            spriteName = "jewel";
         }
 
         m_RewardIcon.atlas = atlas;
-        m_RewardIcon.spriteName = target;
+        m_RewardIcon.spriteName = spriteName;
         m_RewardIcon.MakePixelPerfect();
 
         m_RewardCntLabel.text = CSingleton<StringManager>.Instance.AddComma(reward_cnt);
