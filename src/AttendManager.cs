@@ -22,8 +22,8 @@ public class AttendManager : MonoBehaviour
         m_AttendLvLabel.text = CSingleton<StringManager>.Instance.Concat("LV.", lv.ToString());
         m_ListView.OnUpdateItem += (int idx, GameObject obj) =>
         {
-            var spc = obj.GetComponent<AttendCellManager>();
-            spc.SetData(idx, () => {});
+            var cell = obj.GetComponent<AttendCellManager>();
+            cell.SetData(idx, () => {});
         };
         m_ListView.OnGetItemCount += () =>
         {
