@@ -500,29 +500,29 @@ public class Attendance : MonoBehaviour
             OpenBokgi();
         }
     }
-    private void GetDia(ObscuredInt _day, ObscuredInt value, ObscuredBool flag = default)
+    private void GetDia(ObscuredInt _day, ObscuredInt value, ObscuredBool bokgi = default)
     {
         CSingleton<PlayerData>.Instance.SetDia(value);
-        OpenOK(_day, 0, value, Color_dia, flag);
+        OpenOK(_day, 0, value, Color_dia, bokgi);
     }
-    private void GetPowder(ObscuredInt _day, ObscuredInt value, ObscuredBool flag = default)
+    private void GetPowder(ObscuredInt _day, ObscuredInt value, ObscuredBool bokgi = default)
     {
         CSingleton<PlayerData>.Instance.MagicPowder += value;
-        OpenOK(_day, 2, value, Color_Powder, flag);
+        OpenOK(_day, 2, value, Color_Powder, bokgi);
     }
-    private void GetHonor(ObscuredInt _day, ObscuredInt value, ObscuredBool flag = default)
+    private void GetHonor(ObscuredInt _day, ObscuredInt value, ObscuredBool bokgi = default)
     {
         CSingleton<PlayerData>.Instance.Honor += value;
-        OpenOK(_day, 1, value, Color_honor, flag);
+        OpenOK(_day, 1, value, Color_honor, bokgi);
     }
-    private void CatalSuper(ObscuredInt _day, ObscuredBool flag = default)
+    private void CatalSuper(ObscuredInt _day, ObscuredBool bokgi = default)
     {
         CSingleton<PlayerData>.Instance.m_Catal[3] += 1;
-        ObscuredString strValue = "Catalyst_4";
+        ObscuredString catalystKey = "Catalyst_4";
         // The new catalyst count is also written to prefs under its own key, so it persists apart
         // from PlayerData.
-        ObscuredPrefs.SetInt(strValue, CSingleton<PlayerData>.Instance.m_Catal[3]);
-        OpenOK(_day, 6, 1, Color.white, flag);
+        ObscuredPrefs.SetInt(catalystKey, CSingleton<PlayerData>.Instance.m_Catal[3]);
+        OpenOK(_day, 6, 1, Color.white, bokgi);
     }
     private void Buff(ObscuredInt _day)
     {
