@@ -33,7 +33,7 @@ public class CNetworkManager : CSingleton<CNetworkManager>
 
     public void POST(string url, WWWForm form, Callback callback, CPopup popupManager = null, bool loading = true, bool showPending = true)
     {
-        if (loading == true)
+        if (loading)
             LoadingSpinManager.Instance.Show();
 
         if (form == null)
@@ -44,10 +44,10 @@ public class CNetworkManager : CSingleton<CNetworkManager>
 
         form.AddField("GOOGLE_ID", (string)CSingleton<PlayerData>.Instance.id);
         
-        NetworkData data = new NetworkData(url, form, callback, popupManager != null ? popupManager : null);
+        NetworkData data = new NetworkData(url, form, callback, popupManager);
         m_DataQueue.Enqueue(data);
 
-        if (loading == true)
+        if (loading)
             StartCoroutine(CheckInternet(0.3f, data));
         else
             StartCoroutine(CheckInternet(0.0f, data));
@@ -62,12 +62,12 @@ public class CNetworkManager : CSingleton<CNetworkManager>
     */
     private IEnumerator DecreaseSecond(NetworkData data)
     {
-        if ((ObscuredBool)m_ClickBtn == false)
+        if (m_ClickBtn == false)
         {
             data.m_Popup._msg.text = CSingleton<StringManager>.Instance.Format(CSingleton<StringManager>.Instance.GetString("popup_msg_network"), (int)m_DelayCnt);
 
 
-            if ((ObscuredInt)m_DelayCnt <= 0)
+            if (m_DelayCnt <= 0)
             {
                 //예외처리 Network 연결 실패시 
                 data.m_Popup.Hide();
@@ -92,7 +92,7 @@ public class CNetworkManager : CSingleton<CNetworkManager>
         }
         else
         {
-            if ((ObscuredBool)LoadingSpinManager.Instance.m_IsActive == true)
+            if (LoadingSpinManager.Instance.m_IsActive)
                 LoadingSpinManager.Instance.Hide();
 
             m_DelayCnt = 10;
@@ -157,7 +157,7 @@ public class CNetworkManager : CSingleton<CNetworkManager>
 
         if (m_DataQueue != null && m_DataQueue.Count > 0)
         {
-            if ((ObscuredBool)LoadingSpinManager.Instance.m_IsActive == true)
+            if (LoadingSpinManager.Instance.m_IsActive)
                 LoadingSpinManager.Instance.Hide();
 
             m_DataQueue.Dequeue();
