@@ -13,7 +13,7 @@ public class ActiveTimer : MonoBehaviour
 
     IEnumerator C_timer(float time)
     {
-        if ((ObscuredInt)CSingleton<DataManager>.Instance.m_ItemIconClicked > 0)
+        if (CSingleton<DataManager>.Instance.m_ItemIconClicked > 0)
         {
             CSingleton<DataManager>.Instance.m_ItemIconClicked = 0;
         }
