@@ -21,6 +21,6 @@ public class BGMove : CSingleton<BGMove>
 
 	public void BGChange()
 	{
-		m_BG.spriteName = (bool)DataManager.Instance.m_PlayingTournament ? "bg_tournament" : "bg_" + ((int)PlayerData.Instance.Stage / 100 % 5 + 1);
+		m_BG.spriteName = DataManager.Instance.m_PlayingTournament ? "bg_tournament" : "bg_" + ((int)PlayerData.Instance.Stage / 100 % 5 + 1);
 	}
 }
