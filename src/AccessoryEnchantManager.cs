@@ -110,31 +110,31 @@ public class AccessoryEnchantManager : MonoBehaviour {
             // base of 50 before the ability bonus is added.
             m_ConstRate = m_GoalSuccessRatesByLevel[m_Lv - 1];
 
-            ObscuredString accLang = string.Empty;
+            ObscuredString classLetter = string.Empty;
             if (m_AccNo == 1) {
-                accLang = "K";
+                classLetter = "K";
             } else if (m_AccNo == 2) {
-                accLang = "S";
+                classLetter = "S";
             } else if (m_AccNo == 3) {
-                accLang = "A";
+                classLetter = "A";
             } else if (m_AccNo == 4) {
-                accLang = "W";
+                classLetter = "W";
             } else if (m_AccNo == 5) {
-                accLang = "D";
+                classLetter = "D";
             }
 
             for (ObscuredInt i = 0; i < m_AddedRateByCatalyst.Length; i++) {
-                ObscuredInt m_AddedRate = 0;
+                ObscuredInt addedRate = 0;
 
                 if (i == 1) {
-                    m_AddedRate = 50;
-                    m_AddedRate += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability("D", 47) * 100);
+                    addedRate = 50;
+                    addedRate += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability("D", 47) * 100);
                 } else if (i == 2) {
-                    m_AddedRate = 30;
-                    m_AddedRate += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability("W", 47) * 100);
+                    addedRate = 30;
+                    addedRate += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability("W", 47) * 100);
                 } else if (i == 3) {
-                    m_AddedRate = 10;
-                    m_AddedRate += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability("A", 47) * 100);
+                    addedRate = 10;
+                    addedRate += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability("A", 47) * 100);
                 }
 
                 if (i == 0) {
@@ -143,7 +143,7 @@ public class AccessoryEnchantManager : MonoBehaviour {
             }
 
             //성공률 증가
-            m_ConstRate += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability(accLang, 34) * 100);
+            m_ConstRate += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability(classLetter, 34) * 100);
         }
 
         // Order matters: SetMaterial sets the honor and material flags that SetDiaCnt reads when
@@ -311,23 +311,23 @@ public class AccessoryEnchantManager : MonoBehaviour {
 
     void SetDiaCnt() {
         if (m_Lv < 5) {
-            ObscuredString accLang = string.Empty;
+            ObscuredString classLetter = string.Empty;
             if (m_AccNo == 1) {
-                accLang = "K";
+                classLetter = "K";
             } else if (m_AccNo == 2) {
-                accLang = "S";
+                classLetter = "S";
             } else if (m_AccNo == 3) {
-                accLang = "A";
+                classLetter = "A";
             } else if (m_AccNo == 4) {
-                accLang = "W";
+                classLetter = "W";
             } else if (m_AccNo == 5) {
-                accLang = "D";
+                classLetter = "D";
             }
 
             ObscuredInt diaCnt = m_GoalDiaCounts[m_Lv - 1];
             // Ability 43 is a fractional discount and the result is truncated; 140 dia with a
             // value of 0.1 costs 126.
-            diaCnt -= (int)((float)diaCnt * CSingleton<AccAbility>.Instance.Get_Ability(accLang, 43));
+            diaCnt -= (int)((float)diaCnt * CSingleton<AccAbility>.Instance.Get_Ability(classLetter, 43));
 
             m_DiaCntLabel.text = diaCnt.ToString();
             // Stored so that SetMinusItem deducts exactly the discounted amount that was shown.
@@ -379,25 +379,25 @@ public class AccessoryEnchantManager : MonoBehaviour {
 
         // The rate is the base plus the catalyst bonus plus ability 47 for catalysts 2 to 4,
         // capped at 100. For example, a base of 50 plus catalyst 2's 50 gives 100.
-        ObscuredInt temprate = m_ConstRate + m_AddedRateByCatalyst[click - 1];
+        ObscuredInt successRate = m_ConstRate + m_AddedRateByCatalyst[click - 1];
 
-        ObscuredInt temprate_add = 0;
+        ObscuredInt abilityBonus = 0;
         if (click == 2) {
-            temprate_add += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability("D", 47) * 100);
+            abilityBonus += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability("D", 47) * 100);
         } else if (click == 3) {
-            temprate_add += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability("W", 47) * 100);
+            abilityBonus += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability("W", 47) * 100);
         } else if (click == 4) {
-            temprate_add += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability("A", 47) * 100);
+            abilityBonus += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability("A", 47) * 100);
         }
 
-        temprate += temprate_add;
+        successRate += abilityBonus;
 
-        if (temprate > 100) {
-            temprate = 100;
+        if (successRate > 100) {
+            successRate = 100;
         }
 
-        m_EnchantSuccessRateLabel.text = StringManager.Instance.Concat(StringManager.Instance.Format(StringManager.Instance.GetString("str_accessary_enchant_success_rate"), temprate));
-        m_EnchantIncreaseRateLabel.text = StringManager.Instance.Concat(StringManager.Instance.Format(StringManager.Instance.GetString("str_accessary_enchant_increase"), m_AddedRateByCatalyst[click - 1] + temprate_add));
+        m_EnchantSuccessRateLabel.text = StringManager.Instance.Concat(StringManager.Instance.Format(StringManager.Instance.GetString("str_accessary_enchant_success_rate"), successRate));
+        m_EnchantIncreaseRateLabel.text = StringManager.Instance.Concat(StringManager.Instance.Format(StringManager.Instance.GetString("str_accessary_enchant_increase"), m_AddedRateByCatalyst[click - 1] + abilityBonus));
     }
 
     void SetCatalystState() {
@@ -442,7 +442,7 @@ public class AccessoryEnchantManager : MonoBehaviour {
         IdleGameManager.Instance.cpopup.SetBtnLabel(StringManager.Instance.GetString("popup_btn_yes"), StringManager.Instance.GetString("popup_btn_no"), string.Empty);
         IdleGameManager.Instance.cpopup.Init(CPopup.TYPE.SELECT, StringManager.Instance.GetString("popup_title_alert"), StringManager.Instance.Concat(StringManager.Instance.Format(StringManager.Instance.GetString("str_accessary_enchant_popup_question"), successRate)), () => {
             IdleGameManager.Instance.cpopup.Hide();
-            Accessary tempacc = GameDataManager.GetAccessaryByAccNo(m_SetNo, m_AccNo);
+            Accessary accessory = GameDataManager.GetAccessaryByAccNo(m_SetNo, m_AccNo);
             // Range(0, 100) returns 0 to 99, so rand < successRate succeeds successRate percent of the
             // time, and a capped rate of 100 always succeeds.
             ObscuredInt rand = UnityEngine.Random.Range(0, 100);
@@ -465,14 +465,14 @@ public class AccessoryEnchantManager : MonoBehaviour {
                     if (m_Action != null) {
                         m_Action();
                     }
-                }, 2, StringManager.Instance.Concat(new string[] { m_SetNo.ToString(), "_", m_AccNo.ToString() }), StringManager.Instance.Concat(tempacc.NAME, " ", tempacc.PARTS));
+                }, 2, StringManager.Instance.Concat(new string[] { m_SetNo.ToString(), "_", m_AccNo.ToString() }), StringManager.Instance.Concat(accessory.NAME, " ", accessory.PARTS));
             } else {
                 IdleGameManager.Instance.GetEffect.GetComponent<GetEffect>().AboutAccessory(() => {
                     // A failed roll still consumes honor, material, dia and any selected catalyst;
                     // the level stays the same.
                     SetMinusItem();
                     SetData();
-                }, 0, StringManager.Instance.Concat(new string[] { m_SetNo.ToString(), "_", m_AccNo.ToString() }), StringManager.Instance.Concat(tempacc.NAME, " ", tempacc.PARTS));
+                }, 0, StringManager.Instance.Concat(new string[] { m_SetNo.ToString(), "_", m_AccNo.ToString() }), StringManager.Instance.Concat(accessory.NAME, " ", accessory.PARTS));
             }
         }, () => {
             IdleGameManager.Instance.cpopup.Hide();
