@@ -83,34 +83,34 @@ public class CharChange : MonoBehaviour
     /// </summary>
     public void Change(ObscuredString job, ObscuredInt idx, ObscuredBool flag = default)
     {
-        ObscuredInt temp = 0;
+        ObscuredInt slot = 0;
         Character data;
 
         MemoryPool.Instance.CallWeaponEffect(job);
 
         if (CSingleton<StringManager>.Instance.Compare(job,"K"))
         {
-            temp = 0;
+            slot = 0;
         }
         else if (CSingleton<StringManager>.Instance.Compare(job, "S"))
         {
-            temp = 1;
+            slot = 1;
         }
         else if (CSingleton<StringManager>.Instance.Compare(job, "A"))
         {
-            temp = 2;
+            slot = 2;
         }
         else if (CSingleton<StringManager>.Instance.Compare(job, "W"))
         {
-            temp = 3;
+            slot = 3;
         }
         else if (CSingleton<StringManager>.Instance.Compare(job, "D"))
         {
-            temp = 4;
+            slot = 4;
         }
 
-        CSingleton<PlayerData>.Instance.NowArmorIdx[temp] = idx;
-        CSingleton<PlayerData>.Instance.NowArmorFlag[temp] = flag;
+        CSingleton<PlayerData>.Instance.NowArmorIdx[slot] = idx;
+        CSingleton<PlayerData>.Instance.NowArmorFlag[slot] = flag;
 
         // Every slot is rewritten, not only the one that changed. Keys are the name plus the slot
         // number, e.g. slot 2 saves under "NowArmorIdx2" and "NowArmorFlag2".
@@ -126,8 +126,8 @@ public class CharChange : MonoBehaviour
         }
         // The slot is reset before its Character is read, so the parts below are taken after the
         // reset.
-        GameDataManager.ResetCurrentCharacters(temp);
-        data = GameDataManager.GetCurrentCharacters()[temp];
+        GameDataManager.ResetCurrentCharacters(slot);
+        data = GameDataManager.GetCurrentCharacters()[slot];
 
         // flag true means a shop costume. Its PATH holds one sprite name per job separated by '/',
         // and the slot picks one. For example "a/b/c/d/e" with slot 2 gives "c".
@@ -136,7 +136,7 @@ public class CharChange : MonoBehaviour
         if (flag)
         {
             string[] path = GameDataManager.GetCostumeArmorListForCloset()[idx].PATH.ToString().Split('/');
-            m_Character.spriteName = path[temp];
+            m_Character.spriteName = path[slot];
         }
         else
         {
@@ -244,28 +244,28 @@ public class CharChange : MonoBehaviour
     /// </summary>
     public void ReplaceSword(ObscuredString job, ObscuredInt idx, ObscuredBool flag)
     {
-        ObscuredInt temp = 0;
+        ObscuredInt slot = 0;
         Character data;
 
         if (CSingleton<StringManager>.Instance.Compare(job, "S"))
         {
-            temp = 1;
+            slot = 1;
         }
         else if (CSingleton<StringManager>.Instance.Compare(job, "A"))
         {
-            temp = 2;
+            slot = 2;
         }
         else if (CSingleton<StringManager>.Instance.Compare(job, "W"))
         {
-            temp = 3;
+            slot = 3;
         }
         else if (CSingleton<StringManager>.Instance.Compare(job, "D"))
         {
-            temp = 4;
+            slot = 4;
         }
 
-        CSingleton<PlayerData>.Instance.NowSwordIdx[temp] = idx;
-        CSingleton<PlayerData>.Instance.NowSwordFlag[temp] = flag;
+        CSingleton<PlayerData>.Instance.NowSwordIdx[slot] = idx;
+        CSingleton<PlayerData>.Instance.NowSwordFlag[slot] = flag;
 
         for (int i = 0; i < CSingleton<PlayerData>.Instance.NowArmorIdx.Length; i++)
         {
@@ -278,8 +278,8 @@ public class CharChange : MonoBehaviour
             ObscuredPrefs.SetBool(key, CSingleton<PlayerData>.Instance.NowSwordFlag[i]);
         }
 
-        GameDataManager.ResetCurrentCharacters(temp);
-        data = GameDataManager.GetCurrentCharacters()[temp];
+        GameDataManager.ResetCurrentCharacters(slot);
+        data = GameDataManager.GetCurrentCharacters()[slot];
 
         // weapon1 always goes to the first weapon. Jobs other than S and A leave _Weapon[1] and
         // _Throw as they were.
