@@ -307,11 +307,11 @@ public class CharacterCollectCellManager : MonoBehaviour
 		#region 악세서리 세트 완성 체크
 		if(CSingleton<StringManager>.Instance.Compare(tyep,"A"))//악세서리만
 		{
-			string[] temp = atlasPath.ToString().Split('_');
-			int accStep = CSingleton<StringManager>.Instance.StringToInteger(temp[0]);
+			string[] pathParts = atlasPath.ToString().Split('_');
+			int accStep = CSingleton<StringManager>.Instance.StringToInteger(pathParts[0]);
 			
 			List<int> accSet = GameDataManager.GetAccessorySet(accStep);
-			m_SetObj.SetActive((accSet.Count >= 5) ? true : false);
+			m_SetObj.SetActive(accSet.Count >= 5);
 		}
 		else
 		{
