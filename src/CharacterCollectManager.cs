@@ -54,19 +54,19 @@ public class CharacterCollectManager : MonoBehaviour
             // The last character of the path is the tier. Tiers 1 to 5 map to steps 1, 4, 7, 10
             // and 13 (3 * tier - 2), so "..._3" gives 7. Any other tier leaves step at 0.
             ObscuredInt itemNo = CSingleton<StringManager>.Instance.StringToInteger(petPath.ToString().Substring(petPath.ToString().Length - 1));
-            ObscuredInt cnt = 0;
+            ObscuredInt step = 0;
             if (itemNo == 1)
-                cnt = 1;
+                step = 1;
             else if (itemNo == 2)
-                cnt = 4;
+                step = 4;
             else if (itemNo == 3)
-                cnt = 7;
+                step = 7;
             else if (itemNo == 4)
-                cnt = 10;
+                step = 10;
             else if (itemNo == 5)
-                cnt = 13;
+                step = 13;
             collectDict.Add("worker", type);
-            collectDict.Add("step", cnt.ToString());
+            collectDict.Add("step", step.ToString());
             collectDict.Add("path", petPath);
             collectDict.Add("type", "P");
 
@@ -124,16 +124,16 @@ public class CharacterCollectManager : MonoBehaviour
         // path list's order and have at least as many entries as it has paths.
         ObscuredInt[] arrRelic = { 3, 24, 11, 25, 26, 7, 17, 18, 19, 20, 21, 16, 12, 23, 22, 9, 15, 10, 13, 14 };
 
-        for (ObscuredInt petIdx = 0; petIdx < GameDataManager.GetRelicPathList().Count; ++petIdx)
+        for (ObscuredInt relicIdx = 0; relicIdx < GameDataManager.GetRelicPathList().Count; ++relicIdx)
         {
-            ObscuredString petPath = GameDataManager.GetRelicPathList()[petIdx];
+            ObscuredString relicPath = GameDataManager.GetRelicPathList()[relicIdx];
 
             Dictionary<string, string> collectDict = new Dictionary<string, string>();
-            collectDict.Add("step", arrRelic[petIdx].ToString());
+            collectDict.Add("step", arrRelic[relicIdx].ToString());
 
-            RelicInfo relicInfo = CSingleton<RelicAbility>.Instance.Get_RelicInfo(arrRelic[petIdx]);
+            RelicInfo relicInfo = CSingleton<RelicAbility>.Instance.Get_RelicInfo(arrRelic[relicIdx]);
             collectDict.Add("maxLv", relicInfo.MaxLv.ToString());
-            collectDict.Add("path", petPath);
+            collectDict.Add("path", relicPath);
             collectDict.Add("type", "R");
 
             m_CollectDictList.Add(collectDict);
