@@ -55,8 +55,8 @@ public class CharacterEquipCellManager : MonoBehaviour
 
 
 
-        string[] tempStrArr = path.ToString().Split('-');
-        m_ItemObj.spriteName = tempStrArr[1];
+        string[] pathParts = path.ToString().Split('-');
+        m_ItemObj.spriteName = pathParts[1];
         m_ItemObj.MakePixelPerfect();
 
         m_ItemObj.transform.localScale = CSingleton<StringManager>.Instance.Compare(type, "S") ? new Vector3(0.6f, 0.6f, 0.0f) : new Vector3(0.7f, 0.7f, 0.0f);
@@ -68,7 +68,7 @@ public class CharacterEquipCellManager : MonoBehaviour
 
         if (path.ToString().Contains("COMMON"))
         {
-            if (CheckOwn_Common(tempStrArr[1], bit, type).FLAG == false)
+            if (CheckOwn_Common(pathParts[1], bit, type).FLAG == false)
             {
                 m_LabelObj.text = string.Empty;
             }
@@ -108,22 +108,22 @@ public class CharacterEquipCellManager : MonoBehaviour
 
 
 
-        ObscuredBool deco = false;
+        ObscuredBool owned = false;
 
-        if (CSingleton<StringManager>.Instance.Compare(tempStrArr[0], "COSTUME"))
+        if (CSingleton<StringManager>.Instance.Compare(pathParts[0], "COSTUME"))
         {
-            deco = CheckOwn(m_ItemObj.spriteName, bit, type);
+            owned = CheckOwn(m_ItemObj.spriteName, bit, type);
         }
         else
         {
             ///잠금체크
-            deco = CheckOwn_Common(tempStrArr[1], bit, type).FLAG;
+            owned = CheckOwn_Common(pathParts[1], bit, type).FLAG;
         }
 
 
 
 
-        m_LockObj.SetActive(deco ? false : true);
+        m_LockObj.SetActive(owned ? false : true);
     }
 
 
