@@ -23,17 +23,17 @@ public class CharacterEquipManager : MonoBehaviour
         // Each base item gets one entry per class, in this class order.
         ObscuredString[] arrJob = { "K", "S", "A", "W", "D" };
 
-        for (ObscuredInt petIdx = 0; petIdx < CSingleton<ArmorDataManager>.Instance.GetArmorList().Count; ++petIdx)
+        for (ObscuredInt armorIdx = 0; armorIdx < CSingleton<ArmorDataManager>.Instance.GetArmorList().Count; ++armorIdx)
         {
             for (ObscuredInt ii = 0; ii < arrJob.Length; ++ii)
             {
                 m_PathList.Add(CSingleton<StringManager>.Instance.Concat(
                     "COMMON-",
-                    CSingleton<ArmorDataManager>.Instance.Get_SpriteName(arrJob[ii], petIdx)
+                    CSingleton<ArmorDataManager>.Instance.Get_SpriteName(arrJob[ii], armorIdx)
                     )
                 );
                 // Base item numbers are 1-based, so the first armor is bit 1.
-                m_BitList.Add(petIdx + 1);
+                m_BitList.Add(armorIdx + 1);
                 m_AttList.Add("A");    // ARMOR
             }
         }
@@ -56,16 +56,16 @@ public class CharacterEquipManager : MonoBehaviour
             }
         }
 
-        for (ObscuredInt petIdx = 0; petIdx < CSingleton<SwordDataManager>.Instance.GetSwordList().Count; ++petIdx)
+        for (ObscuredInt swordIdx = 0; swordIdx < CSingleton<SwordDataManager>.Instance.GetSwordList().Count; ++swordIdx)
         {
             for (ObscuredInt ii = 0; ii < arrJob.Length; ++ii)
             {
                 m_PathList.Add(CSingleton<StringManager>.Instance.Concat(
                     "COMMON-",
-                    CSingleton<SwordDataManager>.Instance.Get_SpriteName(arrJob[ii], petIdx)
+                    CSingleton<SwordDataManager>.Instance.Get_SpriteName(arrJob[ii], swordIdx)
                     )
                 );
-                m_BitList.Add(petIdx + 1);
+                m_BitList.Add(swordIdx + 1);
                 m_AttList.Add("S");    // SWORD
             }
         }
