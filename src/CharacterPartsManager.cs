@@ -135,7 +135,7 @@ public class CharacterPartsManager : MonoBehaviour
             else
             {
                 m_Weapon1.gameObject.SetActive(true);
-                if ((ObscuredBool)weaponSkin == true)
+                if (weaponSkin == true)
                     m_Weapon2.gameObject.SetActive(true);
             }
         }
@@ -153,9 +153,9 @@ public class CharacterPartsManager : MonoBehaviour
         #region 라벨 설정
         if (hasDetail == true)
         {
-            for (int i = 0; i < (int)m_DetailLabel.Length; i++)
+            for (int i = 0; i < m_DetailLabel.Length; i++)
             {
-                if (i == (int)m_Character.currentSet - 1)
+                if (i == m_Character.currentSet - 1)
                 {
                     m_DetailLabel[i].SetActive(true);
                     m_DetailLabel[i].GetComponent<UILabel>().text = CSingleton<StringManager>.Instance.GetString((string)row[(int)DataRowOrder.Description]) + "\n";
