@@ -35,13 +35,13 @@ public class Charfollow : MonoBehaviour
             }
             else
             {
-                Camera camera1 = NGUITools.FindCameraForLayer(TargetOBJ.layer);
+                Camera targetCamera = NGUITools.FindCameraForLayer(TargetOBJ.layer);
 
-                Camera camera2 = NGUITools.FindCameraForLayer(gameObject.layer);
+                Camera ownCamera = NGUITools.FindCameraForLayer(gameObject.layer);
 
                 // Maps the target through its own camera's viewport into this layer's camera, so a
                 // world object can anchor a UI label. The label is then raised 0.15 units.
-                Vector2 toPosition = camera2.ViewportToWorldPoint(camera1.WorldToViewportPoint(TargetOBJ.transform.position));
+                Vector2 toPosition = ownCamera.ViewportToWorldPoint(targetCamera.WorldToViewportPoint(TargetOBJ.transform.position));
 
                 gameObject.transform.position = new Vector2(toPosition.x, toPosition.y + 0.15f);
             }
