@@ -86,84 +86,84 @@ public class Closet : MonoBehaviour
     // so cell count and loop count always agree.
     costumeList = GameDataManager.GetCostumeSwordListForCloset();
     //Prefabs가져오기
-    var obj = Resources.Load("Prefab/Closet/ClosetArmorCell") as GameObject;
+    var armorCellPrefab = Resources.Load("Prefab/Closet/ClosetArmorCell") as GameObject;
     // Cells are created once, one per catalog entry for each of the five classes. OnEnable only
     // refills them, so the catalogs' sizes are taken from this point.
     for (ObscuredInt i = 0; i < CSingleton<ArmorDataManager>.Instance.GetArmorList().Count; i++)
     {
       //서브 그리드에 Clone붙이기
-      var cell = NGUITools.AddChild(m_ArmorGrid[0], obj).GetComponent<ClosetArmorCell>();
+      var cell = NGUITools.AddChild(m_ArmorGrid[0], armorCellPrefab).GetComponent<ClosetArmorCell>();
       m_ArmorCellList_K.Add(cell);
 
-      cell = NGUITools.AddChild(m_ArmorGrid[1], obj).GetComponent<ClosetArmorCell>();
+      cell = NGUITools.AddChild(m_ArmorGrid[1], armorCellPrefab).GetComponent<ClosetArmorCell>();
       m_ArmorCellList_S.Add(cell);
 
-      cell = NGUITools.AddChild(m_ArmorGrid[2], obj).GetComponent<ClosetArmorCell>();
+      cell = NGUITools.AddChild(m_ArmorGrid[2], armorCellPrefab).GetComponent<ClosetArmorCell>();
       m_ArmorCellList_A.Add(cell);
 
-      cell = NGUITools.AddChild(m_ArmorGrid[3], obj).GetComponent<ClosetArmorCell>();
+      cell = NGUITools.AddChild(m_ArmorGrid[3], armorCellPrefab).GetComponent<ClosetArmorCell>();
       m_ArmorCellList_W.Add(cell);
 
-      cell = NGUITools.AddChild(m_ArmorGrid[4], obj).GetComponent<ClosetArmorCell>();
+      cell = NGUITools.AddChild(m_ArmorGrid[4], armorCellPrefab).GetComponent<ClosetArmorCell>();
       m_ArmorCellList_D.Add(cell);
     }
 
     for (ObscuredInt i = 0; i < GameDataManager.GetCostumeArmorListForCloset().Count; i++)
     {
       //서브 그리드에 Clone붙이기
-      var cell = NGUITools.AddChild(m_ArmorCostumeGrid[0], obj).GetComponent<ClosetArmorCell>();
+      var cell = NGUITools.AddChild(m_ArmorCostumeGrid[0], armorCellPrefab).GetComponent<ClosetArmorCell>();
       m_ArmorCostumeCellList_K.Add(cell);
 
-      cell = NGUITools.AddChild(m_ArmorCostumeGrid[1], obj).GetComponent<ClosetArmorCell>();
+      cell = NGUITools.AddChild(m_ArmorCostumeGrid[1], armorCellPrefab).GetComponent<ClosetArmorCell>();
       m_ArmorCostumeCellList_S.Add(cell);
 
-      cell = NGUITools.AddChild(m_ArmorCostumeGrid[2], obj).GetComponent<ClosetArmorCell>();
+      cell = NGUITools.AddChild(m_ArmorCostumeGrid[2], armorCellPrefab).GetComponent<ClosetArmorCell>();
       m_ArmorCostumeCellList_A.Add(cell);
 
-      cell = NGUITools.AddChild(m_ArmorCostumeGrid[3], obj).GetComponent<ClosetArmorCell>();
+      cell = NGUITools.AddChild(m_ArmorCostumeGrid[3], armorCellPrefab).GetComponent<ClosetArmorCell>();
       m_ArmorCostumeCellList_W.Add(cell);
 
-      cell = NGUITools.AddChild(m_ArmorCostumeGrid[4], obj).GetComponent<ClosetArmorCell>();
+      cell = NGUITools.AddChild(m_ArmorCostumeGrid[4], armorCellPrefab).GetComponent<ClosetArmorCell>();
       m_ArmorCostumeCellList_D.Add(cell);
     }
 
 
-    var obj2 = Resources.Load("Prefab/Closet/ClosetSwordCell") as GameObject;
+    var swordCellPrefab = Resources.Load("Prefab/Closet/ClosetSwordCell") as GameObject;
     for (ObscuredInt i = 0; i < CSingleton<SwordDataManager>.Instance.GetSwordList().Count; i++)
     {
       //서브 그리드에 Clone붙이기
-      var cell = NGUITools.AddChild(m_SwordGrid[0], obj2).GetComponent<ClosetSwordCell>();
+      var cell = NGUITools.AddChild(m_SwordGrid[0], swordCellPrefab).GetComponent<ClosetSwordCell>();
       m_SwordCellList_K.Add(cell);
 
-      cell = NGUITools.AddChild(m_SwordGrid[1], obj2).GetComponent<ClosetSwordCell>();
+      cell = NGUITools.AddChild(m_SwordGrid[1], swordCellPrefab).GetComponent<ClosetSwordCell>();
       m_SwordCellList_S.Add(cell);
 
-      cell = NGUITools.AddChild(m_SwordGrid[2], obj2).GetComponent<ClosetSwordCell>();
+      cell = NGUITools.AddChild(m_SwordGrid[2], swordCellPrefab).GetComponent<ClosetSwordCell>();
       m_SwordCellList_A.Add(cell);
 
-      cell = NGUITools.AddChild(m_SwordGrid[3], obj2).GetComponent<ClosetSwordCell>();
+      cell = NGUITools.AddChild(m_SwordGrid[3], swordCellPrefab).GetComponent<ClosetSwordCell>();
       m_SwordCellList_W.Add(cell);
 
-      cell = NGUITools.AddChild(m_SwordGrid[4], obj2).GetComponent<ClosetSwordCell>();
+      cell = NGUITools.AddChild(m_SwordGrid[4], swordCellPrefab).GetComponent<ClosetSwordCell>();
       m_SwordCellList_D.Add(cell);
     }
 
     for (ObscuredInt i = 0; i < costumeList.Count; i++)
     {
       //서브 그리드에 Clone붙이기
-      var cell = NGUITools.AddChild(m_SwordCostumeGrid[0], obj2).GetComponent<ClosetSwordCell>();
+      var cell = NGUITools.AddChild(m_SwordCostumeGrid[0], swordCellPrefab).GetComponent<ClosetSwordCell>();
       m_SwordCostumeCellList_K.Add(cell);
 
-      cell = NGUITools.AddChild(m_SwordCostumeGrid[1], obj2).GetComponent<ClosetSwordCell>();
+      cell = NGUITools.AddChild(m_SwordCostumeGrid[1], swordCellPrefab).GetComponent<ClosetSwordCell>();
       m_SwordCostumeCellList_S.Add(cell);
 
-      cell = NGUITools.AddChild(m_SwordCostumeGrid[2], obj2).GetComponent<ClosetSwordCell>();
+      cell = NGUITools.AddChild(m_SwordCostumeGrid[2], swordCellPrefab).GetComponent<ClosetSwordCell>();
       m_SwordCostumeCellList_A.Add(cell);
 
-      cell = NGUITools.AddChild(m_SwordCostumeGrid[3], obj2).GetComponent<ClosetSwordCell>();
+      cell = NGUITools.AddChild(m_SwordCostumeGrid[3], swordCellPrefab).GetComponent<ClosetSwordCell>();
       m_SwordCostumeCellList_W.Add(cell);
 
-      cell = NGUITools.AddChild(m_SwordCostumeGrid[4], obj2).GetComponent<ClosetSwordCell>();
+      cell = NGUITools.AddChild(m_SwordCostumeGrid[4], swordCellPrefab).GetComponent<ClosetSwordCell>();
       m_SwordCostumeCellList_D.Add(cell);
     }
   }
