@@ -242,8 +242,8 @@ public class Closet : MonoBehaviour
 
     for (ObscuredInt i = 0; i < costumeList.Count; i++)
     {
-      Costume tmp = costumeList[i];
-      string[] names = tmp.PATH.ToString().Split('/');
+      Costume costume = costumeList[i];
+      string[] names = costume.PATH.ToString().Split('/');
       m_SwordCostumeCellList_K[i].Set_cell("K", names[0], i);
       m_SwordCostumeCellList_S[i].Set_cell("S", names[1], i);
       m_SwordCostumeCellList_A[i].Set_cell("A", names[2], i);
@@ -269,8 +269,8 @@ public class Closet : MonoBehaviour
         // NowArmorIdx[i] indexes the costume armour list when NowArmorFlag[i] is true, and the
         // regular armour list otherwise. The same slot value means different items depending on
         // the flag.
-        var temp = GameDataManager.GetCostumeArmorListForCloset()[CSingleton<PlayerData>.Instance.NowArmorIdx[i]].PATH.ToString();
-        var names = temp.Split('/');
+        var costumePath = GameDataManager.GetCostumeArmorListForCloset()[CSingleton<PlayerData>.Instance.NowArmorIdx[i]].PATH.ToString();
+        var names = costumePath.Split('/');
         // The sprite is picked by the class position i, so one costume entry shows a different
         // sprite on each class slot.
         m_ArmorList[i].spriteName = names[i];
@@ -288,8 +288,8 @@ public class Closet : MonoBehaviour
 
       if (CSingleton<PlayerData>.Instance.NowSwordFlag[i] == true)
       {
-        var temp = GameDataManager.GetCostumeSwordListForCloset()[CSingleton<PlayerData>.Instance.NowSwordIdx[i]].PATH.ToString();
-        var names = temp.Split('/');
+        var costumePath = GameDataManager.GetCostumeSwordListForCloset()[CSingleton<PlayerData>.Instance.NowSwordIdx[i]].PATH.ToString();
+        var names = costumePath.Split('/');
         m_SwordList[i].spriteName = names[i];
       }
       else
@@ -403,8 +403,8 @@ public class Closet : MonoBehaviour
       // were built from.
       if (costume == true)
       {
-        var temp = GameDataManager.GetCostumeArmorListForCloset()[m_SelectArmor].PATH.ToString();
-        var names = temp.Split('/');
+        var costumePath = GameDataManager.GetCostumeArmorListForCloset()[m_SelectArmor].PATH.ToString();
+        var names = costumePath.Split('/');
         m_ArmorList[button].spriteName = names[button];
       }
       else
@@ -419,8 +419,8 @@ public class Closet : MonoBehaviour
 
       if (costume == true)
       {
-        var temp = GameDataManager.GetCostumeSwordListForCloset()[m_SelectArmor].PATH.ToString();
-        var names = temp.Split('/');
+        var costumePath = GameDataManager.GetCostumeSwordListForCloset()[m_SelectArmor].PATH.ToString();
+        var names = costumePath.Split('/');
         m_SwordList[button].spriteName = names[button];
       }
       else
