@@ -66,12 +66,12 @@ public class CostumeDetailManager : MonoBehaviour
 
         // PATH must hold at least as many '/'-separated names as there are sprites, or the loop
         // indexing throws.
-        string[] name = c.PATH.ToString().Split('/');
+        string[] spriteNames = c.PATH.ToString().Split('/');
 
         for (int i = 0; i < m_Sprites.Length; i++)
         {
             m_Sprites[i].atlas = StringManager.Instance.Compare(type, "S") ? DataManager.Instance.m_ShopSwordAtlas : DataManager.Instance.m_ShopArmorAtlas;
-            m_Sprites[i].spriteName = name[i].ToString();
+            m_Sprites[i].spriteName = spriteNames[i].ToString();
             m_Sprites[i].MakePixelPerfect();
 
             m_Sprites[i].transform.localScale = StringManager.Instance.Compare(type, "S") ? new Vector3(0.5f, 0.5f, 0) : new Vector3(0.8f, 0.8f, 0);
