@@ -24,31 +24,31 @@ public class CountryCellManager : MonoBehaviour
         m_SelectedIdx = idx;
         m_Continent = continent;
 
-        ObscuredString temp_continent = string.Empty;
+        ObscuredString continentPrefix = string.Empty;
         switch (continent)
         {
             case Continent.Asia:
-                temp_continent = "asia_";
+                continentPrefix = "asia_";
                 break;
             case Continent.America:
-                temp_continent = "america_";
+                continentPrefix = "america_";
                 break;
             case Continent.Africa:
-                temp_continent = "africa_";
+                continentPrefix = "africa_";
                 break;
             case Continent.Oceania:
-                temp_continent = "oceania_";
+                continentPrefix = "oceania_";
                 break;
             case Continent.Europe:
-                temp_continent = "europe_";
+                continentPrefix = "europe_";
                 break;
         }
 
-        m_National.spriteName = CSingleton<StringManager>.Instance.Concat(temp_continent, (idx + 1).ToString());
+        m_National.spriteName = CSingleton<StringManager>.Instance.Concat(continentPrefix, (idx + 1).ToString());
         m_National.MakePixelPerfect();
         m_National.transform.localScale = new Vector2(0.7f,0.7f);
 
-        m_SelectedImg.SetActive(CSingleton<StringManager>.Instance.Compare(m_National.spriteName, ObscuredPrefs.GetString("selected_nation")) ? true : false);
+        m_SelectedImg.SetActive(CSingleton<StringManager>.Instance.Compare(m_National.spriteName, ObscuredPrefs.GetString("selected_nation")));
     }
 
     public void OnClickCountry()
