@@ -32,7 +32,7 @@ public class CountryAmericaManager : MonoBehaviour
 				CountryManager.Instance.Hide();
 			}, Continent.America, idx);
 		};
-		m_ListView.OnUpdateItem = m_ListView.OnUpdateItem + OnUpdateItem;
+		m_ListView.OnUpdateItem += OnUpdateItem;
 		m_ListView.OnGetItemCount += delegate
 		{
 			return (int)NATION_CNT;

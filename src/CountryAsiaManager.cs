@@ -32,7 +32,7 @@ public class CountryAsiaManager : MonoBehaviour
 				CountryManager.Instance.Hide();
 			}, Continent.Asia, idx);
 		};
-		m_ListView.OnUpdateItem = m_ListView.OnUpdateItem + OnUpdateItem;
+		m_ListView.OnUpdateItem += OnUpdateItem;
 		m_ListView.OnGetItemCount += delegate
 		{
 			return (int)NATION_CNT;

@@ -33,7 +33,7 @@ public class CountryEuropeManager : MonoBehaviour
 			}, Continent.Europe, idx);
 		};
 
-		m_ListView.OnUpdateItem = m_ListView.OnUpdateItem + OnUpdateItem;
+		m_ListView.OnUpdateItem += OnUpdateItem;
 
 		m_ListView.OnGetItemCount += delegate
 		{
