@@ -139,43 +139,43 @@ public partial class DBManager : CSingleton<DBManager>
 		// both must mirror the saver.
 		for (int j = 0; j < CSingleton<PlayerData>.Instance.m_Catal.Length; j++)
 		{
-			string text2 = CSingleton<StringManager>.Instance.Concat(new string[]{
+			string key = CSingleton<StringManager>.Instance.Concat(new string[]{
 				"Catalyst_",
 				(j + 1).ToString()});
-			ObscuredPrefs.SetInt(text2, jsonnode[text2].AsInt);
+			ObscuredPrefs.SetInt(key, jsonnode[key].AsInt);
 		}
 		// The arrays are filled from the prefs just written, not straight from the JSON. This
 		// keeps the in-memory counts and the stored prefs identical, so these loops must stay
 		// after the two writing loops.
 		for (int k = 1; k < CSingleton<PlayerData>.Instance.m_Material.Length; k++)
 		{
-			string text3 = CSingleton<StringManager>.Instance.Concat(new string[]{
+			string key = CSingleton<StringManager>.Instance.Concat(new string[]{
 				"Ingredient_",
 				k.ToString()});
-			CSingleton<PlayerData>.Instance.m_Material[k] = ObscuredPrefs.GetInt(text3);
+			CSingleton<PlayerData>.Instance.m_Material[k] = ObscuredPrefs.GetInt(key);
 		}
 		for (int l = 0; l < CSingleton<PlayerData>.Instance.m_Catal.Length; l++)
 		{
-			string text4 = CSingleton<StringManager>.Instance.Concat(new string[]{
+			string key = CSingleton<StringManager>.Instance.Concat(new string[]{
 				"Catalyst_",
 				(l + 1).ToString()});
-			CSingleton<PlayerData>.Instance.m_Catal[l] = ObscuredPrefs.GetInt(text4);
+			CSingleton<PlayerData>.Instance.m_Catal[l] = ObscuredPrefs.GetInt(key);
 		}
 		// The upper bound 155 is fixed, not taken from the save. MonsetNum1..155 are always
 		// written. RedBtnNum keys exist only for 87..155, so 69 of them. The "MonsetNum" spelling
 		// is the stored key and must not be changed on one side only.
 		for (int m = 1; m <= 155; m++)
 		{
-			string text5 = CSingleton<StringManager>.Instance.Concat(new string[]{
+			string key = CSingleton<StringManager>.Instance.Concat(new string[]{
 				"MonsetNum",
 				m.ToString()});
-			ObscuredPrefs.SetBool(text5, jsonnode[text5].AsBool);
+			ObscuredPrefs.SetBool(key, jsonnode[key].AsBool);
 			if (m >= 87 && m <= 155)
 			{
-				text5 = CSingleton<StringManager>.Instance.Concat(new string[]{
+				key = CSingleton<StringManager>.Instance.Concat(new string[]{
 					"RedBtnNum",
 					m.ToString()});
-				ObscuredPrefs.SetBool(text5, jsonnode[text5].AsBool);
+				ObscuredPrefs.SetBool(key, jsonnode[key].AsBool);
 			}
 		}
 		CSingleton<DataManager>.Instance.CompleteSpecialMission = jsonnode["CompleteSpecialMission"].AsInt;
