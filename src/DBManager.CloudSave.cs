@@ -200,7 +200,7 @@ public partial class DBManager : CSingleton<DBManager>
         {
 			var key = CSingleton<StringManager>.Instance.Concat ("MonsetNum", i.ToString ());
             bool check = ObscuredPrefs.GetBool(key);
-            jo.Add(key, (bool)check);
+            jo.Add(key, check);
 
             if(i >= 87 && i <= 155)
             {                
@@ -280,14 +280,14 @@ public partial class DBManager : CSingleton<DBManager>
         jo.Add("SaveGameFlag", (bool)CSingleton<PlayerData>.Instance.SaveGameFlag);
         jo.Add("m_StoyOneView", (int)CSingleton<PlayerData>.Instance.m_StoyOneView);
         
-        int data = (int)CSingleton<PlayerData>.Instance.WeekMissionTime;
+        int weekMissionTime = (int)CSingleton<PlayerData>.Instance.WeekMissionTime;
 
-        if(data <= 0)
+        if(weekMissionTime <= 0)
         {
-            data = 0;
+            weekMissionTime = 0;
         }
 
-        jo.Add("m_WeekMissionTime", (int)data);
+        jo.Add("m_WeekMissionTime", weekMissionTime);
         jo.Add("m_WaitTimeReset", (int)CSingleton<PlayerData>.Instance.WAITTIME_RESET);
         jo.Add("PetShop", ObscuredPrefs.GetString("PetShop"));
         jo.Add("AncientRelic", ObscuredPrefs.GetString("AncientRelic"));
