@@ -55,7 +55,7 @@ public partial class DBManager : CSingleton<DBManager>
 		{
 			Debug.Log("accessary_list is not null");
 
-			ObscuredString str = string.Empty;
+			ObscuredString accDataStr = string.Empty;
 
 			for (ObscuredInt idx1 = 0; idx1 < N["accessary_list"].Count; ++idx1)
 			{
@@ -64,38 +64,38 @@ public partial class DBManager : CSingleton<DBManager>
 					// Each entry is "no_set_lv", where set is the 1-based group index. For
 					// example, [[{no:3,lv:2}],[{no:1,lv:5}]] gives "3_1_2,1_2_5," before the
 					// trailing comma is removed.
-					str += N["accessary_list"][idx1][idx2]["no"].AsInt.ToString() + "_" + (idx1 + 1).ToString() + "_" + N["accessary_list"][idx1][idx2]["lv"].AsInt.ToString() + ",";
+					accDataStr += N["accessary_list"][idx1][idx2]["no"].AsInt.ToString() + "_" + (idx1 + 1).ToString() + "_" + N["accessary_list"][idx1][idx2]["lv"].AsInt.ToString() + ",";
 				}
 			}
 
 			// This removes the trailing comma. An empty list leaves an empty string.
-			if (str.ToString().Length > 0)
+			if (accDataStr.ToString().Length > 0)
 			{
-				str = str.ToString().Substring(0, str.ToString().Length - 1);
+				accDataStr = accDataStr.ToString().Substring(0, accDataStr.ToString().Length - 1);
 			}
 
-			ObscuredPrefs.SetString("AccData", str);
+			ObscuredPrefs.SetString("AccData", accDataStr);
 
 			// This runs after AccData is written, so it sees this login's string.
 			GameDataManager.SetUserAccessoryData();
 
 
-			ObscuredString str2 = string.Empty;
+			ObscuredString accShopStr = string.Empty;
 
 			for (ObscuredInt idx = 0; idx < N["shop_list"].Count; ++idx)
 			{
 				// Each "acc" must contain a '-'. The parts before and after it become the first
 				// two fields, matching the "SET_ACC_BUY" layout written by the else branch.
-				string[] texts2 = N["shop_list"][idx]["acc"].Value.ToString().Split('-');
-				str2 += texts2[0] + "_" + texts2[1] + "_" + N["shop_list"][idx]["buy"].AsInt.ToString() + ",";
+				string[] accParts = N["shop_list"][idx]["acc"].Value.ToString().Split('-');
+				accShopStr += accParts[0] + "_" + accParts[1] + "_" + N["shop_list"][idx]["buy"].AsInt.ToString() + ",";
 			}
 
-			if (str2.ToString().Length > 0)
+			if (accShopStr.ToString().Length > 0)
 			{
-				str2 = str2.ToString().Substring(0, str2.ToString().Length - 1);
+				accShopStr = accShopStr.ToString().Substring(0, accShopStr.ToString().Length - 1);
 			}
 
-			ObscuredPrefs.SetString("AccShopData", str2);
+			ObscuredPrefs.SetString("AccShopData", accShopStr);
 			GameDataManager.SetAccessoryShopList();
 
 			CSingleton<DataManager>.Instance.AccessoryShopChangeFlag = N["change_list_flag"].AsBool;
@@ -103,21 +103,21 @@ public partial class DBManager : CSingleton<DBManager>
 			CSingleton<DataManager>.Instance.AccessoryShopChangeTimer = N["change_list_timer"].AsInt > 0 ? N["change_list_timer"].AsInt : 0;
 
 
-			var str4 = string.Empty;
+			var slotCntStr = string.Empty;
 
 			for (ObscuredInt idx = 0; idx < N["slot_cnt_list"].Count; ++idx)
 			{
 				// Slot counts are joined with "_" and no trailing separator. For example, [6,6,4]
 				// gives "6_6_4".
-				str4 += N["slot_cnt_list"][idx].Value;
+				slotCntStr += N["slot_cnt_list"][idx].Value;
 
 				if (idx < N["slot_cnt_list"].Count - 1)
 				{
-					str4 += "_";
+					slotCntStr += "_";
 				}
 			}
 
-			ObscuredPrefs.SetString("AccSlotData", str4);
+			ObscuredPrefs.SetString("AccSlotData", slotCntStr);
 
 			GameDataManager.SetAccessorySlot();
 		}
@@ -198,33 +198,33 @@ public partial class DBManager : CSingleton<DBManager>
 				}
 			}
 
-			string aStr = string.Empty;
+			string accShopStr = string.Empty;
 			for (ObscuredInt idx = 0; idx < CSingleton<DataManager>.Instance.m_AccessoryShopList.Count; ++idx)
 			{
 				// Each offer is written as "SET_ACC_BUY", joined by commas, with BUY always 0
 				// here.
-				aStr += CSingleton<DataManager>.Instance.m_AccessoryShopList[idx].SET_NO + "_" + CSingleton<DataManager>.Instance.m_AccessoryShopList[idx].ACC_NO + "_" + CSingleton<DataManager>.Instance.m_AccessoryShopList[idx].BUY;
+				accShopStr += CSingleton<DataManager>.Instance.m_AccessoryShopList[idx].SET_NO + "_" + CSingleton<DataManager>.Instance.m_AccessoryShopList[idx].ACC_NO + "_" + CSingleton<DataManager>.Instance.m_AccessoryShopList[idx].BUY;
 				if (idx < CSingleton<DataManager>.Instance.m_AccessoryShopList.Count - 1)
 				{
-					aStr += ",";
+					accShopStr += ",";
 				}
 			}
 
-			ObscuredPrefs.SetString("AccShopData", aStr);
+			ObscuredPrefs.SetString("AccShopData", accShopStr);
 
-			var texts3 = string.Empty;
+			var slotCntStr = string.Empty;
 			// This writes five slots of "6", giving "6_6_6_6_6". The count follows totalAccCnt.
 			for (ObscuredInt idx = 0; idx < totalAccCnt; ++idx)
 			{
-				texts3 += "6";
+				slotCntStr += "6";
 				if (idx < totalAccCnt - 1)
 				{
-					texts3 += "_";
+					slotCntStr += "_";
 				}
 
 			}
 
-			ObscuredPrefs.SetString("AccSlotData", texts3);
+			ObscuredPrefs.SetString("AccSlotData", slotCntStr);
 		}
 
 
@@ -341,7 +341,7 @@ public partial class DBManager : CSingleton<DBManager>
 
 		if (N["mission_list"].Count > 0)
 		{
-			var bhstr = string.Empty;
+			var missionStr = string.Empty;
 
 			var qNoList = new List<ObscuredInt>();
 
@@ -381,16 +381,16 @@ public partial class DBManager : CSingleton<DBManager>
 
 					// The mission layout is "TYPE_NO_CNT_READY_OPEN_STEP", the same as the default
 					// branch writes.
-					bhstr += type + "_" + no + "_" + cnt + "_" + ready + "_" + open + "_" + step + ",";
+					missionStr += type + "_" + no + "_" + cnt + "_" + ready + "_" + open + "_" + step + ",";
 				}
 			}
 
-			if (bhstr.ToString().Length > 0)
+			if (missionStr.ToString().Length > 0)
 			{
-				bhstr = bhstr.ToString().Substring(0, bhstr.ToString().Length - 1);
+				missionStr = missionStr.ToString().Substring(0, missionStr.ToString().Length - 1);
 			}
 
-			ObscuredPrefs.SetString("MissionData", bhstr);
+			ObscuredPrefs.SetString("MissionData", missionStr);
 
 			// CompleteSpecialMission, Mileage and BestStageForMissions are set inside the
 			// callback. They change only when SetUserQuest invokes it.
@@ -437,11 +437,11 @@ public partial class DBManager : CSingleton<DBManager>
 				GameDataManager.m_UserQuestList.Add(quest);
 			}
 
-			var qList1 = GameDataManager.GetQuestByType("S");
+			var qListS = GameDataManager.GetQuestByType("S");
 
-			for (ObscuredInt idx = 0; idx < qList1.Count; ++idx)
+			for (ObscuredInt idx = 0; idx < qListS.Count; ++idx)
 			{
-				var quest = qList1[idx];
+				var quest = qListS[idx];
 				quest.CNT = 0;
 				quest.READY = 0;
 				quest.OPEN = 0;
@@ -449,11 +449,11 @@ public partial class DBManager : CSingleton<DBManager>
 				GameDataManager.m_UserQuestList.Add(quest);
 			}
 
-			var qList2 = GameDataManager.GetQuestByType("M");
+			var qListM = GameDataManager.GetQuestByType("M");
 
-			for (ObscuredInt idx = 0; idx < qList2.Count; ++idx)
+			for (ObscuredInt idx = 0; idx < qListM.Count; ++idx)
 			{
-				var quest = qList2[idx];
+				var quest = qListM[idx];
 				quest.CNT = 0;
 				quest.READY = 0;
 				quest.OPEN = 0;
@@ -461,19 +461,19 @@ public partial class DBManager : CSingleton<DBManager>
 				GameDataManager.m_UserQuestList.Add(quest);
 			}
 
-			var zstr = string.Empty;
+			var missionStr = string.Empty;
 
 			for (ObscuredInt idx = 0; idx < GameDataManager.m_UserQuestList.Count; ++idx)
 			{
-				zstr += GameDataManager.m_UserQuestList[idx].TYPE + "_" + GameDataManager.m_UserQuestList[idx].NO + "_" + GameDataManager.m_UserQuestList[idx].CNT +
+				missionStr += GameDataManager.m_UserQuestList[idx].TYPE + "_" + GameDataManager.m_UserQuestList[idx].NO + "_" + GameDataManager.m_UserQuestList[idx].CNT +
 					"_" + GameDataManager.m_UserQuestList[idx].READY + "_" + GameDataManager.m_UserQuestList[idx].OPEN + "_" + GameDataManager.m_UserQuestList[idx].STEP;
 				if (idx < GameDataManager.m_UserQuestList.Count - 1)
 				{
-					zstr += ",";
+					missionStr += ",";
 				}
 			}
 
-			ObscuredPrefs.SetString("MissionData", zstr);
+			ObscuredPrefs.SetString("MissionData", missionStr);
 
 			// With no missions from the server, mileage starts at zero and mission progress is
 			// tied to the clamped BestStage.
