@@ -67,7 +67,7 @@ public partial class DBManager : CSingleton<DBManager>
         // The timer holds an absolute time on the same clock as GetCurrentTime. Because the check
         // uses >=, a timer equal to the current time also counts as expired. For example, a timer
         // of 1000 with a current time of 1200 becomes 0.
-        if ((int)CSingleton<ServerSource>.Instance.GetCurrentTime() >= (int)CSingleton<DataManager>.Instance.AccessoryShopChangeTimer)
+        if (CSingleton<ServerSource>.Instance.GetCurrentTime() >= (int)CSingleton<DataManager>.Instance.AccessoryShopChangeTimer)
         {
             CSingleton<DataManager>.Instance.AccessoryShopChangeTimer = (ObscuredInt)0;
         }
@@ -409,7 +409,7 @@ public partial class DBManager : CSingleton<DBManager>
         // the timer is 3000 and the current time is 4000, CreateMission("W") runs. If the key is
         // missing, next Monday is 5000 and the current time is 4000, the fallback applies and
         // nothing is created.
-        if ((int)CSingleton<ServerSource>.Instance.GetCurrentTime() >= (int)CSingleton<PlayerData>.Instance.WeekMissionTime)
+        if (CSingleton<ServerSource>.Instance.GetCurrentTime() >= (int)CSingleton<PlayerData>.Instance.WeekMissionTime)
         {
             GameDataManager.CreateMission("W");
         }
