@@ -460,7 +460,7 @@ public class DetailUpgrade : MonoBehaviour
         }
         else
         {
-            m_Character.spriteName = ArmorDataManager.Instance.Get_SpriteName(m_Jobs[idx], (ObscuredInt)PlayerData.Instance.NowArmorIdx[idx]).ToString();
+            m_Character.spriteName = ArmorDataManager.Instance.Get_SpriteName(m_Jobs[idx], PlayerData.Instance.NowArmorIdx[idx]).ToString();
         }
         // This resizes the sprite to its native pixel size, since costumes from either atlas can
         // differ in dimensions.
@@ -472,16 +472,16 @@ public class DetailUpgrade : MonoBehaviour
         for (ObscuredInt i = 0; i < Class.Length; i++)
         {
             // Only the selected job's class marker is shown. Class must be in m_Jobs order.
-            Class[i].SetActive(i == idx ? true : false);
+            Class[i].SetActive(i == idx);
         }
     }
 
-    void SKillLabelOnOff(ObscuredInt _num)
+    void SKillLabelOnOff(ObscuredInt jobIdx)
     {
         for (int i = 0; i < Skill2.Length; i++)
         {
             // Only the selected job's skill description label stays active.
-            Skill2[i].gameObject.SetActive(i == _num ? true : false);
+            Skill2[i].gameObject.SetActive(i == jobIdx);
         }
     }
 }
