@@ -131,14 +131,14 @@ public class DungeonCellManager : MonoBehaviour
         }
         m_CommentLabel.text = CSingleton<StringManager>.Instance.GetString(key);
             
-        CodeStage.AntiCheat.ObscuredTypes.ObscuredBool flag = false;
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredBool doorOpen = false;
         m_DoorIcon.spriteName = "bottom_5_off";
         if (idx == 0)
         {
             if (ServerBrigde.Instance.GetCurrentBangchiVar() < 1)
             {
                 m_DoorIcon.spriteName = "bottom_5_open";
-                flag = true;
+                doorOpen = true;
             }
         }
         else if (idx == 1)
@@ -153,7 +153,7 @@ public class DungeonCellManager : MonoBehaviour
                 if (CSingleton<TimeManager>.Instance.m_DungeonPersonalTournamentInning > 0 && !CSingleton<TimeManager>.Instance.m_DungeonPersonalTournamentReady)
                 {
                     m_DoorIcon.spriteName = "bottom_5_open";
-                    flag = true;
+                    doorOpen = true;
                 }
             }
         }
@@ -169,16 +169,16 @@ public class DungeonCellManager : MonoBehaviour
                 if (CSingleton<TimeManager>.Instance.m_DungeonTeamTournamentInning > 0 && !CSingleton<TimeManager>.Instance.m_DungeonTeamTournamentReady)
                 {
                     m_DoorIcon.spriteName = "bottom_5_open";
-                    flag = true;
+                    doorOpen = true;
                 }
             }
         }
 
         m_DoorIcon.MakePixelPerfect();
-        m_DoorButton.enabled = flag;
+        m_DoorButton.enabled = doorOpen;
         if (m_BoxCollider != null)
         {
-            m_BoxCollider.enabled = flag;
+            m_BoxCollider.enabled = doorOpen;
         }
     }
 
@@ -223,10 +223,10 @@ public class DungeonCellManager : MonoBehaviour
             if (CSingleton<DataManager>.Instance.m_PlayingTournament)
             {
                 CodeStage.AntiCheat.ObscuredTypes.ObscuredString details = CSingleton<StringManager>.Instance.GetString("str_dungeon_bangchi_exit");
-                string[] mSplit = details.ToString().Split('\n');
+                string[] detailLines = details.ToString().Split('\n');
 
                 IdleGameManager.Instance.cpopup.SetBtnLabel(CSingleton<StringManager>.Instance.GetString("popup_btn_yes"), CSingleton<StringManager>.Instance.GetString("popup_btn_no"), string.Empty);
-                IdleGameManager.Instance.cpopup.Init(CPopup.TYPE.SELECT, CSingleton<StringManager>.Instance.GetString("popup_title_alert"), mSplit[1], delegate {
+                IdleGameManager.Instance.cpopup.Init(CPopup.TYPE.SELECT, CSingleton<StringManager>.Instance.GetString("popup_title_alert"), detailLines[1], delegate {
                     IdleGameManager.Instance.cpopup.Hide();
                     TournamentManager.Instance.Exeunt();
                     gameObject.SetActive(false);
@@ -253,10 +253,10 @@ public class DungeonCellManager : MonoBehaviour
                 if (CSingleton<DataManager>.Instance.m_PlayingTournament)
                 {
                     CodeStage.AntiCheat.ObscuredTypes.ObscuredString details = CSingleton<StringManager>.Instance.GetString("str_dungeon_bangchi_exit");
-                    string[] mSplit = details.ToString().Split('\n');
+                    string[] detailLines = details.ToString().Split('\n');
                     
                     IdleGameManager.Instance.cpopup.SetBtnLabel(CSingleton<StringManager>.Instance.GetString("popup_btn_yes"), CSingleton<StringManager>.Instance.GetString("popup_btn_no"), string.Empty);
-                    IdleGameManager.Instance.cpopup.Init(CPopup.TYPE.SELECT, CSingleton<StringManager>.Instance.GetString("popup_title_alert"), mSplit[1], delegate {
+                    IdleGameManager.Instance.cpopup.Init(CPopup.TYPE.SELECT, CSingleton<StringManager>.Instance.GetString("popup_title_alert"), detailLines[1], delegate {
                             IdleGameManager.Instance.cpopup.Hide();
                             TournamentManager.Instance.Exeunt();
                             gameObject.SetActive(false);
@@ -268,9 +268,9 @@ public class DungeonCellManager : MonoBehaviour
                 }
                 else
                 {
-                    WWWForm m_form = new WWWForm();
-                    m_form.AddField("user_id", CSingleton<PlayerData>.Instance.id);
-                    m_form.AddField("nation", CSingleton<DataManager>.Instance.m_CountryCodePath);
+                    WWWForm form = new WWWForm();
+                    form.AddField("user_id", CSingleton<PlayerData>.Instance.id);
+                    form.AddField("nation", CSingleton<DataManager>.Instance.m_CountryCodePath);
 
                     string data = "{}";
                     SimpleJSON.JSONNode json = SimpleJSON.JSON.Parse(data);
@@ -282,14 +282,14 @@ public class DungeonCellManager : MonoBehaviour
                     json.Add("dlv", (int)CSingleton<PlayerData>.Instance.DPower);
                     json.Add("gold", (double)CSingleton<PlayerData>.Instance.Gold);
 
-                    m_form.AddField("user_data", json.ToString());
+                    form.AddField("user_data", json.ToString());
 
                     CodeStage.AntiCheat.ObscuredTypes.ObscuredString url = "http://game-server.example/dungeon/personal_tournament/join_tournament.php";
                     if (m_Index > 1) {
                         url = "http://game-server.example/dungeon/team/join_tournament.php";
                     }
 
-                    CSingleton<CNetworkManager>.Instance.POST(url, m_form, delegate(WWW www) {
+                    CSingleton<CNetworkManager>.Instance.POST(url, form, delegate(WWW www) {
                         if(www != null && www.error == null)
                         {
                             SimpleJSON.JSONNode N = SimpleJSON.JSON.Parse(www.text);
