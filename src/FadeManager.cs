@@ -30,21 +30,21 @@ public class FadeManager : CSingleton<FadeManager>
         );
     }
 
-    public void ScreenFade(System.Action action, ObscuredBool idx, Color color)
+    public void ScreenFade(System.Action action, ObscuredBool actionAfterFade, Color color)
     {
         if (Fading)
             return;
 
-        FadeManager.Instance.StartFade(action, idx, color);
+        FadeManager.Instance.StartFade(action, actionAfterFade, color);
     }
 
-    private void StartFade(System.Action action, ObscuredBool idx, Color color)
+    private void StartFade(System.Action action, ObscuredBool actionAfterFade, Color color)
     {
         m_Fading = true;
-        StartCoroutine(Fade(action, idx, color));
+        StartCoroutine(Fade(action, actionAfterFade, color));
     }
 
-    IEnumerator Fade(System.Action action, ObscuredBool idx, Color color)
+    IEnumerator Fade(System.Action action, ObscuredBool actionAfterFade, Color color)
     {
         Time.timeScale       = 1.0f;
         ObscuredFloat t      = 0.0f;
@@ -57,7 +57,7 @@ public class FadeManager : CSingleton<FadeManager>
         }
 
         
-        if (idx)
+        if (actionAfterFade)
         {
             while (t > 0.0f)
             {
