@@ -69,24 +69,24 @@ public class FreeCheck : MonoBehaviour
     //INDEX로 해당 프리 무기가 잠금,언락,클리어 되었는지 확인하는 함수(무기레벨업 관리에 사용)
     public ObscuredInt Get_FreeArmor(ObscuredString job, ObscuredInt lv)
     {
-        ObscuredInt phase = 0;
+        ObscuredInt jobRow = 0;
 
         if (CSingleton<StringManager>.Instance.Compare(job, "K"))
-            phase = 0;
+            jobRow = 0;
         else if (CSingleton<StringManager>.Instance.Compare(job, "S"))
-            phase = 1;
+            jobRow = 1;
         else if (CSingleton<StringManager>.Instance.Compare(job, "A"))
-            phase = 2;
+            jobRow = 2;
         else if (CSingleton<StringManager>.Instance.Compare(job, "W"))
-            phase = 3;
+            jobRow = 3;
         else if (CSingleton<StringManager>.Instance.Compare(job, "D"))
-            phase = 4;
+            jobRow = 4;
 
         ObscuredInt nextIndex = lv + 1;
         if (nextIndex == CSingleton<ArmorDataManager>.Instance.GetArmorList().Count)
             nextIndex = 0;
 
-        return FreeFlag[phase, nextIndex];
+        return FreeFlag[jobRow, nextIndex];
     }
 
     //K프리스워드 설정
@@ -147,7 +147,7 @@ public class FreeCheck : MonoBehaviour
     //S프리스워드 설정
     public void FreeSArmor()
     {
-        int[] pArray = new int[] { CSingleton<PlayerData>.Instance.KPower,
+        int[] powers = new int[] { CSingleton<PlayerData>.Instance.KPower,
 
                                     CSingleton<PlayerData>.Instance.SPower,
                                     
@@ -159,10 +159,10 @@ public class FreeCheck : MonoBehaviour
 
         // Sorting ascending and then reversing puts the highest power first. Powers {3, 9, 1, 4,
         // 2} give 9, so the S row uses the best power of any class.
-        Array.Sort(pArray);
-        Array.Reverse(pArray);
+        Array.Sort(powers);
+        Array.Reverse(powers);
 
-        ObscuredInt powerValue = pArray[0];
+        ObscuredInt powerValue = powers[0];
 
         for (int i = 0; i < CSingleton<ArmorDataManager>.Instance.GetArmorList().Count; i++)
         {
