@@ -587,9 +587,9 @@ public static class GameDataManager
         }
         var pd = PlayerData.Instance;
         string armor = pd.NowArmorFlag[slot] ? GetCostumeArmorListForCloset()[pd.NowArmorIdx[slot]].PATH.Split('/')[slot]
-            : (string)ArmorDataManager.Instance.Get_SpriteName(Jobs[slot], pd.NowArmorIdx[slot]);
+            : ArmorDataManager.Instance.Get_SpriteName(Jobs[slot], pd.NowArmorIdx[slot]);
         string sword = pd.NowSwordFlag[slot] ? GetCostumeSwordListForCloset()[pd.NowSwordIdx[slot]].PATH.Split('/')[slot]
-            : (string)SwordDataManager.Instance.Get_SpriteName(Jobs[slot], pd.NowSwordIdx[slot]);
+            : SwordDataManager.Instance.Get_SpriteName(Jobs[slot], pd.NowSwordIdx[slot]);
         var parts = s_Characters[slot].PARTS;
         parts.Clear();
         foreach (string p in BodyParts) parts[p] = LoadSprite(armor + "_" + p);
