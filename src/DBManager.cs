@@ -592,7 +592,7 @@ public partial class DBManager : CSingleton<DBManager>
 
 		// The prologue counts as seen only when the server sends exactly "Y". Anything else,
 		// including a missing key, gives false.
-		CSingleton<PlayerData>.Instance.StoryPrologue = CSingleton<StringManager>.Instance.Compare(N["prologue"].Value, "Y") ? true : false;
+		CSingleton<PlayerData>.Instance.StoryPrologue = CSingleton<StringManager>.Instance.Compare(N["prologue"].Value, "Y");
 
 		CSingleton<DataManager>.Instance.m_PackageRebirthCtn = N["rebirth_cnt"].AsInt > 0 ? N["rebirth_cnt"].AsInt : 0;
 
