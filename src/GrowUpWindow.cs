@@ -44,13 +44,13 @@ public class GrowUpWindow : MonoBehaviour
 	// Use this for initialization
 	void Awake () 
 	{
-		GameObject obj = Resources.Load("Prefab/GrowUp/growuppan") as GameObject;
-		obj.SetActive(false);
+		GameObject panPrefab = Resources.Load("Prefab/GrowUp/growuppan") as GameObject;
+		panPrefab.SetActive(false);
 		for(int i=0; i<m_Stage.Length; i++)
 		{
-			obj.SetActive(true);
-			GameObject tmp = NGUITools.AddChild(m_grid,obj);
-			GrowupPan pan = tmp.GetComponent<GrowupPan>();
+			panPrefab.SetActive(true);
+			GameObject panObj = NGUITools.AddChild(m_grid,panPrefab);
+			GrowupPan pan = panObj.GetComponent<GrowupPan>();
 			m_GrowList.Add(pan);
 		}
 	}
