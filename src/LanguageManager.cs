@@ -29,7 +29,7 @@ public class LanguageManager : MonoBehaviour
     /// Holds a SystemLanguage code, not a position in m_Codes, so it compares directly with the
     /// m_Codes entries and with button values.
     /// </summary>
-    private ObscuredInt m_SelectedIdx = 0;
+    private ObscuredInt m_SelectedCode = 0;
 
     /// <summary>
     /// Entry i decides whether background i is lit, so this order must match the order of
@@ -68,11 +68,11 @@ public class LanguageManager : MonoBehaviour
         gameObject.SetActive(true);
 
         // Reads storage on every open, so the highlight follows the last confirmed choice.
-        m_SelectedIdx = ObscuredPrefs.GetInt("language_idx");
+        m_SelectedCode = ObscuredPrefs.GetInt("language_idx");
 
         for (ObscuredInt i = 0; i < m_BackImgs.Length; ++i)
         {
-            m_BackImgs[i].SetActive(m_SelectedIdx == m_Codes[i] ? true : false);
+            m_BackImgs[i].SetActive(m_SelectedCode == m_Codes[i]);
         }
     }
 
@@ -84,18 +84,18 @@ public class LanguageManager : MonoBehaviour
     public void OnClickBtn(GameObject obj)
     {
         // The clicked button's name must be the numeric SystemLanguage code of its language.
-        ObscuredInt val = CSingleton<StringManager>.Instance.StringToInteger(obj.name);
-        ShowTab(val);
+        ObscuredInt code = CSingleton<StringManager>.Instance.StringToInteger(obj.name);
+        ShowTab(code);
     }
 
-    void ShowTab(ObscuredInt idx)
+    void ShowTab(ObscuredInt code)
     {
         SoundGM.Instance.CallSound_1();
 
         // This starting value is always replaced by the switch below.
         SystemLanguage sl = Application.systemLanguage;
 
-        switch((int)idx)
+        switch((int)code)
         {
             case (int)SystemLanguage.Korean: sl = SystemLanguage.Korean; break;
             case (int)SystemLanguage.English: sl = SystemLanguage.English; break;
@@ -118,7 +118,7 @@ public class LanguageManager : MonoBehaviour
         }
 
         // Picking the language already selected only plays the sound; no popup appears.
-        if(m_SelectedIdx != idx)
+        if(m_SelectedCode != code)
         {
             IdleGameManager.Instance.cpopup.SetBtnLabel(
                 CSingleton<StringManager>.Instance.GetString("popup_btn_yes"),
@@ -133,11 +133,11 @@ public class LanguageManager : MonoBehaviour
 
                     for (ObscuredInt i = 0; i < m_BackImgs.Length; ++i)
                     {
-                        m_BackImgs[i].SetActive(idx == m_Codes[i] ? true : false);
+                        m_BackImgs[i].SetActive(code == m_Codes[i]);
                     }
 
-                    m_SelectedIdx = idx;
-                    ObscuredPrefs.SetInt("language_idx", idx);
+                    m_SelectedCode = code;
+                    ObscuredPrefs.SetInt("language_idx", code);
 
                     // NGUI localization takes the enum name, so SystemLanguage.Korean becomes
                     // "Korean".
