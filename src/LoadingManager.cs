@@ -40,12 +40,11 @@ public class LoadingManager : MonoBehaviour
         {
             NowLanguage = "English";
         }
-        var LogoImg = Resources.Load("Image/" + "title_" + NowLanguage, typeof(Sprite)) as Sprite;
-        m_LogoImage.sprite2D = LogoImg;
+        m_LogoImage.sprite2D = Resources.Load("Image/" + "title_" + NowLanguage, typeof(Sprite)) as Sprite;
         m_LogoImage.MakePixelPerfect();
         m_LogoImage.transform.localScale = new Vector3(1.2f, 1.2f, 0);
-        GameObject tGo = NGUITools.AddChild(Camera.main.gameObject, Resources.Load("Prefab/Common/Popup") as GameObject);
-        m_PopupManager = tGo.GetComponent<CPopup>();
+        GameObject popupObj = NGUITools.AddChild(Camera.main.gameObject, Resources.Load("Prefab/Common/Popup") as GameObject);
+        m_PopupManager = popupObj.GetComponent<CPopup>();
         m_PopupManager.SetWidget(572, 379);
         DisableSystemUI.DisableNavUI();
         Together.TGSDK.Initialize("YOUR_TGSDK_APP_ID", "YOUR_TGSDK_CHANNEL_ID");
@@ -60,9 +59,9 @@ public class LoadingManager : MonoBehaviour
     void VersionCheck()
     {
      
-        CSingleton<LinkManager>.Instance.LinkToVersion((N) =>
+        CSingleton<LinkManager>.Instance.LinkToVersion((www) =>
                                                        {
-                                                       	Version(N);
+                                                       	Version(www);
                                                        }, m_PopupManager);
     }
     #region 버전
@@ -70,8 +69,8 @@ public class LoadingManager : MonoBehaviour
     {
         if (null != www)
         {
-            var jsonParser = JSON.Parse(www.text);
-            int serverVersion = jsonParser["version"].AsInt;
+            var json = JSON.Parse(www.text);
+            int serverVersion = json["version"].AsInt;
             
             if (serverVersion <= (int)CSingleton<PlayerData>.Instance.AppVersion)
             {
