@@ -33,7 +33,7 @@ public class LoginManager : MonoBehaviour
 
 	private void OnEnable()
 	{
-		if (CSingleton<DataManager>.Instance.m_LoginManagerActive == true)
+		if (CSingleton<DataManager>.Instance.m_LoginManagerActive)
 		{
 			Init();
 		}
@@ -43,11 +43,11 @@ public class LoginManager : MonoBehaviour
 	{
 		SetAutoActiveObj();
 		ObscuredInt current   = CSingleton<ServerSource>.Instance.GetCurrentTime();
-		ObscuredInt firsttime = CSingleton<DataManager>.Instance.OffLineTime;
-		ObscuredInt GetTime   = current - firsttime;
-		ObscuredInt GetTimer  = GetTime / m_TargetTime;
+		ObscuredInt offlineTime = CSingleton<DataManager>.Instance.OffLineTime;
+		ObscuredInt offlineSeconds = current - offlineTime;
+		ObscuredInt offlineRounds = offlineSeconds / m_TargetTime;
 
-		if (m_TargetTime >= GetTime || firsttime <= 0 || CSingleton<DataManager>.Instance.m_BangchiKingOpen == true || CSingleton<DataManager>.Instance.m_PlayingTournament == true)
+		if (m_TargetTime >= offlineSeconds || offlineTime <= 0 || CSingleton<DataManager>.Instance.m_BangchiKingOpen || CSingleton<DataManager>.Instance.m_PlayingTournament)
 		{
 			this.gameObject.SetActive(false);
 			CSingleton<DataManager>.Instance.m_LoginManagerActive = false;
@@ -55,29 +55,29 @@ public class LoginManager : MonoBehaviour
 		}
 
 		ObscuredInt bestStage = CSingleton<PlayerData>.Instance.BestStage;
-		ObscuredInt nownstage = CSingleton<PlayerData>.Instance.Stage;
+		ObscuredInt nowStage = CSingleton<PlayerData>.Instance.Stage;
 		ObscuredInt calstage  = 0;
 		ObscuredInt diaCnt    = 0;
 		ObscuredInt stageCnt  = 0;
 
 		ObscuredDouble keyCnt   = 0;
 		ObscuredDouble goldCnt  = 0;
-		ObscuredInt nownTimer = 0;
+		ObscuredInt keyStage = 0;
 
-		if (GetTime > 0 && firsttime > 0)
+		if (offlineSeconds > 0 && offlineTime > 0)
 		{
 			for (ObscuredInt i = 0; i < m_StagePercent.Length; i++)
 			{
 				ObscuredInt max = Mathf.CeilToInt(bestStage * (m_StagePercent[i] * 0.01f));
 
-				while (nownstage + stageCnt < max)
+				while (nowStage + stageCnt < max)
 				{
 					stageCnt++;
-					if((GetTime - m_StageTimer[i]) > 0)
-						GetTime -= m_StageTimer[i];
+					if((offlineSeconds - m_StageTimer[i]) > 0)
+						offlineSeconds -= m_StageTimer[i];
 					else
 					{
-						GetTime = 0;
+						offlineSeconds = 0;
 						break;
 					} 
 						
@@ -85,10 +85,10 @@ public class LoginManager : MonoBehaviour
 						
 
 					
-					if (GetTime > 0)
+					if (offlineSeconds > 0)
 					{
-						calstage = nownstage + stageCnt;
-						nownTimer = calstage;
+						calstage = nowStage + stageCnt;
+						keyStage = calstage;
 
 						if (calstage % 50 == 1)
 						{
@@ -97,7 +97,7 @@ public class LoginManager : MonoBehaviour
 
 						if (calstage % 10 == 1)
 						{
-							ObscuredDouble havekey = m_AcquireKeyValue.BossKillKey(nownTimer);
+							ObscuredDouble havekey = m_AcquireKeyValue.BossKillKey(keyStage);
 							
 							if (havekey == 0)
 								havekey = 1;
@@ -117,16 +117,16 @@ public class LoginManager : MonoBehaviour
 					IdleGameManager.Instance.Label_StagePrint();
 					Enemy.Instance.EDataSetting();
 
-					if (GetTimer > 144)
-						GetTimer = 144;
+					if (offlineRounds > 144)
+						offlineRounds = 144;
 					
-					goldCnt = m_AcquireGoldValue.LoginGold() * GetTimer;
+					goldCnt = m_AcquireGoldValue.LoginGold() * offlineRounds;
 
 					m_DiaCnt = diaCnt;
 					m_KeyCnt = keyCnt;
 					m_GoldCnt = goldCnt;
 
-					m_StageLabel.text = StageText.ToString().Substring(2) + " : " + CSingleton<StringManager>.Instance.AddComma(nownstage) + "[00BFFF]" + " + " + "(" + CSingleton<StringManager>.Instance.AddComma(calstage - nownstage) + ")" + "[-]";
+					m_StageLabel.text = StageText.ToString().Substring(2) + " : " + CSingleton<StringManager>.Instance.AddComma(nowStage) + "[00BFFF]" + " + " + "(" + CSingleton<StringManager>.Instance.AddComma(calstage - nowStage) + ")" + "[-]";
 					m_GoldLabel.text = IdleGameManager.Instance.abcprint.Calcul(goldCnt);
 					m_KeyLabel.text = IdleGameManager.Instance.abcprint.Calcul(keyCnt);
 					m_DiaLabel.text = CSingleton<StringManager>.Instance.AddComma(diaCnt);
@@ -134,12 +134,12 @@ public class LoginManager : MonoBehaviour
 				else
 				{
 				
-					m_StageLabel.text = StageText.ToString().Substring(2) + " : " + CSingleton<StringManager>.Instance.AddComma(nownstage);
+					m_StageLabel.text = StageText.ToString().Substring(2) + " : " + CSingleton<StringManager>.Instance.AddComma(nowStage);
 					
-					if (GetTimer > 144)
-						GetTimer = 144;
+					if (offlineRounds > 144)
+						offlineRounds = 144;
 
-					goldCnt = m_AcquireGoldValue.LoginGold() * GetTimer;
+					goldCnt = m_AcquireGoldValue.LoginGold() * offlineRounds;
 					m_DiaCnt = 0;
 					m_KeyCnt = 0;
 					m_GoldCnt = goldCnt;
@@ -216,9 +216,9 @@ public class LoginManager : MonoBehaviour
 
 	public void OnClickShowAdButton()
 	{
-		CSingleton<AdvertisementManager>.Instance.ExecuteAdvertisement((rs) =>
+		CSingleton<AdvertisementManager>.Instance.ExecuteAdvertisement((watched) =>
 		{
-			if (!rs) return;
+			if (!watched) return;
 			m_DiaCnt = m_DiaCnt*2;
 			m_KeyCnt = m_KeyCnt * 2;
 			m_GoldCnt = m_GoldCnt * 2;
