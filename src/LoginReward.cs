@@ -29,15 +29,15 @@ public class LoginReward : MonoBehaviour {
     }
     private void GoMove()
     {
-        Vector3 temp;
-        temp = new Vector3();
+        Vector3 position;
+        position = new Vector3();
         for (int i = 0; i < MovePoint.Length; i++)
         {
             MovePoint[i].SetActive(true);
             Coin[i].SetActive(true);
-            temp.x = UnityEngine.Random.Range(-600, 600);
-            temp.y = UnityEngine.Random.Range(-600, 600);
-            MovePoint[i].transform.localPosition = temp;
+            position.x = UnityEngine.Random.Range(-600, 600);
+            position.y = UnityEngine.Random.Range(-600, 600);
+            MovePoint[i].transform.localPosition = position;
         }
         Label_gold[1].gameObject.SetActive(true);
         
