@@ -154,8 +154,8 @@ public class MaterialManager : MonoBehaviour
             num = CSingleton<PlayerData>.Instance.m_Catal[m_SelectedIdx - 38];
         }
 
-        ObscuredString key = CSingleton<StringManager>.Instance.Concat("material_lock_", m_SelectedIdx.ToString()); ;
-        m_LockObj.SetActive(ObscuredPrefs.GetBool(key) || num <= 0 ? true : false);
+        ObscuredString key = CSingleton<StringManager>.Instance.Concat("material_lock_", m_SelectedIdx.ToString());
+        m_LockObj.SetActive(ObscuredPrefs.GetBool(key) || num <= 0);
     }
 
     List<Vector2> GetVector(ObscuredInt cnt)
@@ -328,17 +328,17 @@ public class MaterialManager : MonoBehaviour
                     {
                         CSingleton<PlayerData>.Instance.m_Material[CSingleton<DataManager>.Instance.ExecReturnIdx(i)] -= cnt;
 
-                        ObscuredString key2 = CSingleton<StringManager>.Instance.Concat("Ingredient_", CSingleton<DataManager>.Instance.ExecReturnIdx(i).ToString());
+                        ObscuredString countKey = CSingleton<StringManager>.Instance.Concat("Ingredient_", CSingleton<DataManager>.Instance.ExecReturnIdx(i).ToString());
 
-                        ObscuredPrefs.SetInt(key2, CSingleton<PlayerData>.Instance.m_Material[CSingleton<DataManager>.Instance.ExecReturnIdx(i)]);
+                        ObscuredPrefs.SetInt(countKey, CSingleton<PlayerData>.Instance.m_Material[CSingleton<DataManager>.Instance.ExecReturnIdx(i)]);
                     }
                     else
                     {
                         CSingleton<PlayerData>.Instance.m_Catal[i - 38] -= cnt;
 
-                        ObscuredString key2 = CSingleton<StringManager>.Instance.Concat("Catalyst_", (i - 37).ToString());
+                        ObscuredString countKey = CSingleton<StringManager>.Instance.Concat("Catalyst_", (i - 37).ToString());
 
-                        ObscuredPrefs.SetInt(key2, CSingleton<PlayerData>.Instance.m_Catal[i - 38]);
+                        ObscuredPrefs.SetInt(countKey, CSingleton<PlayerData>.Instance.m_Catal[i - 38]);
                     }
 
                     for (ObscuredInt k = 0; k < cnt; k++)
@@ -371,7 +371,7 @@ public class MaterialManager : MonoBehaviour
     IEnumerator Regret(ObscuredInt cnt, Action<ObscuredBool> callback = null)
     {
         yield return new WaitForSeconds(0.1f);
-        ObscuredInt nowCnt = CSingleton<PlayerData>.Instance.MagicPowder;
+        ObscuredInt nowPowder = CSingleton<PlayerData>.Instance.MagicPowder;
 
         ObscuredInt num = 0;
         ObscuredInt idx = m_SelectedIdx - 38;
@@ -395,16 +395,16 @@ public class MaterialManager : MonoBehaviour
             {
                 CSingleton<PlayerData>.Instance.m_Material[CSingleton<DataManager>.Instance.ExecReturnIdx(m_SelectedIdx)] -= cnt;
 
-                ObscuredString key2 = CSingleton<StringManager>.Instance.Concat("Ingredient_", CSingleton<DataManager>.Instance.ExecReturnIdx(m_SelectedIdx).ToString());
+                ObscuredString countKey = CSingleton<StringManager>.Instance.Concat("Ingredient_", CSingleton<DataManager>.Instance.ExecReturnIdx(m_SelectedIdx).ToString());
 
-                ObscuredPrefs.SetInt(key2, CSingleton<PlayerData>.Instance.m_Material[CSingleton<DataManager>.Instance.ExecReturnIdx(m_SelectedIdx)]);
+                ObscuredPrefs.SetInt(countKey, CSingleton<PlayerData>.Instance.m_Material[CSingleton<DataManager>.Instance.ExecReturnIdx(m_SelectedIdx)]);
             }
             else
             {
                 CSingleton<PlayerData>.Instance.m_Catal[idx] -= cnt;
 
-                ObscuredString key2 = CSingleton<StringManager>.Instance.Concat("Catalyst_", (idx + 1).ToString());
-                ObscuredPrefs.SetInt(key2, CSingleton<PlayerData>.Instance.m_Catal[idx]);
+                ObscuredString countKey = CSingleton<StringManager>.Instance.Concat("Catalyst_", (idx + 1).ToString());
+                ObscuredPrefs.SetInt(countKey, CSingleton<PlayerData>.Instance.m_Catal[idx]);
             }
 
             for (ObscuredInt i = 0; i < cnt; i++)
@@ -428,25 +428,25 @@ public class MaterialManager : MonoBehaviour
         if (num == cnt)
         {
             ObscuredInt total = CSingleton<PlayerData>.Instance.MagicPowder;
-            IdleGameManager.Instance.GetEffect.GetComponent<GetEffect>().GetMagicPowder(total - nowCnt);
+            IdleGameManager.Instance.GetEffect.GetComponent<GetEffect>().GetMagicPowder(total - nowPowder);
         }
 
-        ObscuredInt temp = 0;
+        ObscuredInt remaining = 0;
 
         if (m_SelectedIdx < 38)
         {
-            temp = CSingleton<PlayerData>.Instance.m_Material[CSingleton<DataManager>.Instance.ExecReturnIdx(m_SelectedIdx)];
+            remaining = CSingleton<PlayerData>.Instance.m_Material[CSingleton<DataManager>.Instance.ExecReturnIdx(m_SelectedIdx)];
         }
         else
         {
-            temp = CSingleton<PlayerData>.Instance.m_Catal[idx];
+            remaining = CSingleton<PlayerData>.Instance.m_Catal[idx];
         }
 
-        m_LockObj.SetActive(temp > 0 ? false : true);
+        m_LockObj.SetActive(remaining <= 0);
 
-        m_1000Btn.SetActive(temp > 0 ? true : false);
-        m_100Btn.SetActive(temp >= 1000 ? true : false);
-        m_10Btn.SetActive(temp >= 100 ? true : false);
+        m_1000Btn.SetActive(remaining > 0);
+        m_100Btn.SetActive(remaining >= 1000);
+        m_10Btn.SetActive(remaining >= 100);
 
         if (m_Coroutine != null)
         {
@@ -472,11 +472,11 @@ public class MaterialManager : MonoBehaviour
         m_1000Btn.SetActive(false);
     }
 
-    ObscuredInt ExecReturnCnt(ObscuredInt index, ObscuredBool flag)
+    ObscuredInt ExecReturnCnt(ObscuredInt index, ObscuredBool useSelected)
     {
         ObscuredInt num = m_SelectedIdx + 1;
 
-        if (!flag)
+        if (!useSelected)
         {
             num = index + 1;
         }
