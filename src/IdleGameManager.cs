@@ -163,7 +163,7 @@ public class IdleGameManager : MonoBehaviour
 		}
 		
 		//임무 알림 
-		if((bool)CSingleton<DataManager>.Instance.CheckMissionData()){
+		if(CSingleton<DataManager>.Instance.CheckMissionData()){
             SetMissionNew(true);
 		}
 		abcprint = new ABCPrint();
@@ -283,7 +283,7 @@ public class IdleGameManager : MonoBehaviour
 
 	public void OpenOption(){
 
-		if((bool)CSingleton<DataManager>.Instance.m_PlayingTournament){
+		if(CSingleton<DataManager>.Instance.m_PlayingTournament){
 			
 			ObscuredString str = CSingleton<StringManager>.Instance.GetString("str_dungeon_bangchi_exit");
 			string[] msgs = str.ToString().Split('\n');
@@ -479,11 +479,11 @@ public class IdleGameManager : MonoBehaviour
 
     public void OpenPetShop(){
 
-        if((ObscuredInt)CSingleton<PlayerData>.Instance.KPet > 0 &&
-           (ObscuredInt)CSingleton<PlayerData>.Instance.SPet > 0 &&
-           (ObscuredInt)CSingleton<PlayerData>.Instance.APet > 0 &&
-           (ObscuredInt)CSingleton<PlayerData>.Instance.WPet > 0 &&
-           (ObscuredInt)CSingleton<PlayerData>.Instance.DPet > 0)
+        if(CSingleton<PlayerData>.Instance.KPet > 0 &&
+           CSingleton<PlayerData>.Instance.SPet > 0 &&
+           CSingleton<PlayerData>.Instance.APet > 0 &&
+           CSingleton<PlayerData>.Instance.WPet > 0 &&
+           CSingleton<PlayerData>.Instance.DPet > 0)
         {
 			if(m_PetShop != null){
 				m_PetShop.SetActive(true);
@@ -645,7 +645,7 @@ public class IdleGameManager : MonoBehaviour
             }
             else
             {
-				if(!(bool)CSingleton<DataManager>.Instance.m_BangchiKingOpen){
+				if(!CSingleton<DataManager>.Instance.m_BangchiKingOpen){
 					CSingleton<PlayerData>.Instance.BangChiTime += Time.unscaledDeltaTime;
 				}
             }
@@ -706,7 +706,7 @@ public class IdleGameManager : MonoBehaviour
 				});
 			}
 
-			if((bool)CSingleton<DataManager>.Instance.m_PlayingTournament){
+			if(CSingleton<DataManager>.Instance.m_PlayingTournament){
 				tournament_rank_timer += Time.unscaledDeltaTime;
 				
 				if(tournament_rank_timer >= 300){
@@ -1207,7 +1207,7 @@ public class IdleGameManager : MonoBehaviour
 	//다이아 라벨
 	public void Label_Dia_Print()
 	{
-		if((ObscuredInt)CSingleton<PlayerData>.Instance.Dia == 0){
+		if(CSingleton<PlayerData>.Instance.Dia == 0){
 			Label_Dia.text = "0";
 		}else {
 			Label_Dia.text = CSingleton<PlayerData>.Instance.Dia.ToString("###,###");
@@ -1218,7 +1218,7 @@ public class IdleGameManager : MonoBehaviour
 	//열쇠 라벨
 	public void Label_Key_Print()
 	{
-		if((ObscuredDouble)CSingleton<PlayerData>.Instance.Key == 0.0f){
+		if(CSingleton<PlayerData>.Instance.Key == 0.0f){
 			Label_Key[0].text = "0";
 			Label_Key[1].text = "0";
 		}else {
@@ -1232,7 +1232,7 @@ public class IdleGameManager : MonoBehaviour
 	//명예 라벨
 	public void Print_Honor(){
 		for(int i = 0; i < Label_Honor.Length; i++){
-			if((ObscuredInt)CSingleton<PlayerData>.Instance.Honor == 0){
+			if(CSingleton<PlayerData>.Instance.Honor == 0){
 				Label_Honor[i].text = "0";
 			}else {
 				Label_Honor[i].text = CSingleton<PlayerData>.Instance.Honor.ToString("###,###");
