@@ -202,16 +202,16 @@ public class IdleGameManager : MonoBehaviour
 		m_AdListArray[1] = CSingleton<PlayerData>.Instance.ShopRaward2 > 0 ? 0 : 1;
 		m_AdListArray[2] = CSingleton<PlayerData>.Instance.ShopReward3 > 0 ? 0 : 1;
 
-		ObscuredBool idx = false;
+		ObscuredBool adAvailable = false;
 
 		for(ObscuredInt i = 0; i < m_AdListArray.Count; i++){
 			if(m_AdListArray[i] > 0){
-				idx = true;
+				adAvailable = true;
 				break;
 			}
 		}
 
-		if(idx){
+		if(adAvailable){
 			m_AdsSprite.spriteName = "tv";
 		}else{
 			m_AdsSprite.spriteName = "tv2";
@@ -221,7 +221,7 @@ public class IdleGameManager : MonoBehaviour
 
 		m_AdsSprite.transform.localScale = new Vector2 (0.8f, 0.8f);
 
-		m_AdsNewIcon.SetActive (idx);
+		m_AdsNewIcon.SetActive (adAvailable);
 	}
 
 	public void OpenAds(){
@@ -591,7 +591,7 @@ public class IdleGameManager : MonoBehaviour
 	{
         ObscuredBool nextDay = false;
         ObscuredFloat AutoLvUpTimer = 0f;
-        ObscuredFloat m_BangchiTime = 300f;
+        ObscuredFloat bangchiLimit = 300f;
         float OneSecond = 0;
 		float FreecheckTime = 0;
 		ObscuredFloat minute = 0;
@@ -623,7 +623,7 @@ public class IdleGameManager : MonoBehaviour
 			CSingleton<PlayerData>.Instance.TotalWaitTime = m_Timer.DateToTimestamp(times);
 		}
 		
-		ObscuredInt temp_second = 0;
+		ObscuredInt secondsThisMinute = 0;
 		
 		while(true)
 		{	
@@ -638,7 +638,7 @@ public class IdleGameManager : MonoBehaviour
 				}
 			}
 
-            if (CSingleton<PlayerData>.Instance.BangChiTime >= m_BangchiTime)
+            if (CSingleton<PlayerData>.Instance.BangChiTime >= bangchiLimit)
             {
                 if (!BangChi.activeSelf)
                     BangChi.SetActive(true);
@@ -664,9 +664,9 @@ public class IdleGameManager : MonoBehaviour
 				
 				CheckAdsBtnState();
 
-				temp_second++;
-				if(temp_second >= 60) {
-					temp_second = 0;
+				secondsThisMinute++;
+				if(secondsThisMinute >= 60) {
+					secondsThisMinute = 0;
 					
 					CSingleton<DataManager>.Instance.m_PlayTimeMinute++;
 					if(CSingleton<DataManager>.Instance.m_PlayTimeMinute >= 60) {
@@ -829,7 +829,7 @@ public class IdleGameManager : MonoBehaviour
 	}
 
 	private void SetSound(){
-		SoundGM.Instance.Mute(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetBool("SoundFlag") ? true : false);
+		SoundGM.Instance.Mute(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetBool("SoundFlag"));
 	}
 
 	//루렛 타이머 초기화시 new icon 체크
@@ -846,10 +846,10 @@ public class IdleGameManager : MonoBehaviour
 	{
 		ObscuredBool isBlocked = false;
 
-		WWWForm form_0 = new WWWForm ();
-		form_0.AddField ("user_id", CSingleton<PlayerData>.Instance.id);
+		WWWForm bugForm = new WWWForm ();
+		bugForm.AddField ("user_id", CSingleton<PlayerData>.Instance.id);
 
-		CSingleton<CNetworkManager>.Instance.POST ("http://game-server.example/check_bugs.php", form_0, (WWW www) => {
+		CSingleton<CNetworkManager>.Instance.POST ("http://game-server.example/check_bugs.php", bugForm, (WWW www) => {
 			if(www != null && www.error == null){
 
 				JSONNode jsonNode = JSON.Parse(www.text);
@@ -1304,15 +1304,15 @@ public class IdleGameManager : MonoBehaviour
 	}
 	
 	//영웅 Lock 해제
-	public void CallCharLock(ObscuredString _str)
+	public void CallCharLock(ObscuredString job)
 	{
-		if(_str == "S"){ CharLock[0].SetActive(false); }
+		if(job == "S"){ CharLock[0].SetActive(false); }
 		
-		if(_str == "A"){ CharLock[1].SetActive(false); }
+		if(job == "A"){ CharLock[1].SetActive(false); }
 		
-		if(_str == "W"){ CharLock[2].SetActive(false); }
+		if(job == "W"){ CharLock[2].SetActive(false); }
 		
-		if(_str == "D"){ CharLock[3].SetActive(false); }
+		if(job == "D"){ CharLock[3].SetActive(false); }
 	}
 	
 	private void LowLvCheack() 
