@@ -786,37 +786,37 @@ public class MaterialManager : MonoBehaviour
             else
             {
                 ObscuredDouble num = 0;
-                ObscuredDouble oldCnt = Enemy.Instance.InitGold();
+                ObscuredDouble baseGold = Enemy.Instance.InitGold();
                 material[25]++;
                 ObscuredInt stage = CSingleton<PlayerData>.Instance.Stage;
 
                 if (stage < 10)
                 {
-                    num = Math.Round((double)oldCnt * 2);
+                    num = Math.Round((double)baseGold * 2);
                 }
                 else if (stage == 10)
                 {
-                    num = Math.Round((double)oldCnt / 6);
+                    num = Math.Round((double)baseGold / 6);
                 }
                 else if (stage < 20)
                 {
-                    num = Math.Round((double)oldCnt);
+                    num = Math.Round((double)baseGold);
                 }
                 else if (stage < 30)
                 {
-                    num = Math.Round((double)oldCnt / 3);
+                    num = Math.Round((double)baseGold / 3);
                 }
                 else if (stage == 30)
                 {
-                    num = Math.Round((double)oldCnt / 36);
+                    num = Math.Round((double)baseGold / 36);
                 }
                 else if (stage % 10 == 0)
                 {
-                    num = Math.Round((double)oldCnt / 60);
+                    num = Math.Round((double)baseGold / 60);
                 }
                 else
                 {
-                    num = Math.Round((double)oldCnt / 5);
+                    num = Math.Round((double)baseGold / 5);
                 }
 
                 ObscuredFloat mul = 0.5f;
