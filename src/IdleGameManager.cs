@@ -163,7 +163,7 @@ public class IdleGameManager : MonoBehaviour
 		}
 		
 		//임무 알림 
-		if((bool)CSingleton<DataManager>.Instance.CheckMissionData()){
+		if(CSingleton<DataManager>.Instance.CheckMissionData()){
             SetMissionNew(true);
 		}
 		abcprint = new ABCPrint();
@@ -202,16 +202,16 @@ public class IdleGameManager : MonoBehaviour
 		m_AdListArray[1] = CSingleton<PlayerData>.Instance.ShopRaward2 > 0 ? 0 : 1;
 		m_AdListArray[2] = CSingleton<PlayerData>.Instance.ShopReward3 > 0 ? 0 : 1;
 
-		ObscuredBool idx = false;
+		ObscuredBool adAvailable = false;
 
 		for(ObscuredInt i = 0; i < m_AdListArray.Count; i++){
 			if(m_AdListArray[i] > 0){
-				idx = true;
+				adAvailable = true;
 				break;
 			}
 		}
 
-		if(idx){
+		if(adAvailable){
 			m_AdsSprite.spriteName = "tv";
 		}else{
 			m_AdsSprite.spriteName = "tv2";
@@ -221,7 +221,7 @@ public class IdleGameManager : MonoBehaviour
 
 		m_AdsSprite.transform.localScale = new Vector2 (0.8f, 0.8f);
 
-		m_AdsNewIcon.SetActive (idx);
+		m_AdsNewIcon.SetActive (adAvailable);
 	}
 
 	public void OpenAds(){
@@ -283,7 +283,7 @@ public class IdleGameManager : MonoBehaviour
 
 	public void OpenOption(){
 
-		if((bool)CSingleton<DataManager>.Instance.m_PlayingTournament){
+		if(CSingleton<DataManager>.Instance.m_PlayingTournament){
 			
 			ObscuredString str = CSingleton<StringManager>.Instance.GetString("str_dungeon_bangchi_exit");
 			string[] msgs = str.ToString().Split('\n');
@@ -479,11 +479,11 @@ public class IdleGameManager : MonoBehaviour
 
     public void OpenPetShop(){
 
-        if((ObscuredInt)CSingleton<PlayerData>.Instance.KPet > 0 &&
-           (ObscuredInt)CSingleton<PlayerData>.Instance.SPet > 0 &&
-           (ObscuredInt)CSingleton<PlayerData>.Instance.APet > 0 &&
-           (ObscuredInt)CSingleton<PlayerData>.Instance.WPet > 0 &&
-           (ObscuredInt)CSingleton<PlayerData>.Instance.DPet > 0)
+        if(CSingleton<PlayerData>.Instance.KPet > 0 &&
+           CSingleton<PlayerData>.Instance.SPet > 0 &&
+           CSingleton<PlayerData>.Instance.APet > 0 &&
+           CSingleton<PlayerData>.Instance.WPet > 0 &&
+           CSingleton<PlayerData>.Instance.DPet > 0)
         {
 			if(m_PetShop != null){
 				m_PetShop.SetActive(true);
@@ -591,7 +591,7 @@ public class IdleGameManager : MonoBehaviour
 	{
         ObscuredBool nextDay = false;
         ObscuredFloat AutoLvUpTimer = 0f;
-        ObscuredFloat m_BangchiTime = 300f;
+        ObscuredFloat bangchiLimit = 300f;
         float OneSecond = 0;
 		float FreecheckTime = 0;
 		ObscuredFloat minute = 0;
@@ -623,7 +623,7 @@ public class IdleGameManager : MonoBehaviour
 			CSingleton<PlayerData>.Instance.TotalWaitTime = m_Timer.DateToTimestamp(times);
 		}
 		
-		ObscuredInt temp_second = 0;
+		ObscuredInt secondsThisMinute = 0;
 		
 		while(true)
 		{	
@@ -638,14 +638,14 @@ public class IdleGameManager : MonoBehaviour
 				}
 			}
 
-            if (CSingleton<PlayerData>.Instance.BangChiTime >= m_BangchiTime)
+            if (CSingleton<PlayerData>.Instance.BangChiTime >= bangchiLimit)
             {
                 if (!BangChi.activeSelf)
                     BangChi.SetActive(true);
             }
             else
             {
-				if(!(bool)CSingleton<DataManager>.Instance.m_BangchiKingOpen){
+				if(!CSingleton<DataManager>.Instance.m_BangchiKingOpen){
 					CSingleton<PlayerData>.Instance.BangChiTime += Time.unscaledDeltaTime;
 				}
             }
@@ -664,9 +664,9 @@ public class IdleGameManager : MonoBehaviour
 				
 				CheckAdsBtnState();
 
-				temp_second++;
-				if(temp_second >= 60) {
-					temp_second = 0;
+				secondsThisMinute++;
+				if(secondsThisMinute >= 60) {
+					secondsThisMinute = 0;
 					
 					CSingleton<DataManager>.Instance.m_PlayTimeMinute++;
 					if(CSingleton<DataManager>.Instance.m_PlayTimeMinute >= 60) {
@@ -706,7 +706,7 @@ public class IdleGameManager : MonoBehaviour
 				});
 			}
 
-			if((bool)CSingleton<DataManager>.Instance.m_PlayingTournament){
+			if(CSingleton<DataManager>.Instance.m_PlayingTournament){
 				tournament_rank_timer += Time.unscaledDeltaTime;
 				
 				if(tournament_rank_timer >= 300){
@@ -829,7 +829,7 @@ public class IdleGameManager : MonoBehaviour
 	}
 
 	private void SetSound(){
-		SoundGM.Instance.Mute(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetBool("SoundFlag") ? true : false);
+		SoundGM.Instance.Mute(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetBool("SoundFlag"));
 	}
 
 	//루렛 타이머 초기화시 new icon 체크
@@ -846,10 +846,10 @@ public class IdleGameManager : MonoBehaviour
 	{
 		ObscuredBool isBlocked = false;
 
-		WWWForm form_0 = new WWWForm ();
-		form_0.AddField ("user_id", CSingleton<PlayerData>.Instance.id);
+		WWWForm bugForm = new WWWForm ();
+		bugForm.AddField ("user_id", CSingleton<PlayerData>.Instance.id);
 
-		CSingleton<CNetworkManager>.Instance.POST ("http://game-server.example/check_bugs.php", form_0, (WWW www) => {
+		CSingleton<CNetworkManager>.Instance.POST ("http://game-server.example/check_bugs.php", bugForm, (WWW www) => {
 			if(www != null && www.error == null){
 
 				JSONNode jsonNode = JSON.Parse(www.text);
@@ -1207,7 +1207,7 @@ public class IdleGameManager : MonoBehaviour
 	//다이아 라벨
 	public void Label_Dia_Print()
 	{
-		if((ObscuredInt)CSingleton<PlayerData>.Instance.Dia == 0){
+		if(CSingleton<PlayerData>.Instance.Dia == 0){
 			Label_Dia.text = "0";
 		}else {
 			Label_Dia.text = CSingleton<PlayerData>.Instance.Dia.ToString("###,###");
@@ -1218,7 +1218,7 @@ public class IdleGameManager : MonoBehaviour
 	//열쇠 라벨
 	public void Label_Key_Print()
 	{
-		if((ObscuredDouble)CSingleton<PlayerData>.Instance.Key == 0.0f){
+		if(CSingleton<PlayerData>.Instance.Key == 0.0f){
 			Label_Key[0].text = "0";
 			Label_Key[1].text = "0";
 		}else {
@@ -1232,7 +1232,7 @@ public class IdleGameManager : MonoBehaviour
 	//명예 라벨
 	public void Print_Honor(){
 		for(int i = 0; i < Label_Honor.Length; i++){
-			if((ObscuredInt)CSingleton<PlayerData>.Instance.Honor == 0){
+			if(CSingleton<PlayerData>.Instance.Honor == 0){
 				Label_Honor[i].text = "0";
 			}else {
 				Label_Honor[i].text = CSingleton<PlayerData>.Instance.Honor.ToString("###,###");
@@ -1304,15 +1304,15 @@ public class IdleGameManager : MonoBehaviour
 	}
 	
 	//영웅 Lock 해제
-	public void CallCharLock(ObscuredString _str)
+	public void CallCharLock(ObscuredString job)
 	{
-		if(_str == "S"){ CharLock[0].SetActive(false); }
+		if(job == "S"){ CharLock[0].SetActive(false); }
 		
-		if(_str == "A"){ CharLock[1].SetActive(false); }
+		if(job == "A"){ CharLock[1].SetActive(false); }
 		
-		if(_str == "W"){ CharLock[2].SetActive(false); }
+		if(job == "W"){ CharLock[2].SetActive(false); }
 		
-		if(_str == "D"){ CharLock[3].SetActive(false); }
+		if(job == "D"){ CharLock[3].SetActive(false); }
 	}
 	
 	private void LowLvCheack() 
