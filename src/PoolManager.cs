@@ -12,7 +12,7 @@ public class PoolManager : CSingleton<PoolManager>
 		Queue<GameObject> pool = new Queue<GameObject>();
 		for (int i = 0; i < size; i++)
 		{
-			GameObject go = (GameObject)Instantiate(prefab, transform);
+			GameObject go = Instantiate(prefab, transform);
 			go.SetActive(false);
 			pool.Enqueue(go);
 		}
