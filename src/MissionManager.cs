@@ -49,23 +49,23 @@ public class MissionManager : MonoBehaviour
                 IdleGameManager.Instance.SetMissionNew(false);
                 m_ThisDay = CSingleton<DataManager>.Instance.m_TournamentOpenTime;
                 m_ThisWeek = CSingleton<DataManager>.Instance.m_NextMondayTime;
-                ObscuredString[] lst = { "D", "W", "I", "S", "M" };
+                ObscuredString[] types = { "D", "W", "I", "S", "M" };
 
-                for (ObscuredInt i = 0; i < lst.Length; i++)
-                    SetList(lst[i], (type) => { SetListView(type); });
+                for (ObscuredInt i = 0; i < types.Length; i++)
+                    SetList(types[i], (type) => { SetListView(type); });
 
                 ObscuredInt count = 0;
-                List<Quest> list1 = GameDataManager.GetUserQuestByType("S");
-                for (ObscuredInt i = 0; i < list1.Count; i++)
+                List<Quest> specialQuests = GameDataManager.GetUserQuestByType("S");
+                for (ObscuredInt i = 0; i < specialQuests.Count; i++)
                 {
-                    if (list1[i].READY > 0)
+                    if (specialQuests[i].READY > 0)
                     {
-                        if (list1[i].OPEN > 0)
+                        if (specialQuests[i].OPEN > 0)
                             count++;
                     }
                 }
 
-                if (list1.Count == count)
+                if (specialQuests.Count == count)
                     CSingleton<DataManager>.Instance.CompleteSpecialMission = 1;
 
                 if (CSingleton<DataManager>.Instance.CompleteSpecialMission == 1)
@@ -465,7 +465,7 @@ public class MissionManager : MonoBehaviour
                             CSingleton<PlayerData>.Instance.m_Catal[2] += quest.R_CNT;
                             break;
                         case "X":
-                            CSingleton<PlayerData>.Instance.SetKey((int)quest.R_CNT);
+                            CSingleton<PlayerData>.Instance.SetKey(quest.R_CNT);
                             break;
                         case "A":
                             IdleGameManager.Instance.OpenNormalAttend();
@@ -525,19 +525,19 @@ public class MissionManager : MonoBehaviour
                     m_SpecialListView.Refresh();
 
                     ObscuredInt count = 0;
-                    List<Quest> list1 = GameDataManager.GetUserQuestByType("S");
-                    for (ObscuredInt i = 0; i < list1.Count; i++)
+                    List<Quest> specialQuests = GameDataManager.GetUserQuestByType("S");
+                    for (ObscuredInt i = 0; i < specialQuests.Count; i++)
                     {
-                        if (list1[i].READY > 0)
+                        if (specialQuests[i].READY > 0)
                         {
-                            if (list1[i].OPEN > 0)
+                            if (specialQuests[i].OPEN > 0)
                                 count++;
                         }
                     }
 
-                    if (list1.Count == count)
+                    if (specialQuests.Count == count)
                     {
-                        Action act1 = () =>
+                        Action onClearConfirmed = () =>
                         {
                             IdleGameManager.Instance.cpopup.Hide();
 
@@ -556,8 +556,8 @@ public class MissionManager : MonoBehaviour
                             CSingleton<StringManager>.Instance.GetString("popup_msg_mission_special_clear"),
                             null,
                             null,
-                            act1,
-                            act1);
+                            onClearConfirmed,
+                            onClearConfirmed);
                     }
                 }
                 else if (CSingleton<StringManager>.Instance.Compare(type, "M"))
