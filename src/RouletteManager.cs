@@ -36,7 +36,7 @@ public class RouletteManager : MonoBehaviour
 
     void OnEnable()
     {
-        if(CSingleton<DataManager>.Instance.m_RouletteActive == true)
+        if(CSingleton<DataManager>.Instance.m_RouletteActive)
         {
             SoundGM.Instance.CallSound_1();
             for (ObscuredInt i = 0; i < m_RewardPath.Length; i++)
@@ -171,12 +171,12 @@ public class RouletteManager : MonoBehaviour
         }
     }
 
-    private void SetCharacterState(ObscuredBool args)
+    private void SetCharacterState(ObscuredBool spinning)
     {
-        m_ExecuteRoulette = args;
-        m_TextLabel[0].gameObject.SetActive(!args);
-        m_TextLabel[1].gameObject.SetActive(args);
-        m_CharacterSprite.spriteName = (args) ? "roullette_face2" : "roullette_face1";
+        m_ExecuteRoulette = spinning;
+        m_TextLabel[0].gameObject.SetActive(!spinning);
+        m_TextLabel[1].gameObject.SetActive(spinning);
+        m_CharacterSprite.spriteName = (spinning) ? "roullette_face2" : "roullette_face1";
     }
 
     public void OnClickStartBtn()
@@ -193,8 +193,8 @@ public class RouletteManager : MonoBehaviour
 
         if (CSingleton<PlayerData>.Instance.RouletteFree > 0)
         {
-            CSingleton<AdvertisementManager>.Instance.ExecuteAdvertisement((ObscuredBool args) => {
-                if (args) action();
+            CSingleton<AdvertisementManager>.Instance.ExecuteAdvertisement((ObscuredBool watched) => {
+                if (watched) action();
             });
         }
         else
