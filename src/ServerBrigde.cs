@@ -231,7 +231,7 @@ public class ServerBrigde : MonoBehaviour         // 여기서 챙겨줄 것들�
         return DataManager.Instance.BangchiEnded;
     }
 
-    private void GetTodayReward(ObscuredInt _a, ObscuredInt _b, Action callback = null)  // 오늘의 보상출력
+    private void GetTodayReward(ObscuredInt month, ObscuredInt day, Action callback = null)  // 오늘의 보상출력
     {
         // With no swords this returns without running callback. The daily reset chain then never
         // runs and SavedDate keeps the old date, so the next login detects a new day again.
@@ -270,7 +270,7 @@ public class ServerBrigde : MonoBehaviour         // 여기서 챙겨줄 것들�
 
         // This is the record that the day/month check compares against on the next login. It is
         // only written once an attendance popup has been chosen.
-        PlayerData.Instance.SavedDate = (ObscuredString)(_a.ToString() + "," + _b.ToString() + "," + PlayerData.Instance.Saccrue.ToString());        // 마지막 저장하였던 날짜와 일 누적 저장
+        PlayerData.Instance.SavedDate = (ObscuredString)(month.ToString() + "," + day.ToString() + "," + PlayerData.Instance.Saccrue.ToString());        // 마지막 저장하였던 날짜와 일 누적 저장
         if (callback != null)
         {
             callback();
