@@ -82,10 +82,10 @@ public class Relic : MonoBehaviour
 
     public void OnEnable()
     {
-        float tempfloat1 = (float)HomeTeam.Instance.AccPower() * 100;
-        AccBoogafuntion.text = CSingleton<StringManager>.Instance.Concat(CSingleton<StringManager>.Instance.GetString("str_side_power"), tempfloat1.ToString("n0"), "%");
-        tempfloat1 = (float)Enemy.Instance.knight.ReturnValue4() * 100;
-        RelicBoogafuntion.text = CSingleton<StringManager>.Instance.Concat(CSingleton<StringManager>.Instance.GetString("str_side_power"), tempfloat1.ToString("n0"), "%");
+        float powerPercent = HomeTeam.Instance.AccPower() * 100;
+        AccBoogafuntion.text = CSingleton<StringManager>.Instance.Concat(CSingleton<StringManager>.Instance.GetString("str_side_power"), powerPercent.ToString("n0"), "%");
+        powerPercent = Enemy.Instance.knight.ReturnValue4() * 100;
+        RelicBoogafuntion.text = CSingleton<StringManager>.Instance.Concat(CSingleton<StringManager>.Instance.GetString("str_side_power"), powerPercent.ToString("n0"), "%");
     }
 
 
@@ -94,7 +94,7 @@ public class Relic : MonoBehaviour
     {
         abcprint = new ABCPrint();
 
-        if (CSingleton<PlayerData>.Instance.RelicSetFlag != true)
+        if (!CSingleton<PlayerData>.Instance.RelicSetFlag)
         {
             RelicSetting();
             CSingleton<PlayerData>.Instance.RelicSetFlag = true;
@@ -179,9 +179,9 @@ public class Relic : MonoBehaviour
         if (abcprint == null)
             Start();
 
-        ObscuredInt temp = (ObscuredInt)(500 + (int)CSingleton<PlayerData>.Instance.Relic1 * 500);  // 500 + 유물레벨 * 500
+        ObscuredInt relic1Cost = (ObscuredInt)(500 + (int)CSingleton<PlayerData>.Instance.Relic1 * 500);  // 500 + 유물레벨 * 500
 
-        if ((ObscuredInt)CSingleton<PlayerData>.Instance.Relic1 == MAX_RELIC1_LV)
+        if (CSingleton<PlayerData>.Instance.Relic1 == MAX_RELIC1_LV)
         {
             Label_Cost[0].text = "MAX";
             Label_Cost[0].transform.parent.gameObject.transform.GetChild(1).gameObject.SetActive(false);
@@ -189,15 +189,15 @@ public class Relic : MonoBehaviour
         }
         else
         {
-            Label_Cost[0].text = CSingleton<StringManager>.Instance.AddComma(temp);
+            Label_Cost[0].text = CSingleton<StringManager>.Instance.AddComma(relic1Cost);
         }
 
 
 
 
-        ObscuredInt temp2 = (ObscuredInt)(500 + (int)CSingleton<PlayerData>.Instance.Relic4 * 500);  // 500 + 유물레벨 * 500
+        ObscuredInt relic4Cost = (ObscuredInt)(500 + (int)CSingleton<PlayerData>.Instance.Relic4 * 500);  // 500 + 유물레벨 * 500
 
-        if ((ObscuredInt)CSingleton<PlayerData>.Instance.Relic4 == MAX_RELIC2_LV)
+        if (CSingleton<PlayerData>.Instance.Relic4 == MAX_RELIC2_LV)
         {
             Label_Cost[1].text = "MAX";
             Label_Cost[1].transform.parent.gameObject.transform.GetChild(1).gameObject.SetActive(false);
@@ -205,15 +205,15 @@ public class Relic : MonoBehaviour
         }
         else
         {
-            Label_Cost[1].text = CSingleton<StringManager>.Instance.AddComma(temp2);
+            Label_Cost[1].text = CSingleton<StringManager>.Instance.AddComma(relic4Cost);
         }
 
 
 
 
-        ObscuredInt temp3 = (ObscuredInt)(500 + (int)CSingleton<PlayerData>.Instance.Relic5 * 500);  // 500 + 유물레벨 * 500
+        ObscuredInt relic5Cost = (ObscuredInt)(500 + (int)CSingleton<PlayerData>.Instance.Relic5 * 500);  // 500 + 유물레벨 * 500
 
-        if ((ObscuredInt)CSingleton<PlayerData>.Instance.Relic5 == MAX_RELIC3_LV)
+        if (CSingleton<PlayerData>.Instance.Relic5 == MAX_RELIC3_LV)
         {
             Label_Cost[2].text = "MAX";
             Label_Cost[2].transform.parent.gameObject.transform.GetChild(1).gameObject.SetActive(false);
@@ -221,7 +221,7 @@ public class Relic : MonoBehaviour
         }
         else
         {
-            Label_Cost[2].text = CSingleton<StringManager>.Instance.AddComma(temp3);
+            Label_Cost[2].text = CSingleton<StringManager>.Instance.AddComma(relic5Cost);
         }
 
 
@@ -235,7 +235,7 @@ public class Relic : MonoBehaviour
             return;
         }
 
-        if ((int)CSingleton<PlayerData>.Instance.Relic1 < 100)
+        if ((int)CSingleton<PlayerData>.Instance.Relic1 < MAX_RELIC1_LV)
         {
             ObscuredInt cost = (ObscuredInt)(500 + (int)CSingleton<PlayerData>.Instance.Relic1 * 500); // 보석금액
             CSingleton<PlayerData>.Instance.SetDia(-cost);  // 감소
@@ -318,7 +318,7 @@ public class Relic : MonoBehaviour
         }
 
 
-        if ((int)CSingleton<PlayerData>.Instance.Relic4 < 30)
+        if ((int)CSingleton<PlayerData>.Instance.Relic4 < MAX_RELIC2_LV)
         {
             ObscuredInt cost = (ObscuredInt)(500 + (int)CSingleton<PlayerData>.Instance.Relic4 * 500); // 보석금액
             CSingleton<PlayerData>.Instance.SetDia(-cost);  // 감소
@@ -360,7 +360,7 @@ public class Relic : MonoBehaviour
         }
 
 
-        if ((int)CSingleton<PlayerData>.Instance.Relic5 < 30)
+        if ((int)CSingleton<PlayerData>.Instance.Relic5 < MAX_RELIC3_LV)
         {
             ObscuredInt cost = (ObscuredInt)(500 + (int)CSingleton<PlayerData>.Instance.Relic5 * 500); // 보석금액
             CSingleton<PlayerData>.Instance.SetDia(-cost);  // 감소
