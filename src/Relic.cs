@@ -1350,14 +1350,14 @@ public class Relic : MonoBehaviour
     private void RelicArryInfo()
     {
         CSingleton<PlayerData>.Instance.LoadRelicArry = CSingleton<PlayerData>.Instance.RelicArry.ToString().Split(',');
-        ObscuredBool flag = false;
+        ObscuredBool appended = false;
 
         if (CSingleton<PlayerData>.Instance.LoadRelicArry.Length == 17)
         {
             CSingleton<PlayerData>.Instance.RelicArry += ",17";
             CSingleton<PlayerData>.Instance.RelicArry += ",18";
             CSingleton<PlayerData>.Instance.RelicArry += ",19";
-            flag = true;
+            appended = true;
         }
 
         CSingleton<PlayerData>.Instance.LoadRelicArry = CSingleton<PlayerData>.Instance.RelicArry.ToString().Split(',');
@@ -1368,7 +1368,7 @@ public class Relic : MonoBehaviour
         }
 
 
-        if(flag)
+        if(appended)
             RelicCount();
     }
 
@@ -1571,13 +1571,13 @@ public class Relic : MonoBehaviour
         }
 
 
-        ObscuredInt counttemp = 0;
+        ObscuredInt remainCount = 0;
 
         for (int i = 0; i < remain.Length; i++)
         {
             if ((int)remain[i] != 0)
             {
-                counttemp = counttemp + 1;
+                remainCount = remainCount + 1;
             }
             else
             {
@@ -1585,10 +1585,10 @@ public class Relic : MonoBehaviour
             }
         }
 
-        for (int i = 0; i < (int)counttemp; i++)
+        for (int i = 0; i < (int)remainCount; i++)
         {
             int temp = (int)remain[i];
-            int randIndex = Random.Range(i, (int)counttemp);
+            int randIndex = Random.Range(i, (int)remainCount);
             remain[i] = remain[randIndex];
             remain[randIndex] = (ObscuredInt)temp;
         }
