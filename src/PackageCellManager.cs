@@ -393,27 +393,27 @@ public class PackageCellManager : MonoBehaviour
 		// for the third; codes from the first group open nothing.
 		if(CSingleton<StringManager>.Instance.Compare(m_Type, "LP") || CSingleton<StringManager>.Instance.Compare(m_Type, "MP") || CSingleton<StringManager>.Instance.Compare(m_Type, "HP"))
 		{
-			ObscuredInt temp = 0;
+			ObscuredInt page = 0;
 			switch((string)m_Type)
 			{
-			case "LP": temp = 1; break;
-			case "MP": temp = 2; break;
-			case "HP": temp = 3; break;
+			case "LP": page = 1; break;
+			case "MP": page = 2; break;
+			case "HP": page = 3; break;
 			}
 			
-			PackageDetailManager.Instance.SetDetails("R", temp);
+			PackageDetailManager.Instance.SetDetails("R", page);
 		}
 		else if(CSingleton<StringManager>.Instance.Compare(m_Type, "LT") || CSingleton<StringManager>.Instance.Compare(m_Type, "MT") || CSingleton<StringManager>.Instance.Compare(m_Type, "HT"))
 		{
-			ObscuredInt temp = 0;
+			ObscuredInt page = 0;
 			switch((string)m_Type)
 			{
-			case "LT": temp = 1; break;
-			case "MT": temp = 2; break;
-			case "HT": temp = 3; break;
+			case "LT": page = 1; break;
+			case "MT": page = 2; break;
+			case "HT": page = 3; break;
 			}
 			
-			PackageDetailManager.Instance.SetDetails("B", temp);
+			PackageDetailManager.Instance.SetDetails("B", page);
 		}
 	}
 	
