@@ -108,7 +108,7 @@ public class PackageManager : MonoBehaviour
             instance = this;
         }
 
-        if (m_GrowUpPack[0].activeSelf == true || m_GrowUpPack[1].activeSelf == true)
+        if (m_GrowUpPack[0].activeSelf || m_GrowUpPack[1].activeSelf)
         {
             m_Scrollview.GetComponent<UIPanel>().SetRect(0, 0, 720f, 250f);
             m_Scrollview.transform.parent.gameObject.transform.localPosition = new Vector3(0f, -65f, 0f);
