@@ -82,10 +82,10 @@ public class Relic : MonoBehaviour
 
     public void OnEnable()
     {
-        float tempfloat1 = (float)HomeTeam.Instance.AccPower() * 100;
-        AccBoogafuntion.text = CSingleton<StringManager>.Instance.Concat(CSingleton<StringManager>.Instance.GetString("str_side_power"), tempfloat1.ToString("n0"), "%");
-        tempfloat1 = (float)Enemy.Instance.knight.ReturnValue4() * 100;
-        RelicBoogafuntion.text = CSingleton<StringManager>.Instance.Concat(CSingleton<StringManager>.Instance.GetString("str_side_power"), tempfloat1.ToString("n0"), "%");
+        float powerPercent = HomeTeam.Instance.AccPower() * 100;
+        AccBoogafuntion.text = CSingleton<StringManager>.Instance.Concat(CSingleton<StringManager>.Instance.GetString("str_side_power"), powerPercent.ToString("n0"), "%");
+        powerPercent = Enemy.Instance.knight.ReturnValue4() * 100;
+        RelicBoogafuntion.text = CSingleton<StringManager>.Instance.Concat(CSingleton<StringManager>.Instance.GetString("str_side_power"), powerPercent.ToString("n0"), "%");
     }
 
 
@@ -94,7 +94,7 @@ public class Relic : MonoBehaviour
     {
         abcprint = new ABCPrint();
 
-        if (CSingleton<PlayerData>.Instance.RelicSetFlag != true)
+        if (!CSingleton<PlayerData>.Instance.RelicSetFlag)
         {
             RelicSetting();
             CSingleton<PlayerData>.Instance.RelicSetFlag = true;
@@ -179,9 +179,9 @@ public class Relic : MonoBehaviour
         if (abcprint == null)
             Start();
 
-        ObscuredInt temp = (ObscuredInt)(500 + (int)CSingleton<PlayerData>.Instance.Relic1 * 500);  // 500 + 유물레벨 * 500
+        ObscuredInt relic1Cost = (ObscuredInt)(500 + (int)CSingleton<PlayerData>.Instance.Relic1 * 500);  // 500 + 유물레벨 * 500
 
-        if ((ObscuredInt)CSingleton<PlayerData>.Instance.Relic1 == MAX_RELIC1_LV)
+        if (CSingleton<PlayerData>.Instance.Relic1 == MAX_RELIC1_LV)
         {
             Label_Cost[0].text = "MAX";
             Label_Cost[0].transform.parent.gameObject.transform.GetChild(1).gameObject.SetActive(false);
@@ -189,15 +189,15 @@ public class Relic : MonoBehaviour
         }
         else
         {
-            Label_Cost[0].text = CSingleton<StringManager>.Instance.AddComma(temp);
+            Label_Cost[0].text = CSingleton<StringManager>.Instance.AddComma(relic1Cost);
         }
 
 
 
 
-        ObscuredInt temp2 = (ObscuredInt)(500 + (int)CSingleton<PlayerData>.Instance.Relic4 * 500);  // 500 + 유물레벨 * 500
+        ObscuredInt relic4Cost = (ObscuredInt)(500 + (int)CSingleton<PlayerData>.Instance.Relic4 * 500);  // 500 + 유물레벨 * 500
 
-        if ((ObscuredInt)CSingleton<PlayerData>.Instance.Relic4 == MAX_RELIC2_LV)
+        if (CSingleton<PlayerData>.Instance.Relic4 == MAX_RELIC2_LV)
         {
             Label_Cost[1].text = "MAX";
             Label_Cost[1].transform.parent.gameObject.transform.GetChild(1).gameObject.SetActive(false);
@@ -205,15 +205,15 @@ public class Relic : MonoBehaviour
         }
         else
         {
-            Label_Cost[1].text = CSingleton<StringManager>.Instance.AddComma(temp2);
+            Label_Cost[1].text = CSingleton<StringManager>.Instance.AddComma(relic4Cost);
         }
 
 
 
 
-        ObscuredInt temp3 = (ObscuredInt)(500 + (int)CSingleton<PlayerData>.Instance.Relic5 * 500);  // 500 + 유물레벨 * 500
+        ObscuredInt relic5Cost = (ObscuredInt)(500 + (int)CSingleton<PlayerData>.Instance.Relic5 * 500);  // 500 + 유물레벨 * 500
 
-        if ((ObscuredInt)CSingleton<PlayerData>.Instance.Relic5 == MAX_RELIC3_LV)
+        if (CSingleton<PlayerData>.Instance.Relic5 == MAX_RELIC3_LV)
         {
             Label_Cost[2].text = "MAX";
             Label_Cost[2].transform.parent.gameObject.transform.GetChild(1).gameObject.SetActive(false);
@@ -221,7 +221,7 @@ public class Relic : MonoBehaviour
         }
         else
         {
-            Label_Cost[2].text = CSingleton<StringManager>.Instance.AddComma(temp3);
+            Label_Cost[2].text = CSingleton<StringManager>.Instance.AddComma(relic5Cost);
         }
 
 
@@ -235,7 +235,7 @@ public class Relic : MonoBehaviour
             return;
         }
 
-        if ((int)CSingleton<PlayerData>.Instance.Relic1 < 100)
+        if ((int)CSingleton<PlayerData>.Instance.Relic1 < MAX_RELIC1_LV)
         {
             ObscuredInt cost = (ObscuredInt)(500 + (int)CSingleton<PlayerData>.Instance.Relic1 * 500); // 보석금액
             CSingleton<PlayerData>.Instance.SetDia(-cost);  // 감소
@@ -318,7 +318,7 @@ public class Relic : MonoBehaviour
         }
 
 
-        if ((int)CSingleton<PlayerData>.Instance.Relic4 < 30)
+        if ((int)CSingleton<PlayerData>.Instance.Relic4 < MAX_RELIC2_LV)
         {
             ObscuredInt cost = (ObscuredInt)(500 + (int)CSingleton<PlayerData>.Instance.Relic4 * 500); // 보석금액
             CSingleton<PlayerData>.Instance.SetDia(-cost);  // 감소
@@ -360,7 +360,7 @@ public class Relic : MonoBehaviour
         }
 
 
-        if ((int)CSingleton<PlayerData>.Instance.Relic5 < 30)
+        if ((int)CSingleton<PlayerData>.Instance.Relic5 < MAX_RELIC3_LV)
         {
             ObscuredInt cost = (ObscuredInt)(500 + (int)CSingleton<PlayerData>.Instance.Relic5 * 500); // 보석금액
             CSingleton<PlayerData>.Instance.SetDia(-cost);  // 감소
@@ -1350,14 +1350,14 @@ public class Relic : MonoBehaviour
     private void RelicArryInfo()
     {
         CSingleton<PlayerData>.Instance.LoadRelicArry = CSingleton<PlayerData>.Instance.RelicArry.ToString().Split(',');
-        ObscuredBool flag = false;
+        ObscuredBool appended = false;
 
         if (CSingleton<PlayerData>.Instance.LoadRelicArry.Length == 17)
         {
             CSingleton<PlayerData>.Instance.RelicArry += ",17";
             CSingleton<PlayerData>.Instance.RelicArry += ",18";
             CSingleton<PlayerData>.Instance.RelicArry += ",19";
-            flag = true;
+            appended = true;
         }
 
         CSingleton<PlayerData>.Instance.LoadRelicArry = CSingleton<PlayerData>.Instance.RelicArry.ToString().Split(',');
@@ -1368,7 +1368,7 @@ public class Relic : MonoBehaviour
         }
 
 
-        if(flag)
+        if(appended)
             RelicCount();
     }
 
@@ -1571,13 +1571,13 @@ public class Relic : MonoBehaviour
         }
 
 
-        ObscuredInt counttemp = 0;
+        ObscuredInt remainCount = 0;
 
         for (int i = 0; i < remain.Length; i++)
         {
             if ((int)remain[i] != 0)
             {
-                counttemp = counttemp + 1;
+                remainCount = remainCount + 1;
             }
             else
             {
@@ -1585,10 +1585,10 @@ public class Relic : MonoBehaviour
             }
         }
 
-        for (int i = 0; i < (int)counttemp; i++)
+        for (int i = 0; i < (int)remainCount; i++)
         {
             int temp = (int)remain[i];
-            int randIndex = Random.Range(i, (int)counttemp);
+            int randIndex = Random.Range(i, (int)remainCount);
             remain[i] = remain[randIndex];
             remain[randIndex] = (ObscuredInt)temp;
         }
