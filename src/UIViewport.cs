@@ -29,10 +29,10 @@ public class UIViewport : MonoBehaviour
 
 			// Ortho size follows the height fraction: half-screen markers with fullSize 1 give
 			// 0.5.
-			float s = fullSize * rect.height;
+			float size = fullSize * rect.height;
 
 			if (rect != mCam.rect) mCam.rect = rect;
-			if (mCam.orthographicSize != s) mCam.orthographicSize = s;
+			if (mCam.orthographicSize != size) mCam.orthographicSize = size;
 		}
 	}
 }
