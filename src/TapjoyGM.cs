@@ -22,10 +22,10 @@ public class TapjoyGM : MonoBehaviour {
     {
         CLogManager.Log("C#: HandleSpendCurrencyResponse: currencyName: " + currencyName + ", balance: " + balance);
 
-        ObscuredInt D = ObscuredPrefs.GetInt("TapjoyPointStore");
+        ObscuredInt storedPoints = ObscuredPrefs.GetInt("TapjoyPointStore");
 
-        CSingleton<PlayerData>.Instance.SetDia(D);
-        Notice.Instance.honordiaOpen("D", D, false, false, null);
+        CSingleton<PlayerData>.Instance.SetDia(storedPoints);
+        Notice.Instance.honordiaOpen("D", storedPoints, false, false, null);
         ObscuredPrefs.SetInt("TapjoyPointStore", 0);
     }
     public void HandleSpendCurrencyResponseFailure(string error)
