@@ -50,7 +50,7 @@ public class UIPoolManager : MonoBehaviour {
 			poolDictionary.Add(key, new Queue<ObjectInstance>());
 			
 			for(int i=0; i<poolSize; i++) {
-				ObjectInstance newObject = new ObjectInstance((GameObject)Instantiate(prefab) );
+				ObjectInstance newObject = new ObjectInstance(Instantiate(prefab) );
 				poolDictionary[key].Enqueue(newObject);
 				newObject.SetParent(empty.transform);
 				// Reparenting keeps world scale, so local scale is reset afterwards.
