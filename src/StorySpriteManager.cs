@@ -131,7 +131,7 @@ public class StorySpriteManager : MonoBehaviour
 
     private void SetStoryIndex()
     {
-        if (m_StoryEnd == true)
+        if (m_StoryEnd)
         {
             if(m_Action != null)
             {
@@ -187,7 +187,7 @@ public class StorySpriteManager : MonoBehaviour
                 case 5:
                 case 3:
                 case 1:
-                    if (m_StoryEnd == false)
+                    if (!m_StoryEnd)
                     {
                         m_StoryEnd = true;
                     }
