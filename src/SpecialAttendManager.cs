@@ -57,11 +57,11 @@ public class SpecialAttendManager : MonoBehaviour
 
     private System.Collections.IEnumerator Timer()
     {
-        CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat dt = CSingleton<DataManager>.Instance.GetTournamentOpenTime();
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat secondsToOpen = CSingleton<DataManager>.Instance.GetTournamentOpenTime();
 
-        while (dt >= 0)
+        while (secondsToOpen >= 0)
         {
-            m_TimeSplit = IdleGameManager.Instance.m_Timer.itemtimer(dt);
+            m_TimeSplit = IdleGameManager.Instance.m_Timer.itemtimer(secondsToOpen);
 
             m_Hour1.text = (m_TimeSplit[2] / 10).ToString();
             m_Hour2.text = (m_TimeSplit[2] % 10).ToString();
@@ -74,12 +74,12 @@ public class SpecialAttendManager : MonoBehaviour
 
             yield return null;
 
-            dt = CSingleton<DataManager>.Instance.GetTournamentOpenTime();
+            secondsToOpen = CSingleton<DataManager>.Instance.GetTournamentOpenTime();
         }
 
         CSingleton<ServerSource>.Instance.GetTime(() =>
         {
-            dt = CSingleton<DataManager>.Instance.GetTournamentOpenTime();
+            secondsToOpen = CSingleton<DataManager>.Instance.GetTournamentOpenTime();
             StopCoroutine(m_Timer);
             m_Timer = StartCoroutine(Timer());
         }, IdleGameManager.Instance.cpopup);
@@ -115,9 +115,9 @@ public class SpecialAttendManager : MonoBehaviour
 
     private void OnUpdateItem(int idx, GameObject obj)
     {
-        var sac = obj.GetComponent<SpcialAttendCellManager>();
+        var cell = obj.GetComponent<SpcialAttendCellManager>();
 
-        sac.SetData(idx, () => CallDetailPopup("A"));
+        cell.SetData(idx, () => CallDetailPopup("A"));
     }
 
     private int OnGetItemCount()
