@@ -68,8 +68,8 @@ public class TempSceneManager : MonoBehaviour {
 		{
 			// A flag above zero means saved player data exists. Zero or less is handled as a first
 			// launch.
-			ObscuredInt isForFirst = PlayerData.Instance.SYSTEM_FLAG;
-			if (isForFirst > 0)
+			ObscuredInt systemFlag = PlayerData.Instance.SYSTEM_FLAG;
+			if (systemFlag > 0)
 			{
 				// 최초가 아닌 경우랑 처음 실행하는 경우랑 구분
 				if (DataManager.Instance.m_AfterLoad)
@@ -94,9 +94,9 @@ public class TempSceneManager : MonoBehaviour {
 					// way as a saved game.
 					if (www != null && www.error == null)
 					{
-						SimpleJSON.JSONNode temp = SimpleJSON.JSON.Parse(www.text);
+						SimpleJSON.JSONNode reply = SimpleJSON.JSON.Parse(www.text);
 	
-						DBManager.Instance.InsertUserData(temp, () =>
+						DBManager.Instance.InsertUserData(reply, () =>
 						{
 							DBManager.Instance.LoadUserData(() =>
 							{
