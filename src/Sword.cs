@@ -296,24 +296,24 @@ public class Sword : MonoBehaviour
 		if ((bool)FlagLow)
 		{
 			bonus = 10;
-			bonus += Mathf.CeilToInt((float)CSingleton<AccAbility>.Instance.Get_Ability("A", 47) * 100f);
+			bonus += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability("A", 47) * 100f);
 		}
 		else if ((bool)FlagMiddle)
 		{
 			bonus = 30;
-			bonus += Mathf.CeilToInt((float)CSingleton<AccAbility>.Instance.Get_Ability("W", 47) * 100f);
+			bonus += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability("W", 47) * 100f);
 		}
 		else if ((bool)FlagHigh)
 		{
 			bonus = 50;
-			bonus += Mathf.CeilToInt((float)CSingleton<AccAbility>.Instance.Get_Ability("D", 47) * 100f);
+			bonus += Mathf.CeilToInt(CSingleton<AccAbility>.Instance.Get_Ability("D", 47) * 100f);
 		}
 		else if ((bool)FlagSuper)
 		{
 			bonus = 100;
 		}
 		rate += (int)bonus;
-		rate += (float)CSingleton<AccAbility>.Instance.Get_Ability(ClassStr, 25) * 100f;
+		rate += CSingleton<AccAbility>.Instance.Get_Ability(ClassStr, 25) * 100f;
 		// The cap is applied before the ad bonus, which TryMake adds later.
 		if ((float)rate > 100f)
 		{
