@@ -389,7 +389,7 @@ public class Sword : MonoBehaviour
 
 	public void OnClickShowAdBtn()
 	{
-		// With flag true, TryMake adds 5 points to the roll threshold. That bonus does not appear
+		// With watchedAd true, TryMake adds 5 points to the roll threshold. That bonus does not appear
 		// in the labels.
 		CSingleton<AdvertisementManager>.Instance.ExecuteAdvertisement(delegate(ObscuredBool args)
 		{
@@ -420,7 +420,7 @@ public class Sword : MonoBehaviour
 		}
 	}
 
-	private void MakeSword(CodeStage.AntiCheat.ObscuredTypes.ObscuredString type, bool flag = false)
+	private void MakeSword(CodeStage.AntiCheat.ObscuredTypes.ObscuredString type, bool watchedAd = false)
 	{
 		CodeStage.AntiCheat.ObscuredTypes.ObscuredString[] classes = new CodeStage.AntiCheat.ObscuredTypes.ObscuredString[5] { "K", "S", "A", "W", "D" };
 		CodeStage.AntiCheat.ObscuredTypes.ObscuredInt lv = SwordLv(type);
@@ -428,7 +428,7 @@ public class Sword : MonoBehaviour
 		// The recipe is chosen by the current level, before the increment. Material ids are
 		// 1-based, hence the -1 before the index mapping. The counts are passed by ref because
 		// ObscuredInt is a struct, and a copy would not change the stored amounts.
-		CodeStage.AntiCheat.ObscuredTypes.ObscuredInt result = TryMake(type, lv, ref CSingleton<PlayerData>.Instance.m_Material[CSingleton<DataManager>.Instance.ExecReturnIdx(CSingleton<SwordDataManager>.Instance.GetIngreNumber(lv, 0) - 1)], ref CSingleton<PlayerData>.Instance.m_Material[CSingleton<DataManager>.Instance.ExecReturnIdx(CSingleton<SwordDataManager>.Instance.GetIngreNumber(lv, 1) - 1)], ref CSingleton<PlayerData>.Instance.m_Material[CSingleton<DataManager>.Instance.ExecReturnIdx(CSingleton<SwordDataManager>.Instance.GetIngreNumber(lv, 2) - 1)], ref CSingleton<PlayerData>.Instance.m_Material[CSingleton<DataManager>.Instance.ExecReturnIdx(CSingleton<SwordDataManager>.Instance.GetIngreNumber(lv, 3) - 1)], flag);
+		CodeStage.AntiCheat.ObscuredTypes.ObscuredInt result = TryMake(type, lv, ref CSingleton<PlayerData>.Instance.m_Material[CSingleton<DataManager>.Instance.ExecReturnIdx(CSingleton<SwordDataManager>.Instance.GetIngreNumber(lv, 0) - 1)], ref CSingleton<PlayerData>.Instance.m_Material[CSingleton<DataManager>.Instance.ExecReturnIdx(CSingleton<SwordDataManager>.Instance.GetIngreNumber(lv, 1) - 1)], ref CSingleton<PlayerData>.Instance.m_Material[CSingleton<DataManager>.Instance.ExecReturnIdx(CSingleton<SwordDataManager>.Instance.GetIngreNumber(lv, 2) - 1)], ref CSingleton<PlayerData>.Instance.m_Material[CSingleton<DataManager>.Instance.ExecReturnIdx(CSingleton<SwordDataManager>.Instance.GetIngreNumber(lv, 3) - 1)], watchedAd);
 		// TryMake returns 0 when gems or materials are short and nothing was spent, 1 on success,
 		// and 2 on a failed roll.
 		if ((int)result == 1)
@@ -612,7 +612,7 @@ public class Sword : MonoBehaviour
 		}
 	}
 
-	private CodeStage.AntiCheat.ObscuredTypes.ObscuredInt TryMake(CodeStage.AntiCheat.ObscuredTypes.ObscuredString type, CodeStage.AntiCheat.ObscuredTypes.ObscuredInt lv, ref CodeStage.AntiCheat.ObscuredTypes.ObscuredInt mat1, ref CodeStage.AntiCheat.ObscuredTypes.ObscuredInt mat2, ref CodeStage.AntiCheat.ObscuredTypes.ObscuredInt mat3, ref CodeStage.AntiCheat.ObscuredTypes.ObscuredInt mat4, bool flag = false)
+	private CodeStage.AntiCheat.ObscuredTypes.ObscuredInt TryMake(CodeStage.AntiCheat.ObscuredTypes.ObscuredString type, CodeStage.AntiCheat.ObscuredTypes.ObscuredInt lv, ref CodeStage.AntiCheat.ObscuredTypes.ObscuredInt mat1, ref CodeStage.AntiCheat.ObscuredTypes.ObscuredInt mat2, ref CodeStage.AntiCheat.ObscuredTypes.ObscuredInt mat3, ref CodeStage.AntiCheat.ObscuredTypes.ObscuredInt mat4, bool watchedAd = false)
 	{
 		CodeStage.AntiCheat.ObscuredTypes.ObscuredInt dia = CSingleton<SwordDataManager>.Instance.IngredientIndex(lv, "dia");
 		// The ability 45 fraction discounts the gem cost, and the product is truncated. Example:
@@ -654,7 +654,7 @@ public class Sword : MonoBehaviour
 			// 100 rolls, and 100 or more always succeeds.
 			CodeStage.AntiCheat.ObscuredTypes.ObscuredInt roll = UnityEngine.Random.Range(0, 100);
 			CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat rate = SuccessRate2;
-			if (flag)
+			if (watchedAd)
 			{
 				rate += 5f;
 			}
