@@ -214,23 +214,23 @@ public class Sword : MonoBehaviour
 	public void SwordMakeReady()
 	{
 		CodeStage.AntiCheat.ObscuredTypes.ObscuredInt readyCount = 0;
-		if (CSingleton<PlayerData>.Instance.KSwordLV < 49)
+		if (CSingleton<PlayerData>.Instance.KSwordLV < CSingleton<DataManager>.Instance.m_SwordMaxLv)
 		{
 			readyCount += m_KSwordItem.m_Ready;
 		}
-		if (CSingleton<PlayerData>.Instance.SSwordLV < 49)
+		if (CSingleton<PlayerData>.Instance.SSwordLV < CSingleton<DataManager>.Instance.m_SwordMaxLv)
 		{
 			readyCount += m_SSwordItem.m_Ready;
 		}
-		if (CSingleton<PlayerData>.Instance.ASwordLV < 49)
+		if (CSingleton<PlayerData>.Instance.ASwordLV < CSingleton<DataManager>.Instance.m_SwordMaxLv)
 		{
 			readyCount += m_ASwordItem.m_Ready;
 		}
-		if (CSingleton<PlayerData>.Instance.WSwordLV < 49)
+		if (CSingleton<PlayerData>.Instance.WSwordLV < CSingleton<DataManager>.Instance.m_SwordMaxLv)
 		{
 			readyCount += m_WSwordItem.m_Ready;
 		}
-		if (CSingleton<PlayerData>.Instance.DSwordLV < 49)
+		if (CSingleton<PlayerData>.Instance.DSwordLV < CSingleton<DataManager>.Instance.m_SwordMaxLv)
 		{
 			readyCount += m_DSwordItem.m_Ready;
 		}
