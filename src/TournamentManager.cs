@@ -134,13 +134,13 @@ public class TournamentManager : MonoBehaviour {
             wwwForm.AddField("stage", PlayerData.Instance.Stage);
 		wwwForm.AddField("join_date", DataManager.Instance.m_TournamentJoinDate);
 
-		ObscuredString m_RankURL = "http://game-server.example/dungeon/personal_tournament/rank_tournament.php";
+		ObscuredString rankUrl = "http://game-server.example/dungeon/personal_tournament/rank_tournament.php";
         if( DataManager.Instance.m_TournamentType > 1 )
         {
-			m_RankURL = "http://game-server.example/dungeon/team/rank/rank_tournament.php";
+			rankUrl = "http://game-server.example/dungeon/team/rank/rank_tournament.php";
         }
 
-		CNetworkManager.Instance.POST(m_RankURL, wwwForm, (www) => {
+		CNetworkManager.Instance.POST(rankUrl, wwwForm, (www) => {
 			if(www != null && www.error == null)
 			{
 				var data = JSON.Parse(www.text);
@@ -176,13 +176,13 @@ public class TournamentManager : MonoBehaviour {
         }
         else
         {
-            ObscuredString m_TournamentUrl = "http://game-server.example/dungeon/personal_tournament/exit_tournament.php";
+            ObscuredString exitUrl = "http://game-server.example/dungeon/personal_tournament/exit_tournament.php";
             if( DataManager.Instance.m_TournamentType > 1 )
             {
-                m_TournamentUrl = "http://game-server.example/dungeon/team/exit_tournament.php";
+                exitUrl = "http://game-server.example/dungeon/team/exit_tournament.php";
             }
             
-            CNetworkManager.Instance.POST(m_TournamentUrl, wwwForm, (www) => {	
+            CNetworkManager.Instance.POST(exitUrl, wwwForm, (www) => {	
                 if ( www != null && www.error == null)
                 {
                     var data = JSON.Parse(www.text);	
