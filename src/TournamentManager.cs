@@ -283,7 +283,7 @@ public class TournamentManager : MonoBehaviour {
 
     private IEnumerator Timer()
     {
-        ObscuredFloat dist = (float)( (int)DataManager.Instance.m_RemainTournamentTime - (int)ServerSource.Instance.GetCurrentTime() );
+        ObscuredFloat dist = (float)( (int)DataManager.Instance.m_RemainTournamentTime - ServerSource.Instance.GetCurrentTime() );
 
         while( dist >= 0 )
         {
@@ -299,7 +299,7 @@ public class TournamentManager : MonoBehaviour {
 
             yield return null;
 
-            dist = (float)( (int)DataManager.Instance.m_RemainTournamentTime - (int)ServerSource.Instance.GetCurrentTime() );
+            dist = (float)( (int)DataManager.Instance.m_RemainTournamentTime - ServerSource.Instance.GetCurrentTime() );
         }
 
         dist = 0;
@@ -329,7 +329,7 @@ public class TournamentManager : MonoBehaviour {
 
     public void OnClickRankButton()
     {
-        ObscuredFloat dist = (float)( (int)DataManager.Instance.m_RemainTournamentTime - (int)ServerSource.Instance.GetCurrentTime() );
+        ObscuredFloat dist = (float)( (int)DataManager.Instance.m_RemainTournamentTime - ServerSource.Instance.GetCurrentTime() );
         
         if( dist > 0 ) // PLAYING
         {
