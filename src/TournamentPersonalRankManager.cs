@@ -65,8 +65,8 @@ public class TournamentPersonalRankManager : MonoBehaviour {
         ObscuredString str = CSingleton<StringManager>.Instance.GetString("str_growup_reward");
         // The caption is the text between the first and second ']' of the localized string, so
         // "[tag]Reward" gives "Reward". The string must contain at least one ']'.
-        string[] text = ("" + str).Split(']');
-        m_RewardLabel.text = text[1];
+        string[] parts = ("" + str).Split(']');
+        m_RewardLabel.text = parts[1];
 
         // Both panels stay hidden until the server answers. The dark backdrop appears on any reply
         // without an error, and the main panel appears only after the ranks are parsed.
@@ -98,8 +98,8 @@ public class TournamentPersonalRankManager : MonoBehaviour {
             }            
 
             m_ListView.OnUpdateItem += (int idx, GameObject obj) =>{
-                TournamentPersonalRankCellManager tpCM = obj.GetComponent<TournamentPersonalRankCellManager>();
-                tpCM.SetData(m_RankList[idx]);
+                TournamentPersonalRankCellManager cell = obj.GetComponent<TournamentPersonalRankCellManager>();
+                cell.SetData(m_RankList[idx]);
             };
             m_ListView.OnGetItemCount += ()=>{
                 return m_RankList.Count;
@@ -141,13 +141,13 @@ public class TournamentPersonalRankManager : MonoBehaviour {
                     // "rank" field, not from its position.
                     for (ObscuredInt i = 0; i < root["rank_list"].Count; ++i)
                     {
-                        JSONNode temp = root["rank_list"][i];                        
+                        JSONNode row = root["rank_list"][i];                        
                         Dictionary<string, string> dict = new Dictionary<string, string>();
-                        dict["user_id"] = temp["user_id"].Value;
-                        dict["nation"] = temp["nation"].Value;
-                        dict["rank"] = temp["rank"].Value;
-                        dict["stage"] = temp["stage"].Value;
-                        dict["alias"] = temp["alias"].Value;
+                        dict["user_id"] = row["user_id"].Value;
+                        dict["nation"] = row["nation"].Value;
+                        dict["rank"] = row["rank"].Value;
+                        dict["stage"] = row["stage"].Value;
+                        dict["alias"] = row["alias"].Value;
                         m_RankList.Add(dict);
                     }
                     SetMyData(root ,() => {
@@ -203,11 +203,11 @@ public class TournamentPersonalRankManager : MonoBehaviour {
     /// Ranks 1 to 3 show a medal sprite. Any other rank, including 0 from an unparsable value,
     /// shows the number. A null node shows "-" in every field.
     /// </summary>
-    private void SetThreeData(JSONNode nodes, ObscuredInt idx)
+    private void SetThreeData(JSONNode node, ObscuredInt idx)
     {
-        if (null != nodes)
+        if (null != node)
         {
-            ObscuredInt rank = CSingleton<StringManager>.Instance.StringToInteger(nodes["rank"].Value);
+            ObscuredInt rank = CSingleton<StringManager>.Instance.StringToInteger(node["rank"].Value);
             if (0 < rank && rank < 4)
             {
                 m_RankSpriteObj[idx].SetActive(true);
@@ -222,7 +222,7 @@ public class TournamentPersonalRankManager : MonoBehaviour {
             {
                 m_RankSpriteObj[idx].SetActive(false);
                 m_RankLabelObjs[idx].SetActive(true);
-                m_RankLabels[idx].text = null != nodes ? ("" + rank) : "-";
+                m_RankLabels[idx].text = null != node ? ("" + rank) : "-";
             }
         }
         else
@@ -234,13 +234,13 @@ public class TournamentPersonalRankManager : MonoBehaviour {
         
 
         // The server's nation value is used directly as the sprite name.
-        m_NationSprites[idx].spriteName = null != nodes ? nodes["nation"].Value : "-";
+        m_NationSprites[idx].spriteName = null != node ? node["nation"].Value : "-";
         m_NationSprites[idx].MakePixelPerfect();
         m_NationSprites[idx].transform.localScale = new Vector2(0.45f, 0.45f);
 
-        if (null != nodes)
+        if (null != node)
         {
-            m_UserIdLabels[idx].text = nodes["alias"].Value;
+            m_UserIdLabels[idx].text = node["alias"].Value;
         }
         else
         {
@@ -248,7 +248,7 @@ public class TournamentPersonalRankManager : MonoBehaviour {
         }
         // Receives the final label text, so it must run after the alias or "-" has been assigned.
         TournamentManager.Instance.SetLabelForDot(m_UserIdLabels[idx], m_UserIdLabels[idx].text);
-        m_StageLabels[idx].text = null != nodes ? string.Format(CSingleton<StringManager>.Instance.GetString("str_stage_label"), nodes["stage"].Value) : "-";
+        m_StageLabels[idx].text = null != node ? string.Format(CSingleton<StringManager>.Instance.GetString("str_stage_label"), node["stage"].Value) : "-";
     }
     #endregion
 
@@ -259,8 +259,7 @@ public class TournamentPersonalRankManager : MonoBehaviour {
     /// </summary>
     private IEnumerator GameTimer()
     {
-        // The cast drops any fraction of the end time before the subtraction.
-        ObscuredFloat dist = (ObscuredInt)CSingleton<DataManager>.Instance.m_RemainTournamentTime - CSingleton<ServerSource>.Instance.GetCurrentTime();
+        ObscuredFloat dist = CSingleton<DataManager>.Instance.m_RemainTournamentTime - CSingleton<ServerSource>.Instance.GetCurrentTime();
         // Also runs at exactly zero, so the label shows the final value before the loop exits.
         while (0 <= dist)
         {					
@@ -268,7 +267,7 @@ public class TournamentPersonalRankManager : MonoBehaviour {
             ObscuredString text = CSingleton<StringManager>.Instance.SetZero(split[2], 2) + ":" + CSingleton<StringManager>.Instance.SetZero(split[0], 2) + ":" + CSingleton<StringManager>.Instance.SetZero(split[1], 2);
             m_TimerLabel.text = text;
             yield return null;
-            dist = (ObscuredInt)CSingleton<DataManager>.Instance.m_RemainTournamentTime - CSingleton<ServerSource>.Instance.GetCurrentTime();
+            dist = CSingleton<DataManager>.Instance.m_RemainTournamentTime - CSingleton<ServerSource>.Instance.GetCurrentTime();
         }
         dist = 0;
         // When time runs out, the player leaves the tournament automatically, through the same
