@@ -64,8 +64,8 @@ public class TournamentTeamRankByGroupManager : MonoBehaviour {
             }           
 
             m_ListView.OnUpdateItem += (int idx, GameObject obj) => {
-                TournamentTeamRankByGroupCellManager tpCM = obj.GetComponent<TournamentTeamRankByGroupCellManager>();
-                tpCM.SetData(m_RankList[idx]);
+                TournamentTeamRankByGroupCellManager cell = obj.GetComponent<TournamentTeamRankByGroupCellManager>();
+                cell.SetData(m_RankList[idx]);
             };
             m_ListView.OnGetItemCount += () => {
                 return m_RankList.Count;
@@ -79,26 +79,26 @@ public class TournamentTeamRankByGroupManager : MonoBehaviour {
     /// </summary>
     private ObscuredString GetContinentName(ObscuredString continent)
     {
-        ObscuredString temp = string.Empty;
+        ObscuredString key = string.Empty;
         switch (continent)
         {
             case "asia":
-                temp = "str_option_language_asia";
+                key = "str_option_language_asia";
                 break;
             case "america":
-                temp = "str_option_language_america";
+                key = "str_option_language_america";
                 break;
             case "africa":
-                temp = "str_option_language_africa";
+                key = "str_option_language_africa";
                 break;
             case "oceania":
-                temp = "str_option_language_oceania";
+                key = "str_option_language_oceania";
                 break;
             case "europe":
-                temp = "str_option_language_europe";
+                key = "str_option_language_europe";
                 break;
         }
-        return temp;
+        return key;
     }
 
     /// <summary>
@@ -130,18 +130,18 @@ public class TournamentTeamRankByGroupManager : MonoBehaviour {
                 {
                     for (ObscuredInt i = 0; i < root["rank_list"].Count; ++i)
                     {
-                        JSONNode temp = root["rank_list"][i];
+                        JSONNode row = root["rank_list"][i];
                         Dictionary<string, string> dict = new Dictionary<string, string>();
-                        dict["mine"] = temp["mine"].Value;
-                        dict["team_continent"] = temp["team_continent"].Value;
-                        dict["team_name"] = temp["team_name"].Value;
-                        dict["name_idx"] = temp["name_idx"].Value;
-                        dict["user_id"] = temp["user_id"].Value;
-                        dict["nation"] = temp["nation"].Value;
-                        dict["stage"] = temp["stage"].Value;
+                        dict["mine"] = row["mine"].Value;
+                        dict["team_continent"] = row["team_continent"].Value;
+                        dict["team_name"] = row["team_name"].Value;
+                        dict["name_idx"] = row["name_idx"].Value;
+                        dict["user_id"] = row["user_id"].Value;
+                        dict["nation"] = row["nation"].Value;
+                        dict["stage"] = row["stage"].Value;
                         // Rank is the position in the reply, so the first row gets "1". The
                         // server's order decides the ranking.
-                        dict["rank"] = ((ObscuredInt)i + 1).ToString();
+                        dict["rank"] = (i + 1).ToString();
                         m_RankList.Add(dict);
                     }
                     if (null != callback)
@@ -175,14 +175,14 @@ public class TournamentTeamRankByGroupManager : MonoBehaviour {
     /// </summary>
     private IEnumerator GameTimer()
     {       
-        ObscuredFloat dist = (ObscuredInt)CSingleton<DataManager>.Instance.m_RemainTournamentTime - CSingleton<ServerSource>.Instance.GetCurrentTime();
+        ObscuredFloat dist = CSingleton<DataManager>.Instance.m_RemainTournamentTime - CSingleton<ServerSource>.Instance.GetCurrentTime();
         while (0 <= dist)
         {
             ObscuredInt[] split = IdleGameManager.Instance.m_Timer.itemtimer(dist);
             ObscuredString text = CSingleton<StringManager>.Instance.SetZero(split[2], 2) + ":" + CSingleton<StringManager>.Instance.SetZero(split[0], 2) + ":" + CSingleton<StringManager>.Instance.SetZero(split[1], 2);
             m_TimerLabel.text = text;
             yield return null;
-            dist = (ObscuredInt)CSingleton<DataManager>.Instance.m_RemainTournamentTime - CSingleton<ServerSource>.Instance.GetCurrentTime();
+            dist = CSingleton<DataManager>.Instance.m_RemainTournamentTime - CSingleton<ServerSource>.Instance.GetCurrentTime();
         }
         dist = 0;
     }
