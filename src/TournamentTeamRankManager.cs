@@ -33,8 +33,8 @@ public class TournamentTeamRankManager : MonoBehaviour
 		m_TitleLabel.text		= Regex.Replace(CSingleton<StringManager>.Instance.GetString("str_option_rank").ToString(), " ", string.Empty);
 		// [그룹별 특별보상]: 그룹 1등 탄생일 의상 칭호 [18파 확률공개] 1 크리스탈 제공
 		string origin			= CSingleton<StringManager>.Instance.GetString("str_growup_reward").ToString();
-		string[] exp			= origin.Split(']');
-		m_RewardLabel.text		= exp[1];
+		string[] parts			= origin.Split(']');
+		m_RewardLabel.text		= parts[1];
 
 		// Obj Off
 		m_MainObj.SetActive(false);
@@ -104,14 +104,14 @@ public class TournamentTeamRankManager : MonoBehaviour
 				{
 					for (ObscuredInt i = 0; i < root["rank_list"].Count; i++)
 					{
-						var rank_list = root["rank_list"][i];
+						var row = root["rank_list"][i];
 						Dictionary<string, string> dic	= new Dictionary<string, string>();
-						dic["idx"]						= rank_list["idx"].Value;
+						dic["idx"]						= row["idx"].Value;
 						dic["rank"]						= (i + 1).ToString();
-						dic["team_name"]				= rank_list["team_name"].Value;
-						dic["name_idx"]					= rank_list["name_idx"].Value;
-						dic["stage"]					= rank_list["stage"].Value;
-						dic["my_team"]					= rank_list["my_team"].Value;
+						dic["team_name"]				= row["team_name"].Value;
+						dic["name_idx"]					= row["name_idx"].Value;
+						dic["stage"]					= row["stage"].Value;
+						dic["my_team"]					= row["my_team"].Value;
 						m_RankList.Add(dic);
 					}
 					SetMyData(root, () =>
@@ -204,8 +204,8 @@ public class TournamentTeamRankManager : MonoBehaviour
 	public void OnClickExitBtn()
 	{
 		// 마지막 코드에서 [must be logged in]
-		var isExit		= CSingleton<StringManager>.Instance.GetString("str_dungeon_bangchi_exit");
-		var arrSplit	= isExit.ToString().Split('\n');
+		var exitText	= CSingleton<StringManager>.Instance.GetString("str_dungeon_bangchi_exit");
+		var arrSplit	= exitText.ToString().Split('\n');
 		IdleGameManager.Instance.cpopup.SetBtnLabel(CSingleton<StringManager>.Instance.GetString("popup_btn_yes"), CSingleton<StringManager>.Instance.GetString("popup_btn_no"), string.Empty);
 		IdleGameManager.Instance.cpopup.Init(CPopup.TYPE.SELECT, CSingleton<StringManager>.Instance.GetString("popup_title_alert"), arrSplit[1], () =>
 		{
