@@ -99,13 +99,13 @@ public class TournamentPersonalResultManager : MonoBehaviour
 				{
 					for (ObscuredInt i = 0; i < root["rank_list"].Count; i++)
 					{
-						var rank_list			= root["rank_list"][i];
+						var row					= root["rank_list"][i];
 						Dictionary<string, string> dic	= new Dictionary<string, string>();
-						dic["user_id"]			= rank_list["user_id"].Value;
-						dic["nation"]			= rank_list["nation"].Value;
-						dic["rank"]				= rank_list["rank"].Value;
-						dic["stage"]			= rank_list["stage"].Value;
-						dic["alias"]			= rank_list["alias"].Value;
+						dic["user_id"]			= row["user_id"].Value;
+						dic["nation"]			= row["nation"].Value;
+						dic["rank"]				= row["rank"].Value;
+						dic["stage"]			= row["stage"].Value;
+						dic["alias"]			= row["alias"].Value;
 						m_RankList.Add(dic);
 					}
 					if (callback != null) callback(root);
