@@ -55,24 +55,24 @@ public class TournamentTeamRankCellManager : MonoBehaviour {
             }
         }
 
-        ObscuredString str = string.Empty;
+        ObscuredString continentKey = string.Empty;
         // An unknown team_name leaves the key empty.
         switch (("" + dict["team_name"]).ToString())
         {
             case "asia":
-                str = "str_option_language_asia";
+                continentKey = "str_option_language_asia";
                 break;
             case "america":
-                str = "str_option_language_america";
+                continentKey = "str_option_language_america";
                 break;
             case "africa":
-                str = "str_option_language_africa";
+                continentKey = "str_option_language_africa";
                 break;
             case "oceania":
-                str = "str_option_language_oceania";
+                continentKey = "str_option_language_oceania";
                 break;
             case "europe":
-                str = "str_option_language_europe";
+                continentKey = "str_option_language_europe";
                 break;            
         }
 
@@ -80,7 +80,7 @@ public class TournamentTeamRankCellManager : MonoBehaviour {
 
         // NGUI colour markup: [8C8C8CFF] draws the team number in grey, and [-] restores the
         // previous colour.
-        ObscuredString total = CSingleton<StringManager>.Instance.GetString(str) + " "+"[8C8C8CFF]" + team+"[-]";
+        ObscuredString total = CSingleton<StringManager>.Instance.GetString(continentKey) + " "+"[8C8C8CFF]" + team+"[-]";
         m_TeamIdLabel.text = total;
         m_StageLabel.text = string.Format(CSingleton<StringManager>.Instance.GetString("str_stage_label"), ("" + dict["stage"]).ToString());
 
